@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PropertyList;
 using SimpleJSON;
 using System;
 

@@ -71,6 +71,7 @@ public abstract class NORVEVOFacebookManager : ILeaderboardProvider, ISocialServ
     
     #region subclass-implemented properties
     public abstract bool IsSignedIn { get; }
+    public bool IsLoggedIn { get { return IsSignedIn; } }
     public abstract string AccessToken { get; }
 
     #endregion
@@ -151,7 +152,7 @@ public abstract class NORVEVOFacebookManager : ILeaderboardProvider, ISocialServ
     
     public abstract void SendMessageToMany(SocialMessage inMessage, List< SocialPlayer > inRecipients, System.Action< bool, SocialMessage, List< SocialPlayer > > inOnSocialMessage);
     
-    public abstract void InviteFriends(System.Action< string, int > inOnFriendsInvited, string inData);
+    public abstract void InviteFriends(System.Action< string, int > inOnFriendsInvited, string inData = null);
     
     public abstract void GetAppRequests(System.Action inOnDone);
     

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenmetor;
 
 /// <summary>
 /// End-of-round menu. Only one WrapUpState is shown at a time. A newly requested state waits in

@@ -1,0 +1,5 @@
+public interface AnalyticsProvider
+{
+    void SendEvent(string inEventName);
+    void SendEvent(string inEventName, params object[] inArgs);
+}

@@ -1,0 +1,7 @@
+public interface BannerAdProvider
+{
+    void ShowBannerAd(BannerLocation inLocation);
+    void HideBannerAd();
+    bool IsBannerAdVisible();
+    bool IsBannerAdAvailable();
+}

@@ -1,0 +1,5 @@
+public enum BannerLocation
+{
+    Top,
+    Bottom
+}

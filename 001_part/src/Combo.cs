@@ -1,0 +1,6 @@
+/// <summary>
+/// A chain of hits landed by one throw; passed along with the damage it does.
+/// </summary>
+public class Combo
+{
+}

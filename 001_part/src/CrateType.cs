@@ -1,0 +1,6 @@
+public enum CrateType
+{
+    Wood,
+    Metal,
+    Shroom
+}

@@ -1,0 +1,11 @@
+public enum ItemSlotType
+{
+    None,
+    Axe,
+    Helm,
+    Glove,
+    Belch,
+    Gold,
+    ResurrectionToken,
+    FreeStuff
+}

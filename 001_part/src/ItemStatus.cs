@@ -1,0 +1,13 @@
+/// <summary>
+/// Ordered: values below Owned are not yet owned.
+/// </summary>
+public enum ItemStatus
+{
+    Hidden,
+    NotForSale,
+    Locked,
+    ForSale,
+    NewlyUnlocked,
+    Owned,
+    Equipped
+}

@@ -1,0 +1,6 @@
+public enum MissionDifficulty
+{
+    Easy,
+    Medium,
+    Hard
+}

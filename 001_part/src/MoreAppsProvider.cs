@@ -1,0 +1,7 @@
+public interface MoreAppsProvider
+{
+    bool ShowMoreApps();
+    void CacheMoreApps();
+    bool IsMoreAppsShowing { get; }
+    bool HandleMoreAppsBackButton();
+}

@@ -1,0 +1,7 @@
+public enum PlatformAppStore
+{
+    AppleAppStore,
+    GooglePlayStore,
+    AmazonAppStore,
+    ChinaStore
+}

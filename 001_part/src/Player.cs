@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    private int _ResurrectionCount = 0;
+
+    /// <summary>
+    /// Counters kept for the player across games, e.g. crates broken by type.
+    /// </summary>
+    public StatRecord PermaRecord = new StatRecord();
+
+    public bool IsDead { get; set; }
+
+    /// <summary>
+    /// Coins picked up this game, not yet banked.
+    /// </summary>
+    public int CoinCount { get; set; }
+
+    public float Score { get; set; }
+
+    /// <summary>
+    /// 1 token for the first resurrection of a game, doubling with each one after.
+    /// </summary>
+    public int CostToResurrect
+    {
+        get { return 1 << _ResurrectionCount; }
+    }
+
+    public void ResurrectFromPayment()
+    {
+        IsDead = false;
+        _ResurrectionCount++;
+    }
+}

@@ -1,0 +1,9 @@
+public enum SpecialRequirement
+{
+    None,
+    RealMoney,
+    VideoAd,
+    SignInFacebook,
+    LikeOnFacebook,
+    InviteOnFacebook
+}

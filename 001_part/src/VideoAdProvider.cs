@@ -1,0 +1,6 @@
+public interface VideoAdProvider
+{
+    void CacheVideo();
+    bool IsVideoAvailable();
+    void WatchVideo();
+}

@@ -1,0 +1,7 @@
+namespace TabTale.Plugins.PSDK
+{
+	public interface IPsdkAppLifeCycleManager : IPsdkService
+	{
+		void SetConfigParams(int sessionTimeSeconds, int newSessionTimeSeconds);
+	}
+}

@@ -1,0 +1,6 @@
+namespace TabTale.Plugins.PSDK
+{
+	public interface IPsdkAppShelf : IPsdkService
+	{
+	}
+}

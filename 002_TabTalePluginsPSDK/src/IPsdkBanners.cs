@@ -1,0 +1,9 @@
+namespace TabTale.Plugins.PSDK
+{
+	public interface IPsdkBanners : IPsdkService
+	{
+		bool Show();
+		bool Hide();
+		bool IsActive();
+	}
+}

@@ -1,0 +1,8 @@
+namespace TabTale.Plugins.PSDK
+{
+	public interface IPsdkRewardedAds : IPsdkService
+	{
+		bool IsAdReady();
+		bool ShowAd();
+	}
+}

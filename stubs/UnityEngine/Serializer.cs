@@ -1,0 +1,262 @@
+// Stand-in for Unity's serializer: scene and prefab defaults for new components, JSON assets, and Instantiate's copy.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	static class Serializer
+	{
+		const int MaxReferenceDepth = 3, MaxClassDepth = 7;
+		static readonly Dictionary<string, Type> _Types = new Dictionary<string, Type>();
+
+		internal static Type FindType(string inName)
+		{
+			if (string.IsNullOrEmpty(inName)) return null;
+			if (_Types.TryGetValue(inName, out Type found)) return found;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				string an = a.GetName().Name;
+				if (an.StartsWith("System") || an.StartsWith("Microsoft") || an.StartsWith("xunit") || an == "mscorlib" || an == "netstandard") continue;
+				Type[] types;
+				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+				found = types.FirstOrDefault(t => t.FullName == inName) ?? types.FirstOrDefault(t => t.Name == inName && !t.IsGenericTypeDefinition);
+				if (found != null) break;
+			}
+			return _Types[inName] = found;
+		}
+
+		static bool IsEngineBase(Type t)
+		{
+			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
+		}
+
+		static IEnumerable<FieldInfo> Fields(Type inType, bool inSerializedOnly)
+		{
+			for (Type t = inType; t != null && !IsEngineBase(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!inSerializedOnly || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly))
+						yield return f;
+		}
+
+		static FieldInfo FindField(Type inType, string inName) { return Fields(inType, false).FirstOrDefault(f => f.Name == inName); }
+
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t != typeof(string) && (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
+		static bool IsEngineType(Type t) => t.Namespace == "UnityEngine";
+
+		internal static void Fill(object inTarget, int inDepth) { Fill(inTarget, inDepth, 0); }
+
+		static void Fill(object inTarget, int inDepth, int inClassDepth)
+		{
+			if (inClassDepth > MaxClassDepth) return;
+			foreach (FieldInfo f in Fields(inTarget.GetType(), true))
+			{
+				object value = f.GetValue(inTarget);
+				if (value == null) value = Default(f.FieldType, f.Name, inDepth, inClassDepth);
+				else if (IsSerializableClass(f.FieldType) && !IsEngineType(f.FieldType)) Fill(value, inDepth, inClassDepth + 1);
+				if (value != null) f.SetValue(inTarget, value);
+			}
+		}
+
+		static object Default(Type t, string inName, int inDepth, int inClassDepth)
+		{
+			if (t == typeof(string)) return "";
+			if (t == typeof(GUIStyle)) return new GUIStyle { name = inName };
+			if (t == typeof(GUIContent)) return new GUIContent();
+			if (t == typeof(AnimationCurve)) return AnimationCurve.Linear(0, 0, 1, 1);
+			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+			{
+				if (inDepth >= MaxReferenceDepth || t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+				var container = new GameObject(inName + " Container");
+				var go = new GameObject(inName);
+				go.transform.SetParent(container.transform, false);
+				if (t == typeof(GameObject)) return go;
+				Component c = go.AddComponentSilently(t, inDepth + 1);
+				if (c is MonoBehaviour mb) mb.RefreshState(go.activeInHierarchy);
+				return c;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(t))
+			{
+				if (t.IsAbstract || inDepth >= MaxReferenceDepth) return null;
+				var so = Resources.Load(t.Name, t, inDepth + 1) ?? (ScriptableObject)Activator.CreateInstance(t, true);
+				if (so.name == "")
+				{
+					so.name = inName;
+					Fill(so, inDepth + 1);
+					Messages.Send(so, "Awake");
+					Messages.Send(so, "OnEnable");
+				}
+				return so;
+			}
+			if (typeof(Object).IsAssignableFrom(t))
+			{
+				if (t.IsAbstract) return null;
+				var placeholder = (Object)Activator.CreateInstance(t, true);
+				placeholder.name = inName;
+				return placeholder;
+			}
+			if (IsSerializableClass(t) && inClassDepth < MaxClassDepth)
+			{
+				object o = Activator.CreateInstance(t, true);
+				if (!IsEngineType(t)) Fill(o, inDepth, inClassDepth + 1);
+				return o;
+			}
+			return null;
+		}
+
+		internal static object Read(JsonElement e, Type t, object inExisting, string inName, int inDepth)
+		{
+			if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+			Type underlying = Nullable.GetUnderlyingType(t);
+			if (underlying != null) t = underlying;
+			if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+			if (t.IsEnum)
+				return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt64());
+			if (t == typeof(bool)) return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.GetBoolean();
+			if (t.IsPrimitive || t == typeof(decimal))
+			{
+				double d = e.ValueKind == JsonValueKind.String ? double.Parse(e.GetString(), CultureInfo.InvariantCulture) : e.GetDouble();
+				return Convert.ChangeType(d, t, CultureInfo.InvariantCulture);
+			}
+			if (t.IsArray)
+			{
+				Type elem = t.GetElementType();
+				var items = e.EnumerateArray().Select(x => Read(x, elem, null, inName, inDepth)).ToArray();
+				Array array = Array.CreateInstance(elem, items.Length);
+				for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+				return array;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var list = (IList)Activator.CreateInstance(t);
+				foreach (JsonElement x in e.EnumerateArray()) list.Add(Read(x, t.GetGenericArguments()[0], null, inName, inDepth));
+				return list;
+			}
+			if (t == typeof(AnimationCurve))
+				return new AnimationCurve(e.EnumerateArray().Select(k => (Keyframe)Read(k, typeof(Keyframe), null, inName, inDepth)).ToArray());
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) return ReadPrefab(e, t, inName, inDepth);
+			if (typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String)
+			{
+				var asset = (Object)Activator.CreateInstance(t, true);
+				asset.name = e.GetString();
+				return asset;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String) return Resources.Load(e.GetString(), t, inDepth + 1);
+
+			object target = inExisting ?? Activator.CreateInstance(t, true);
+			if (inExisting == null && ((IsSerializableClass(t) && !IsEngineType(t)) || target is ScriptableObject)) Fill(target, inDepth);
+			Populate(target, e, inDepth);
+			return target;
+		}
+
+		static void Populate(object ioTarget, JsonElement e, int inDepth)
+		{
+			Type t = ioTarget.GetType();
+			foreach (JsonProperty p in e.EnumerateObject())
+			{
+				FieldInfo f = FindField(t, p.Name);
+				if (f != null) f.SetValue(ioTarget, Read(p.Value, f.FieldType, f.FieldType.IsValueType ? null : f.GetValue(ioTarget), p.Name, inDepth));
+				else if (t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is PropertyInfo prop && prop.CanWrite)
+					prop.SetValue(ioTarget, Read(p.Value, prop.PropertyType, null, p.Name, inDepth));
+			}
+		}
+
+		static object ReadPrefab(JsonElement e, Type t, string inName, int inDepth)
+		{
+			var go = new GameObject(inName) { _IsPrefab = true };
+			EngineHost._Objects.RemoveAll(o => ReferenceEquals(o, go));
+			if (e.ValueKind == JsonValueKind.String) go.name = e.GetString();
+			else
+			{
+				if (e.TryGetProperty("name", out JsonElement n)) go.name = n.GetString();
+				if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
+				if (e.TryGetProperty("components", out JsonElement comps))
+					foreach (JsonElement c in comps.EnumerateArray())
+					{
+						string typeName = c.ValueKind == JsonValueKind.String ? c.GetString() : c.GetProperty("type").GetString();
+						Type ct = FindType(typeName) ?? throw new ArgumentException("Unknown component type " + typeName);
+						Component comp = go.GetComponent(ct) ?? go.AddComponentSilently(ct, inDepth + 1);
+						if (c.ValueKind == JsonValueKind.Object) Populate(comp, c, inDepth + 1);
+					}
+			}
+			if (t == typeof(GameObject)) return go;
+			return go.GetComponent(t) ?? go.AddComponentSilently(t, inDepth + 1);
+		}
+	}
+
+	static class Cloner
+	{
+		internal static GameObject Clone(GameObject inSource)
+		{
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject clone = Build(inSource, null, map);
+			clone.name = inSource.name + "(Clone)";
+			foreach (var pair in map.ToArray())
+				if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map);
+			clone.Refresh();
+			return clone;
+		}
+
+		static GameObject Build(GameObject inSource, Transform inParent, Dictionary<object, object> ioMap)
+		{
+			var go = new GameObject(inSource.name) { tag = inSource.tag, layer = inSource.layer, _ActiveSelf = inSource._ActiveSelf };
+			ioMap[inSource] = go;
+			Transform st = inSource.transform, t = go.transform;
+			ioMap[st] = t;
+			t._Parent = inParent;
+			inParent?._Children.Add(t);
+			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
+			foreach (Component c in inSource._Components)
+				if (c && !(c is Transform)) ioMap[c] = go.AddComponentSilently(c.GetType(), -1);
+			foreach (Behaviour b in inSource._Components.OfType<Behaviour>().Where(b => b)) ((Behaviour)ioMap[b]).SetEnabledSilently(b.enabled);
+			foreach (Transform child in st._Children) Build(child.gameObject, t, ioMap);
+			return go;
+		}
+
+		// Serialized data (values, serializable classes, lists, arrays) is copied deeply, references into the
+		// copied hierarchy are remapped, and other objects (dictionaries, delegates) keep the copy's own.
+		internal static object CopyFields(object inSource, object inTarget, Dictionary<object, object> inMap, int inDepth = 0)
+		{
+			for (Type t = inSource.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (TryCopy(f.GetValue(inSource), inMap, inDepth, out object value)) f.SetValue(inTarget, value);
+			return inTarget;
+		}
+
+		static bool TryCopy(object inValue, Dictionary<object, object> inMap, int inDepth, out object outValue)
+		{
+			outValue = inValue;
+			if (inValue == null || inValue is string || inValue.GetType().IsValueType) return true;
+			if (inValue is Object) { if (inMap != null && inMap.TryGetValue(inValue, out object mapped)) outValue = mapped; return true; }
+			Type t = inValue.GetType();
+			if (inDepth > 7) return false;
+			if (inValue is Array array)
+			{
+				Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
+				for (int i = 0; i < array.Length; i++) if (TryCopy(array.GetValue(i), inMap, inDepth + 1, out object v)) copy.SetValue(v, i);
+				outValue = copy;
+			}
+			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var list = (IList)Activator.CreateInstance(t);
+				foreach (object item in (IList)inValue) list.Add(TryCopy(item, inMap, inDepth + 1, out object v) ? v : null);
+				outValue = list;
+			}
+			else if (t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true)
+				outValue = CopyFields(inValue, Activator.CreateInstance(t, true), inMap, inDepth + 1);
+			else return false;
+			return true;
+		}
+	}
+}
