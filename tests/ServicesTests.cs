@@ -404,8 +404,9 @@ public class ServicesTests
         Assert.Equal(25, Tokens);
 
         InAppStore.Prices["GoldSack"] = "$0.99";
-        IAPManager.Instance.RefreshProductData(() => _Results.Add(store.GetFormattedPrice("GoldSack")));
-        Assert.Equal("$0.99", _Results.Last());
+        IAPManager.Instance.RefreshProductData(ItemManager.Instance.UpdatePricesOfIAPs);
+        Assert.Equal("$0.99", Item("GoldSack").FormattedRealMoneyPrice);
+        Assert.Null(Item("TokenPile").FormattedRealMoneyPrice);
     }
 
     [Fact]
