@@ -15,7 +15,10 @@ public static class Scenes
 			GameObject mannequin = new GameObject("PlayerMannequin") { tag = "PlayerMannequin" };
 			mannequin.AddComponent<PlayerMannequin>();
 			new GameObject("Intro").AddComponent<Intro>();
-			MenuManager.CreateMenuObject("MainMenu", typeof(MainMenu));
+			if (inNGUI)
+				MenuManager.CreateMenuObject("NGUIMainMenu", typeof(NGUIMainMenu)).transform.parent = NGUIRoot.Instance.RootTransform;
+			else
+				MenuManager.CreateMenuObject("MainMenu", typeof(MainMenu));
 		}
 		else
 		{
@@ -29,9 +32,11 @@ public static class Scenes
 		MenuManager.Instance.PushMenu(inMenuName, MenuTransitionType.None);
 	}
 
+	// The newest NGUI popup or message covers the menus.
 	public static object TopMenu()
 	{
-		return MenuManager.Instance.TopMenu;
+		Component popup = Object.FindObjectsOfType<Component>().LastOrDefault(c => c is NGUIPopupMenu || c is NGUIPostUpdateMessage);
+		return popup != null ? popup : MenuManager.Instance.TopMenu;
 	}
 
 	public static IEnumerable<string> Describe()
@@ -50,6 +55,11 @@ public static class Scenes
 		if (mannequin != null && mannequin.WornItems.Count > 0)
 		{
 			yield return "mannequin: wearing " + string.Join(", ", mannequin.WornItems.Select(item => item.Name));
+		}
+		foreach (UIWidget widget in Object.FindObjectsOfType<UIWidget>().Where(w => w.enabled && (w is UISprite || (w is UILabel l && l.text != ""))))
+		{
+			UILabel label = widget as UILabel;
+			yield return label != null ? "label " + widget.name + " \"" + label.text + "\"" : "sprite " + widget.name + " " + ((UISprite)widget).spriteName;
 		}
 	}
 }

@@ -126,7 +126,7 @@ public class PlayerDataTests
         int changes = 0;
         data.PlayerBank.OnCurrencyChange += () => changes++;
 
-        data.HandleWatchedVideoForToken();
+        ItemManager.Instance.HandleSpecialRequirementItemObtained("GiftOfLove", 1);
         Assert.Equal(1, changes);
         Assert.Equal(ItemManager.Instance.GetItemByID("GiftOfLove").TokenBonusOnPurchase, data.ResurrectionTokenCount);
 

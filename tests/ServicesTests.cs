@@ -395,11 +395,13 @@ public class ServicesTests
         IAPManager store = PlatformServices.Instance.IAPManager;
         store.OnIAPComplete += e => _Results.Add("told " + e);
         store.Purchase("TokenPile", 1, e => _Results.Add(e));
+        EngineHost.RunFor(0.1f);
         Assert.Equal(new object[] { IAPManager.Error.Failed, "told Failed" }, _Results);
         Assert.Equal(0, Tokens);
 
         InAppStore.Pay = (id, count) => id == "TokenPile";
         store.Purchase("TokenPile", 1, e => _Results.Add(e));
+        EngineHost.RunFor(0.1f);
         Assert.Equal(IAPManager.Error.Success, _Results[2]);
         Assert.Equal(25, Tokens);
 

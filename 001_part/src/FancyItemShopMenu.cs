@@ -566,7 +566,7 @@ public class FancyItemShopMenu : BaseMenu {
 				{
 					DoLockedItemButtonGUI(itemLockFlags);
 				}
-				else if (_CurrentItem.SpecialRequirement == ItemSpecialRequirement.None)
+				else if (_CurrentItem.SpecialRequirement == SpecialRequirement.None)
 				{
 					if (_ItemSlotInfo.PrimaryAttribute != null)
 					{

@@ -36,8 +36,17 @@ public class Intro : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The NGUI main menu waits for the intro to start its music and its session-start messages.
+	/// </summary>
 	private void HandleIntroFinished()
 	{
 		HasPlayedIntro = true;
+		NGUIMainMenu mainMenu = FindObjectOfType<NGUIMainMenu>();
+		if (mainMenu != null)
+		{
+			mainMenu.StartMusic();
+			mainMenu.ShowMessageUponInitialBoot();
+		}
 	}
 }

@@ -12,6 +12,8 @@ public class ItemData
     public float PrimaryAttributeValue;
     public int RequiredPlayerLevel;
     public bool DoesRequirePreviousItem;
+    // Not sold yet, until the item is unlocked.
+    public bool IsNotForSale;
     public SpecialRequirement SpecialRequirement;
     public int CoinBonusOnPurchase;
     public int TokenBonusOnPurchase;

@@ -1,3 +1,4 @@
+global using ItemPurchaseStatus = ItemStatus;
 /// <summary>
 /// Ordered: values below Owned are not yet owned.
 /// </summary>

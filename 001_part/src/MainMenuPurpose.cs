@@ -1,4 +1,6 @@
 public enum MainMenuPurpose
 {
-    MainMenu
+    MainMenu,
+    Shop,
+    Share
 }

@@ -125,6 +125,19 @@ public class MenuManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Pops, and turns the scene camera a covered menu turned off back on when asked.
+	/// </summary>
+	public BaseMenu PopMenu(MenuTransitionType inTransitionType, bool inShouldReenableCamera)
+	{
+		BaseMenu menu = PopMenu(inTransitionType);
+		if (inShouldReenableCamera)
+		{
+			ReenableCamera();
+		}
+		return menu;
+	}
+
+	/// <summary>
 	/// Returns the menu rebuilt below, before its Start has run, or null when the stack was empty.
 	/// </summary>
 	public BaseMenu PopMenu(MenuTransitionType inTransitionType, float inTransitionTime)

@@ -288,7 +288,7 @@ public class NGUIMainMenu : BaseMenu
 					ShowMessageFirstTimePostUpdate();
 					
 					// Granted or any higher status counts as owning HDSpecial.
-					if (PersistentPlayerData.Instance.GetItemStatus("HDSpecial") >= ItemPurchaseStatus.Granted)
+					if (PersistentPlayerData.Instance.GetItemStatus("HDSpecial") >= ItemPurchaseStatus.Owned)
 					{
 						PersistentPlayerData.Instance.ShowWelcomeBackShopTutorial = true;
 					}

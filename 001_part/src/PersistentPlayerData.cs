@@ -68,6 +68,14 @@ public class PersistentPlayerData
         get { return Path.Combine(Application.persistentDataPath, _FileName); }
     }
 
+    /// <summary>
+    /// Drops the data in memory; the next Instance reads the file again.
+    /// </summary>
+    public static void Reload()
+    {
+        _Instance = null;
+    }
+
     public bool IsGenuine { get; private set; }
 
     public PlayerBank PlayerBank { get { return _PlayerBank; } }
@@ -110,6 +118,8 @@ public class PersistentPlayerData
     public string LastVersionPlayed { get; set; }
     public int HighScore { get; set; }
     public int LeaderboardRank { get; private set; }
+    public int VideosWatchedForGold { get; private set; }
+    public int VideosWatchedForToken { get; private set; }
 
     public string FacebookId { get; private set; }
     public string FacebookName { get; private set; }
@@ -223,6 +233,8 @@ public class PersistentPlayerData
         json["LastVersionPlayed"] = LastVersionPlayed;
         json["HighScore"] = new JSONData(HighScore);
         json["LeaderboardRank"] = new JSONData(LeaderboardRank);
+        json["VideosWatchedForGold"] = new JSONData(VideosWatchedForGold);
+        json["VideosWatchedForToken"] = new JSONData(VideosWatchedForToken);
         json["FacebookId"] = FacebookId;
         json["FacebookName"] = FacebookName;
         json["FacebookFirstName"] = FacebookFirstName;
@@ -285,35 +297,17 @@ public class PersistentPlayerData
         HasResurrected = true;
     }
 
+    /// <summary>
+    /// Counts a video watched for gold (saved with the rest); Ads pays the video's item itself.
+    /// </summary>
     public void HandleWatchedVideoForGold()
     {
-        ItemData item = GetVideoItem(true);
-        if (item != null)
-        {
-            AddCoins(item.CoinBonusOnPurchase);
-        }
+        VideosWatchedForGold++;
     }
 
     public void HandleWatchedVideoForToken()
     {
-        ItemData item = GetVideoItem(false);
-        if (item != null)
-        {
-            _PlayerBank.AddCurrency(CurrencyType.Rez, item.TokenBonusOnPurchase);
-        }
-    }
-
-    private ItemData GetVideoItem(bool inForGold)
-    {
-        foreach (ItemData item in GetAllItems())
-        {
-            if (item.SpecialRequirement == SpecialRequirement.VideoAd &&
-                (inForGold ? item.CoinBonusOnPurchase : item.TokenBonusOnPurchase) > 0)
-            {
-                return item;
-            }
-        }
-        return null;
+        VideosWatchedForToken++;
     }
     #endregion
 
@@ -358,8 +352,8 @@ public class PersistentPlayerData
 
     #region Items
     /// <summary>
-    /// An item never set is Locked while its required level is above the player's, else ForSale;
-    /// an unknown id is Hidden.
+    /// An item never set is NotForSale when its data says so, Locked while its required level is
+    /// above the player's, else ForSale; an unknown id is Hidden.
     /// </summary>
     public ItemStatus GetItemStatus(string inItemID)
     {
@@ -372,6 +366,10 @@ public class PersistentPlayerData
         if (item == null)
         {
             return ItemStatus.Hidden;
+        }
+        if (item.IsNotForSale)
+        {
+            return ItemStatus.NotForSale;
         }
         return item.RequiredPlayerLevel > PlayerLevelNum ? ItemStatus.Locked : ItemStatus.ForSale;
     }

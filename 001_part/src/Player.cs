@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Player : MonoBehaviour
@@ -17,6 +18,18 @@ public class Player : MonoBehaviour
     public int CoinCount { get; set; }
 
     public float Score { get; set; }
+
+    // This run's figures, shown on the wrap-up menu.
+    public float Distance { get; set; }
+
+    public int KillCount { get; set; }
+
+    public int AxeThrowCount { get; set; }
+
+    /// <summary>
+    /// Names of the stickers earned this run.
+    /// </summary>
+    public List<string> Stickers = new List<string>();
 
     /// <summary>
     /// 1 token for the first resurrection of a game, doubling with each one after.

@@ -38,6 +38,10 @@ public class SharedUI : MonoBehaviour
 
 	public AudioClip ShopMusic;
 
+	public AudioClip TutorialWrongButtonClip;
+
+	public Material DesaturatedMaterial;
+
 	public PopupDialog PopupDialog = new PopupDialog();
 
 	public InstantPurchase InstantPurchase = new InstantPurchase();
@@ -53,6 +57,10 @@ public class SharedUI : MonoBehaviour
 	public MissionDisplay MissionDisplay = new MissionDisplay();
 
 	public PlayerGoldAndLevelDisplay PlayerGoldAndLevelDisplay = new PlayerGoldAndLevelDisplay();
+
+	public DailyMissionDisplay DailyMissionDisplay = new DailyMissionDisplay();
+
+	public SkipMissionDialog SkipMissionDialog = new SkipMissionDialog();
 
 	/// <summary>
 	/// 0 to 1 with an overshoot near the end, for panels sliding into place.
@@ -95,6 +103,14 @@ public class SharedUI : MonoBehaviour
 
 	public void EnsureLoaded()
 	{
+	}
+
+	/// <summary>
+	/// A new renderer of that name, for a menu to show an item in; the menu destroys it.
+	/// </summary>
+	public OffscreenItemRendering CreateOffscreenItemRenderer(string inName)
+	{
+		return new GameObject(inName).AddComponent<OffscreenItemRendering>();
 	}
 
 	#region Drawing
@@ -239,6 +255,131 @@ public class SharedUI : MonoBehaviour
 			ItemManager.Instance.HandleSpecialRequirementItemObtained(inItem.IDString, inInviteCount);
 			PopupDialog.ShowWithHeader(LM.Localize("Thanks!"), string.Format(LM.Localize("You invited {0} friends!"), inInviteCount), "Okay");
 		}
+	}
+	#endregion
+
+	#region NGUI
+	private NGUIPopupMenu _NGUIComboPurchasePopup;
+
+	/// <summary>
+	/// The prefab NGUIRoot.Instance copies when the scene has no root.
+	/// </summary>
+	public NGUIRoot NGUIRoot
+	{
+		get { return Resources.Load("NGUIRoot", typeof(NGUIRoot)) as NGUIRoot; }
+	}
+
+	public bool IsShowingInstantComboPurchase
+	{
+		get { return _NGUIComboPurchasePopup; }
+	}
+
+	public NGUIPopupMenu ShowNGUIPopupDialog(string inHeader, string inPrompt, string inOption0, NGUIPopupMenu.HandleOptionDelegate inHandleOption = null)
+	{
+		return ShowNGUIPopupDialog(new PopupParams { Header = inHeader, Prompt = inPrompt, Option0 = inOption0 }, inHandleOption, null, null);
+	}
+
+	/// <summary>
+	/// A new popup under inParent, or under the NGUI root when none is given.
+	/// </summary>
+	public NGUIPopupMenu ShowNGUIPopupDialog(PopupParams inPopupParams, NGUIPopupMenu.HandleOptionDelegate inHandleOption, Action inClosedAction, Transform inParent)
+	{
+		NGUIPopupMenu popup = CreateNGUIObject<NGUIPopupMenu>(inParent);
+		popup.Show(inPopupParams, inHandleOption, inClosedAction);
+		return popup;
+	}
+
+	public void ShowNGUIPostUpdateMessage()
+	{
+		CreateNGUIObject<NGUIPostUpdateMessage>(null).Show();
+	}
+
+	public void ShowNGUIInfoPane()
+	{
+		ShowNGUIPopupDialog(LM.Localize("About"), LM.Localize("Version") + " " + VersionInfo.Instance.Version, "Okay");
+	}
+
+	public void ShowNGUIInstantComboPurchase()
+	{
+		_NGUIComboPurchasePopup = ShowNGUIPurchaseOffer(LM.Localize("Special Offer!"), ItemManager.Instance.GetItemByID(ComboOfferItemID), delegate {
+			PersistentPlayerData.Instance.HasPurchasedIntroComboPack = true;
+		}, null, null);
+	}
+
+	/// <summary>
+	/// Offers the currency's first store pack when purchases are allowed; otherwise inOnClosed runs
+	/// at once. inOnClosed runs when the offer closes.
+	/// </summary>
+	public void ShowBuyCurrencyPopupIfAllowed(CurrencyType inCurrencyType, Transform inParent, Action inOnClosed)
+	{
+		ItemData pack = inCurrencyType != CurrencyType.Rez ? null
+			: ItemManager.Instance.GetItemsForSlot(ItemSlotType.ResurrectionToken).Find(item => item.SpecialRequirement == SpecialRequirement.RealMoney);
+		if (TuningVariables.Instance.IsIAPAllowed && pack != null)
+		{
+			ShowNGUIPurchaseOffer(LM.Localize("Not Enough Tokens!"), pack, null, inOnClosed, inParent);
+		}
+		else if (inOnClosed != null)
+		{
+			inOnClosed();
+		}
+	}
+
+	public void NGUIPromptToConnectToFacebook()
+	{
+		PopupParams popupParams = new PopupParams { Header = LM.Localize("Facebook Connect"), Prompt = LM.Localize("Connect with Facebook to compete against your friends and see their high scores!"), Option0 = "Not Yet", Option1 = "Yes!" };
+		ShowNGUIPopupDialog(popupParams, delegate(int inOption, NGUIPopupMenu inPopupMenu) {
+			if (inOption == 1)
+			{
+				NORVEVOFacebookManager.Instance.LoginWithPermissions(NORVEVOFacebookManager.DesiredReadPermissions, NORVEVOFacebookManager.DesiredPostPermissions, HandleFacebookConnected,
+					inError => ShowNGUIPopupDialog(LM.Localize("Facebook Connect"), LM.Localize("Could not connect to Facebook.") + "\n" + inError, "Okay"));
+			}
+		}, null, null);
+	}
+
+	/// <summary>
+	/// Asian glyphs print wider, so their labels take a smaller font.
+	/// </summary>
+	public void AdjustUILabelForAsian(UILabel inLabel, float inScale)
+	{
+		inLabel.fontSize = Mathf.RoundToInt(inLabel.fontSize * inScale);
+	}
+
+	public ClickBlocker ShowClickBlocker(Transform inRoot, ClickBlocker.Reason inReason)
+	{
+		GameObject blockerObject = new GameObject("ClickBlocker");
+		blockerObject.transform.parent = inRoot;
+		ClickBlocker blocker = blockerObject.AddComponent<ClickBlocker>();
+		blocker.BlockReason = inReason;
+		return blocker;
+	}
+
+	// Buy sends inItem to the store and runs inOnBuy; without the store's price it says the store
+	// can't be reached.
+	private NGUIPopupMenu ShowNGUIPurchaseOffer(string inHeader, ItemData inItem, Action inOnBuy, Action inClosedAction, Transform inParent)
+	{
+		PopupParams popupParams = new PopupParams { Header = inHeader, Prompt = inItem.Name + "\n" + inItem.FormattedRealMoneyPrice, Option0 = "No", Option1 = "Buy" };
+		return ShowNGUIPopupDialog(popupParams, delegate(int inOption, NGUIPopupMenu inPopupMenu) {
+			if (inOption == 1 && string.IsNullOrEmpty(inItem.FormattedRealMoneyPrice))
+			{
+				ShowNGUIPopupDialog(LM.Localize("No Internet Connection!"), LM.Localize("You must be connected to the internet to make in app purchases"), "Okay");
+			}
+			else if (inOption == 1)
+			{
+				IAPManager.Instance.Purchase(inItem.IDString, 1, null);
+				if (inOnBuy != null)
+				{
+					inOnBuy();
+				}
+			}
+		}, inClosedAction, inParent);
+	}
+
+	// A copy of the prefab Resources/<T> under inParent, or under the NGUI root.
+	private T CreateNGUIObject<T>(Transform inParent) where T : Component
+	{
+		T created = (T)Instantiate(Resources.Load(typeof(T).Name, typeof(T)));
+		created.transform.parent = inParent != null ? inParent : global::NGUIRoot.Instance.RootTransform;
+		return created;
 	}
 	#endregion
 }

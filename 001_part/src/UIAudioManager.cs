@@ -11,6 +11,10 @@ public class UIAudioManager : MonoBehaviour
 
 	private AudioSource _UISource;
 
+	private float _FadeTarget;
+
+	private float _FadeSpeed;
+
 	public static UIAudioManager Instance
 	{
 		get
@@ -37,11 +41,39 @@ public class UIAudioManager : MonoBehaviour
 	/// </summary>
 	public void PlayMusic(AudioClip inClip, float inVolume)
 	{
+		_FadeSpeed = 0.0f;
 		_MusicSource.volume = inVolume;
 		if (_MusicSource.clip != inClip || !_MusicSource.isPlaying)
 		{
 			_MusicSource.clip = inClip;
 			_MusicSource.Play();
+		}
+	}
+
+	/// <summary>
+	/// As PlayMusic, but a clip that starts fades in over inFadeTime seconds.
+	/// </summary>
+	public void PlayMusic(AudioClip inClip, float inVolume, float inFadeTime)
+	{
+		bool isStarting = _MusicSource.clip != inClip || !_MusicSource.isPlaying;
+		PlayMusic(inClip, inVolume);
+		if (isStarting && inFadeTime > 0.0f)
+		{
+			_MusicSource.volume = 0.0f;
+			_FadeTarget = inVolume;
+			_FadeSpeed = inVolume / inFadeTime;
+		}
+	}
+
+	private void Update()
+	{
+		if (_FadeSpeed > 0.0f)
+		{
+			_MusicSource.volume = Mathf.Min(_FadeTarget, _MusicSource.volume + _FadeSpeed * Time.deltaTime);
+			if (_MusicSource.volume >= _FadeTarget)
+			{
+				_FadeSpeed = 0.0f;
+			}
 		}
 	}
 

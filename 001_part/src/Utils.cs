@@ -26,4 +26,54 @@ public static class Utils
         Directory.CreateDirectory(Path.GetDirectoryName(inPath));
         File.WriteAllBytes(inPath, inBytes);
     }
+
+    /// <summary>
+    /// -1, 0 or 1 as inVersionA is older than, the same as or newer than inVersionB, number by
+    /// number ("1.10" is newer than "1.9"). A missing or empty number counts as 0, so a new
+    /// player's empty version is older than any.
+    /// </summary>
+    public static int CompareVersions(string inVersionA, string inVersionB)
+    {
+        string[] a = (inVersionA ?? string.Empty).Split('.');
+        string[] b = (inVersionB ?? string.Empty).Split('.');
+        for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
+        {
+            int numberA, numberB;
+            int.TryParse(i < a.Length ? a[i] : null, out numberA);
+            int.TryParse(i < b.Length ? b[i] : null, out numberB);
+            if (numberA != numberB)
+            {
+                return numberA < numberB ? -1 : 1;
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// The daily login bonus is due on the first session of a new UTC day.
+    /// </summary>
+    public static bool IsEligibleForDailyLoginBonus()
+    {
+        return PersistentPlayerData.Instance.LastDayPlayed != DateTime.UtcNow.DayOfYear;
+    }
+
+    /// <summary>
+    /// The device's clock may be trusted for the bonus only when the time server has answered and
+    /// the clock is within an hour of it.
+    /// </summary>
+    public static bool IsClockCloseEnoughForDailyLoginBonus()
+    {
+        AuthenticTimeKeeper timeKeeper = AuthenticTimeKeeper.Instance;
+        return timeKeeper.HasAuthenticTime && Math.Abs((DateTime.UtcNow - timeKeeper.AuthenticTime).TotalHours) <= 1.0;
+    }
+
+    /// <summary>
+    /// The time left until the next UTC midnight, as "h:mm:ss".
+    /// </summary>
+    public static string GetTimeUntilTomorrow()
+    {
+        DateTime now = DateTime.UtcNow;
+        TimeSpan left = now.Date.AddDays(1) - now;
+        return string.Format("{0}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
+    }
 }

@@ -99,6 +99,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		Keyframe[] _Keys;
+		public AnimationCurve() : this(new Keyframe[0]) { }
 		public AnimationCurve(params Keyframe[] inKeys) { keys = inKeys; }
 		public Keyframe[] keys
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources (JSON files beside the program) and WWW's URL helpers.
+// Stand-in for Unity's Resources (JSON files beside the program) and WWW (offline unless a test answers through WWW.Service).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +39,21 @@ namespace UnityEngine
 
 	public class WWW
 	{
+		/// <summary>Plays the web: gets each request's URL and gives the answer's text; null (the default: offline) is no answer.</summary>
+		public static Func<string, string> Service;
+
+		public WWW(string inURL)
+		{
+			url = inURL;
+			text = Service == null ? null : Service(inURL);
+			error = text == null ? "Network unreachable" : null;
+		}
+
+		public string url { get; private set; }
+		public string text { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return true; } }
+
 		public static string UnEscapeURL(string inText) { return System.Net.WebUtility.UrlDecode(inText); }
 		public static string EscapeURL(string inText) { return System.Net.WebUtility.UrlEncode(inText); }
 	}

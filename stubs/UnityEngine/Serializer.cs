@@ -13,6 +13,16 @@ namespace UnityEngine
 	{
 		const int MaxReferenceDepth = 3, MaxClassDepth = 7;
 		static readonly Dictionary<string, Type> _Types = new Dictionary<string, Type>();
+		[ThreadStatic] static Transform _PrefabRoot;
+
+		// A new object under inParent; while a prefab is read, its objects are the prefab's (cloned with it), not the scene's.
+		static GameObject NewObject(string inName, Transform inParent)
+		{
+			var go = new GameObject(inName);
+			if (_PrefabRoot != null) EngineHost._Objects.RemoveAll(o => ReferenceEquals(o, go));
+			if (inParent != null) go.transform.SetParent(inParent, false);
+			return go;
+		}
 
 		internal static Type FindType(string inName)
 		{
@@ -61,6 +71,8 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(inTarget.GetType(), true))
 			{
 				object value = f.GetValue(inTarget);
+				// No one sets an object into a field hidden from the inspector: the code does.
+				if (value == null && f.IsDefined(typeof(HideInInspector), false) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
 				if (value == null) value = Default(f.FieldType, f.Name, inDepth, inClassDepth);
 				else if (IsSerializableClass(f.FieldType) && !IsEngineType(f.FieldType)) Fill(value, inDepth, inClassDepth + 1);
 				if (value != null) f.SetValue(inTarget, value);
@@ -78,9 +90,8 @@ namespace UnityEngine
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				if (inDepth >= MaxReferenceDepth || t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-				var container = new GameObject(inName + " Container");
-				var go = new GameObject(inName);
-				go.transform.SetParent(container.transform, false);
+				var container = NewObject(inName + " Container", _PrefabRoot);
+				var go = NewObject(inName, container.transform);
 				if (t == typeof(GameObject)) return go;
 				Component c = go.AddComponentSilently(t, inDepth + 1);
 				if (c is MonoBehaviour mb) mb.RefreshState(go.activeInHierarchy);
@@ -166,7 +177,14 @@ namespace UnityEngine
 			foreach (JsonProperty p in e.EnumerateObject())
 			{
 				FieldInfo f = FindField(t, p.Name);
-				if (f != null) f.SetValue(ioTarget, Read(p.Value, f.FieldType, f.FieldType.IsValueType ? null : f.GetValue(ioTarget), p.Name, inDepth));
+				if (f != null)
+				{
+					object old = f.GetValue(ioTarget);
+					f.SetValue(ioTarget, Read(p.Value, f.FieldType, f.FieldType.IsValueType ? null : old, p.Name, inDepth));
+					GameObject filled = old as GameObject ?? (old as Component)?.gameObject;
+					if (_PrefabRoot != null && filled != null && filled.transform.parent != null && !ReferenceEquals(old, f.GetValue(ioTarget)))
+						EngineHost.DestroyNow(filled.transform.parent.gameObject); // the object filled in for the field, with its container
+				}
 				else if (t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is PropertyInfo prop && prop.CanWrite)
 					prop.SetValue(ioTarget, Read(p.Value, prop.PropertyType, null, p.Name, inDepth));
 			}
@@ -174,13 +192,37 @@ namespace UnityEngine
 
 		static object ReadPrefab(JsonElement e, Type t, string inName, int inDepth)
 		{
-			var go = new GameObject(inName) { _IsPrefab = true };
+			Transform outer = _PrefabRoot, parent = outer;
+			if (outer != null && e.ValueKind == JsonValueKind.Object && e.TryGetProperty("parent", out JsonElement p)) parent = FindInPrefab(outer, p.GetString()) ?? outer;
+			var go = outer != null ? NewObject(inName, NewObject(inName + " Container", parent).transform) : new GameObject(inName) { _IsPrefab = true };
 			EngineHost._Objects.RemoveAll(o => ReferenceEquals(o, go));
+			_PrefabRoot = outer ?? go.transform;
+			try
+			{
+				ReadPrefabObject(e, go, inDepth);
+				if (t == typeof(GameObject)) return go;
+				return go.GetComponent(t) ?? go.AddComponentSilently(t, inDepth + 1);
+			}
+			finally { _PrefabRoot = outer; }
+		}
+
+		// An object of the prefab by name: a field object's JSON may name, as "parent", one read before it to sit inside.
+		static Transform FindInPrefab(Transform inRoot, string inName)
+		{
+			if (inRoot.name == inName) return inRoot;
+			foreach (Transform child in inRoot._Children)
+				if (FindInPrefab(child, inName) is Transform found) return found;
+			return null;
+		}
+
+		static void ReadPrefabObject(JsonElement e, GameObject go, int inDepth)
+		{
 			if (e.ValueKind == JsonValueKind.String) go.name = e.GetString();
 			else
 			{
 				if (e.TryGetProperty("name", out JsonElement n)) go.name = n.GetString();
 				if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
+				if (e.TryGetProperty("active", out JsonElement active)) go._ActiveSelf = active.GetBoolean();
 				if (e.TryGetProperty("components", out JsonElement comps))
 					foreach (JsonElement c in comps.EnumerateArray())
 					{
@@ -190,8 +232,6 @@ namespace UnityEngine
 						if (c.ValueKind == JsonValueKind.Object) Populate(comp, c, inDepth + 1);
 					}
 			}
-			if (t == typeof(GameObject)) return go;
-			return go.GetComponent(t) ?? go.AddComponentSilently(t, inDepth + 1);
 		}
 	}
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which set of main menu buttons shows.
+/// </summary>
+public enum MainMenuDisplayStyle
+{
+    FirstTimeWithFacebook,
+    FirstTimeWithoutFacebook,
+    NotFirstTime
+}
