@@ -287,7 +287,7 @@ public class NGUIMainMenu : BaseMenu
 				{
 					ShowMessageFirstTimePostUpdate();
 					
-					// Granted or any higher status counts as owning HDSpecial.
+					// Owned or any higher status counts as owning HDSpecial.
 					if (PersistentPlayerData.Instance.GetItemStatus("HDSpecial") >= ItemPurchaseStatus.Owned)
 					{
 						PersistentPlayerData.Instance.ShowWelcomeBackShopTutorial = true;

@@ -357,7 +357,7 @@ public class SharedUI : MonoBehaviour
 	// can't be reached.
 	private NGUIPopupMenu ShowNGUIPurchaseOffer(string inHeader, ItemData inItem, Action inOnBuy, Action inClosedAction, Transform inParent)
 	{
-		PopupParams popupParams = new PopupParams { Header = inHeader, Prompt = inItem.Name + "\n" + inItem.FormattedRealMoneyPrice, Option0 = "No", Option1 = "Buy" };
+		PopupParams popupParams = new PopupParams { Header = inHeader, Prompt = (inItem.Name + " " + inItem.FormattedRealMoneyPrice).TrimEnd(), Option0 = "No", Option1 = "Buy" };
 		return ShowNGUIPopupDialog(popupParams, delegate(int inOption, NGUIPopupMenu inPopupMenu) {
 			if (inOption == 1 && string.IsNullOrEmpty(inItem.FormattedRealMoneyPrice))
 			{
