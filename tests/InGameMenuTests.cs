@@ -228,7 +228,7 @@ public class InGameMenuTests
 		WaitFor(() => Data.XPThisLevel == 1, "the last bone, on the new level");
 		Assert.Equal(1, Data.PlayerLevelIndex);
 		WaitFor(() => Find("Continue") != null, "the idle menu");
-		Assert.Equal(new[] { "Easy2", "Medium2" }, Data.ActiveMissions.Select(m => m.ID));
+		Assert.Equal(new[] { "Medium2", "Hard1" }, Data.ActiveMissions.Select(m => m.ID));
 		Assert.Equal(2, Data.CompletedMissionCount);
 		ClickOn("Continue");
 		Assert.IsType<WrapUpMenu>(Top);
@@ -293,7 +293,7 @@ public class InGameMenuTests
 		ClickOn("Skip");
 		ClickOn(" 500");
 		Assert.Equal(150, Data.CoinCount);
-		WaitFor(() => Data.XPThisLevel == 1 && Find("Back") != null, "the skipped mission's XP");
+		WaitFor(() => Data.XPThisLevel == 2 && Find("Back") != null, "the skipped mission's XP");
 		Assert.Equal(3, Data.ActiveMissions.Count);
 		ClickOn("Back");
 		Assert.IsType<WrapUpMenu>(Top);
