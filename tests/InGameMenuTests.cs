@@ -215,7 +215,7 @@ public class InGameMenuTests
 		EngineHost.RunFor(1f);
 		Assert.Equal(100, Data.CoinCount);
 		EngineHost.Click(320f, 480f);
-		WaitToSee("Max Axe");
+		WaitToSee("Legend Axe");
 		Assert.Equal(600, Data.CoinCount);
 		Assert.Equal(ItemStatus.NewlyUnlocked, Data.GetItemStatus("MAXAXE"));
 		EngineHost.RunFor(1f);
@@ -339,7 +339,7 @@ public class InGameMenuTests
 	}
 
 	[Theory]
-	[InlineData(Hint.Type.Item, "Max Axe", "Buy")]
+	[InlineData(Hint.Type.Item, "Legend Axe", "Buy")]
 	[InlineData(Hint.Type.VideoAd, "Watch a Video", "Watch")]
 	[InlineData(Hint.Type.SignInFacebook, "Facebook", "Connect")]
 	[InlineData(Hint.Type.LikeOnFacebook, "Like Us", "Like")]

@@ -252,7 +252,7 @@ public class ServicesTests
     {
         Answer(new Dictionary<string, string> {
             { "LOGIN user_games_activity, public_profile, email, user_friends", "7" }, { "LOGIN publish_actions", "7" },
-            { "GET /me", "{'id':'7','name':'Max Axe','first_name':'Max','last_name':'Axe','gender':'male','email':'max@example.com'}" } });
+            { "GET /me", "{'id':'7','name':'Sam Lee','first_name':'Sam','last_name':'Lee','gender':'male','email':'sam@example.com'}" } });
         NORVEVOFacebookManager facebook = NORVEVOFacebookManager.Instance;
         Assert.IsType<NORVEVOFacebookManagerFacebook>(facebook);
         EngineHost.Frame();
@@ -262,8 +262,8 @@ public class ServicesTests
         EngineHost.RunFor(0.1f);
         Assert.Equal(new object[] { "in" }, _Results);
         Assert.Equal("LOGIN publish_actions", _Asked.Last());
-        Assert.Equal("Max", PersistentPlayerData.Instance.FacebookName);
-        Assert.Equal("max@example.com", PersistentPlayerData.Instance.FacebookEmail);
+        Assert.Equal("Sam", PersistentPlayerData.Instance.FacebookName);
+        Assert.Equal("sam@example.com", PersistentPlayerData.Instance.FacebookEmail);
         Assert.Equal("7", facebook.PlayerID);
     }
 
@@ -353,12 +353,12 @@ public class ServicesTests
     [Fact]
     public void MultiplayerAnswersLoginStartsMatchOnceSubmitsOnceAndTakesSdkCallbacks()
     {
-        Answer(new Dictionary<string, string> { { "GET /me", "{'id':'9','first_name':'Max','email':'max@example.com'}" } });
+        Answer(new Dictionary<string, string> { { "GET /me", "{'id':'9','first_name':'Sam','email':'sam@example.com'}" } });
         SignedInFacebook();
         MultiplayerManager multiplayer = MultiplayerManager.Instance;
         multiplayer.ShowUI(b => _Results.Add(b));
         Assert.Equal("9", PropellerSDK.SocialLogins[0]["id"]);
-        Assert.Equal("max@example.com", PropellerSDK.SocialLogins[0]["email"]);
+        Assert.Equal("sam@example.com", PropellerSDK.SocialLogins[0]["email"]);
         Assert.Equal(new object[] { false }, _Results);
 
         List<Dictionary<string, object>> results = new List<Dictionary<string, object>>();

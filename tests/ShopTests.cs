@@ -149,15 +149,15 @@ public class ShopTests : IDisposable
 	{
 		OpenShop(inSetup: Level2);
 		ClickOn("Axe");
-		Assert.NotNull(Find("Max Axe"));
+		Assert.NotNull(Find("Legend Axe"));
 		Assert.Null(Find("Wood Axe"));
 		Assert.NotNull(Find("_CurrentDotTexture"));
 
 		ClickOn("_LeftArrowTexture");
 		Assert.NotNull(Find("Wood Axe"));
-		Assert.Null(Find("Max Axe"));
+		Assert.Null(Find("Legend Axe"));
 		Drag(400, 450, 150, 450);
-		Assert.NotNull(Find("Max Axe"));
+		Assert.NotNull(Find("Legend Axe"));
 		Assert.Null(Find("_RightArrowTexture"));
 		Drag(200, 450, 400, 450);
 		Assert.NotNull(Find("Wood Axe"));
@@ -233,7 +233,7 @@ public class ShopTests : IDisposable
 		Drag(320, 700, 320, 400);
 		Assert.Equal(top - 110f, Find("Ye Shoppe!").Rect.y, 1);
 		ClickOn("Axe");
-		Assert.NotNull(Find("Max Axe"));
+		Assert.NotNull(Find("Legend Axe"));
 		ClickOn("Back");
 		Assert.Equal(ItemStatus.ForSale, Data.GetItemStatus("MAXAXE"));
 		Assert.Equal(top - 110f, Find("Ye Shoppe!").Rect.y, 1);
@@ -381,7 +381,7 @@ public class ShopTests : IDisposable
 
 		ClickOn("Axe");
 		Drag(250, 450, 400, 450, 30);
-		Assert.NotNull(Find("Max Axe"));
+		Assert.NotNull(Find("Legend Axe"));
 		Assert.Null(Find("Wood Axe"));
 	}
 }
