@@ -12,7 +12,7 @@ public static class Program
 		bool ngui = inArgs.Contains("--ngui");
 		EngineHost.LoadSceneHandler = (level) => Scenes.Build(level, ngui);
 		Scenes.Build("MainMenu", ngui);
-		Advance(1f);
+		EngineHost.RunFor(1f);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -32,7 +32,7 @@ public static class Program
 	}
 
 	// Runs one typed command and prints its effect; false on quit.
-	public static bool Run(string[] inWords)
+	static bool Run(string[] inWords)
 	{
 		switch (inWords[0].ToLowerInvariant())
 		{
@@ -49,25 +49,25 @@ public static class Program
 			return true;
 		case "click":
 			EngineHost.Click(Number(inWords, 1), Number(inWords, 2));
-			Advance(0.5f);
+			EngineHost.RunFor(0.5f);
 			break;
 		case "key":
 			EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), inWords[1], true));
-			Advance(0.5f);
+			EngineHost.RunFor(0.5f);
 			break;
 		case "tap":
 			object top = Scenes.TopMenu();
 			var method = top == null ? null : top.GetType().GetMethod(inWords[1]);
 			if (method == null) { Console.WriteLine("  no such button: " + inWords[1]); return true; }
 			method.Invoke(top, new object[method.GetParameters().Length]);
-			Advance(0.5f);
+			EngineHost.RunFor(0.5f);
 			break;
 		case "push":
 			Scenes.Push(inWords[1]);
-			Advance(1f);
+			EngineHost.RunFor(1f);
 			break;
 		case "wait":
-			Advance(Number(inWords, 1));
+			EngineHost.RunFor(Number(inWords, 1));
 			break;
 		case "quit":
 			return false;
@@ -86,10 +86,5 @@ public static class Program
 	static float Number(string[] inWords, int inIndex)
 	{
 		return float.Parse(inWords[inIndex], CultureInfo.InvariantCulture);
-	}
-
-	static void Advance(float inSeconds)
-	{
-		EngineHost.RunFor(inSeconds);
 	}
 }

@@ -230,7 +230,7 @@ public class GameDataTests
 
         Assert.False(crate);
         Assert.Empty(DailyMissionHandler.Instance.PendingDailyMissionTargets);
-        Transform target = Enumerable.Range(0, row.childCount).Select(row.GetChild).Single(t => t);
+        Transform target = row.Cast<Transform>().Single(t => t);
         Assert.Equal(mission._MissionTargets[0].name + "(Clone)", target.name);
         Assert.NotNull(target.GetComponent<DailyMissionTarget>());
         Assert.Equal(new Vector3(3, 0, 5), target.position);
@@ -279,6 +279,10 @@ public class GameDataTests
         Crate(CrateType.Metal).TakeDamage(1, game.Player, null);
         Assert.Equal(1, game.Player.PermaRecord.GetValue(metal));
         Assert.Equal(1, data.MissionDataTracker.ActiveMissionData[0].Values[0]);
+
+        data.Save();
+        PersistentPlayerData.Reload();
+        Assert.Equal(1, PersistentPlayerData.Instance.PermaRecord.GetValue(metal));
     }
 
     [Fact]

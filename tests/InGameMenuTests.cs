@@ -22,7 +22,6 @@ public class InGameMenuTests
 			type.GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
 		FB.Service = null;
 		FB.IsLoggedIn = false;
-		PlayerPrefs.DeleteAll();
 		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, false);
 		Data.TutorialStage = PersistentPlayerData.TutorialStages.TutorialStage3;
 		inSetup?.Invoke(Data);

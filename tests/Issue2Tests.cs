@@ -97,7 +97,7 @@ public class Issue2Tests
         Assert.Null(camp.GetCampBuildingInfo(2));
 
         JSONClass written = camp.GetAsJSON();
-        Assert.Equal(2, written.Count);
+        Assert.Equal(2, System.Linq.Enumerable.Count(written));
         Assert.Null(written["name"]);
         CampTracker back = new CampTracker(Parse(written.ToString()));
         Assert.Equal(CampBuildingType.Forge, back.GetCampBuildingInfo(1).Type);

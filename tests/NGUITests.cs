@@ -32,7 +32,6 @@ public class NGUITests
 		InAppStore.Prices.Clear();
 		InAppStore.Pay = null;
 		PropellerSDK.OnLaunch = null;
-		PlayerPrefs.DeleteAll();
 		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, true);
 	}
 
@@ -103,7 +102,7 @@ public class NGUITests
 		StartMenu();
 		Assert.Contains("sprite Inbox InboxButton", Shown);
 		Assert.Contains("sprite InboxAlert Alert", Shown);
-		Assert.True(GameObject.Find("Envelope").GetComponent<TweenScale>().enabled);
+		Assert.True(EngineHost.AllGameObjects.First(g => g.name == "Envelope").GetComponent<TweenScale>().enabled);
 	}
 
 	[Fact]
@@ -361,7 +360,7 @@ public class NGUITests
 
 	static UISprite Background(NGUIPopupMenu inPopup)
 	{
-		return inPopup.GetComponentsInChildren<UISprite>().First(sprite => sprite.spriteName == "PopupBackground");
+		return UnityEngine.Object.FindObjectsOfType<UISprite>().First(sprite => sprite.spriteName == "PopupBackground");
 	}
 
 	[Fact]

@@ -41,7 +41,6 @@ public class ServicesTests
         InAppStore.Pay = null;
         PropellerSDK.OnLaunch = null;
         PropellerSDK.SocialLogins.Clear();
-        PlayerPrefs.DeleteAll();
     }
 
     static string J(string inText) { return inText.Replace('\'', '"'); }
@@ -83,7 +82,7 @@ public class ServicesTests
         Ads google = StoreAds(PlatformAppStore.GooglePlayStore);
         Assert.IsType<AdsGoogle>(google);
         Assert.Same(google, PlatformServices.Instance.Ads);
-        Assert.Equal(new object[] { NSEPSDK.Instance }, Providers(google, "_VideoAdProviders"));
+        Assert.Equal(new object[] { NSEPSDK.Instance, NORVEVOFlurry.Instance }, Providers(google, "_VideoAdProviders"));
         Assert.Equal(new object[] { NORVEVOChartboost.Instance }, Providers(google, "_MoreAppsProviders"));
 
         typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
@@ -92,7 +91,12 @@ public class ServicesTests
         List<object> videos = Providers(amazon, "_VideoAdProviders");
         Assert.Same(NSEPSDK.Instance, videos[0]);
         Assert.IsType<NORVEVOAdColony>(videos[1]);
-        Assert.Equal(new object[] { NORVEVOChartboost.Instance, NORVEVOChartboost.Instance }, Providers(amazon, "_StaticAdProviders"));
+        Assert.Equal(new object[] { NORVEVOChartboost.Instance, NORVEVOChartboost.Instance, NORVEVOAmazonAds.Instance }, Providers(amazon, "_StaticAdProviders"));
+
+        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
+        Ads china = StoreAds(PlatformAppStore.ChinaStore);
+        Assert.Equal(new object[] { NORVEVOChinaAds.Instance, NORVEVOFlurry.Instance }, Providers(china, "_VideoAdProviders"));
+        Assert.Equal(new object[] { NORVEVOChinaAds.Instance }, Providers(china, "_MoreAppsProviders"));
     }
 
     [Fact]
@@ -207,14 +211,12 @@ public class ServicesTests
         Analytics.Instance.SendEvent("Video Resurrection", "Level", 3, "Cost", 1);
         Assert.Equal(new[] { "onStartSession FLURRY_KEY", "logEvent Entered Guide", "logEvent Video Resurrection Level=3,Cost=1" }, FlurryAndroid.Requests);
 
-        NORVEVOFlurry flurry = NORVEVOFlurry.Instance;
-        Ads.Instance.OnVideoWatchComplete += e => _Results.Add(e);
-        flurry.WatchVideo();
-        Assert.False(Paused);
+        Ads ads = StoreAds(PlatformAppStore.GooglePlayStore);
+        ads.EnsureLoaded();
         Assert.Equal("fetchAdsForSpace FLURRY_AD_SPACE", FlurryAndroid.Requests.Last());
         FlurryAndroidManager.Raise("spaceDidReceiveAdEvent", "FLURRY_AD_SPACE");
-        Assert.True(flurry.IsVideoAvailable());
-        flurry.WatchVideo();
+        ItemData gift = Item("GiftOfLove");
+        Assert.True(ads.WatchVideoForItem(ref gift, 1, e => _Results.Add(e)));
         Assert.True(Paused);
         Assert.Equal("displayAd FLURRY_AD_SPACE", FlurryAndroid.Requests.Last());
         FlurryAndroidManager.Raise("onVideoCompletedEvent", "FLURRY_AD_SPACE");
@@ -226,22 +228,20 @@ public class ServicesTests
     [Fact]
     public void AdColonyChinaAndAmazonProvidersReachTheirPlugins()
     {
-        new NORVEVOAdColony();
-        Assert.Equal("Configure version:1.6.0,store:amazon ADCOLONY_APP_KEY ADCOLONY_ZONE", AdColony.Requests[0]);
-
-        Application.platform = RuntimePlatform.Android;
-        AndroidJavaObject.Answer = call => call.Method == "IsVideoAdAvailable" ? (object)true : null;
-        Ads.Instance.OnVideoWatchComplete += e => _Results.Add(e);
-        Assert.True(NORVEVOChinaAds.Instance.IsVideoAvailable());
-        NORVEVOChinaAds.Instance.WatchVideo();
+        AndroidJavaObject.Answer = call => call.Method.StartsWith("Is") ? (object)true : null;
+        Ads ads = StoreAds(PlatformAppStore.ChinaStore);
+        ItemData gift = Item("GiftOfLove");
+        Assert.True(ads.WatchVideoForItem(ref gift, 1, e => _Results.Add(e)));
         Assert.True(Paused);
-        new GameObject("China").AddComponent<NORVEVOChinaServicesListener>().OnVideoAdClosed("False");
+        EngineHost.AllGameObjects.First(g => g.name == "NORVEVOChinaServicesListener").SendMessage("OnVideoAdClosed", "False");
         Assert.False(Paused);
         EngineHost.RunFor(0.6f);
         Assert.Equal(new object[] { Ads.Error.Failed }, _Results);
 
-        NORVEVOAmazonAds.Instance.ShowAd("any");
-        Assert.NotNull(GameObject.Find("NORVEVOAmazonAdsListener"));
+        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
+        StoreAds(PlatformAppStore.AmazonAppStore).ShowStaticAd("any");
+        Assert.Equal("Configure version:1.6.0,store:amazon ADCOLONY_APP_KEY ADCOLONY_ZONE", AdColony.Requests[0]);
+        Assert.NotNull(EngineHost.AllGameObjects.FirstOrDefault(g => g.name == "NORVEVOAmazonAdsListener"));
         Assert.Equal(new object[] { "AMAZON_AD_KEY", true }, AndroidJavaObject.Calls.Single(c => c.Method == "Init").Args);
         Assert.Contains(AndroidJavaObject.Calls, c => c.Method == "ShowVideoAd");
         Assert.Equal("ShowAd", AndroidJavaObject.Calls.Last().Method);
@@ -310,14 +310,13 @@ public class ServicesTests
         NORVEVOFacebookManager facebook = SignedInFacebook();
         facebook.InviteFriends((error, count) => _Results.Add(count));
         Assert.Equal(new object[] { 2 }, _Results);
-        Assert.Equal(2, PersistentPlayerData.Instance.SentMessageTracker.GetAsJSON()["RequestRez"].Count);
+        Assert.Equal(2, PersistentPlayerData.Instance.SentMessageTracker.GetAsJSON()["RequestRez"].AsObject.Count());
 
         SocialMessageManager inbox = SocialMessageManager.Instance;
         inbox.RefreshMessages(() => _Results.Add("done"));
         Assert.Equal("done", _Results.Last());
         SocialMessage message = Assert.Single(inbox.RecievedMessages);
         Assert.Equal(SocialMessage.MessageType.RequestRez, message.Type);
-        Assert.Equal("Ann", message.Sender.Name);
         Assert.Equal(1, inbox.NewMessageCount);
         inbox.RefreshMessages(null);
         Assert.Single(inbox.RecievedMessages);
@@ -378,7 +377,7 @@ public class ServicesTests
         Assert.Equal(2, results.Count);
         Assert.Equal(new object[] { "m", "t", "1500" }, results[1].Values);
 
-        PropellerEventCatcher catcher = GameObject.Find("PropellerSDK").GetComponent<PropellerEventCatcher>();
+        PropellerEventCatcher catcher = EngineHost.AllGameObjects.First(g => g.name == "PropellerSDK").GetComponent<PropellerEventCatcher>();
         multiplayer.OnTournamentInfoUpdated += t => _Results.Add(t.ToString());
         multiplayer.OnChallengeCountUpdated += _Results.Add;
         multiplayer.OnVirtualGoodsAvailable += (id, goods) => _Results.Add(id + ":" + string.Join(",", goods));

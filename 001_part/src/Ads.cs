@@ -5,8 +5,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The game's ad front: the store's providers in the order its constructor adds them, the first
-/// one with something to show wins. Videos for items pay the item once watched, a few per day.
+/// The game's ad front: the store's providers in the order they are added, the first one with
+/// something to show wins. Videos for items pay the item once watched, a few per day.
 /// </summary>
 public class Ads
 {
@@ -24,11 +24,31 @@ public class Ads
             if (_Instance == null)
             {
                 if (Application.isEditor)
+                {
                     _Instance = new AdsEditor();
-                else if (VersionInfo.Instance.PlatformAppStore == PlatformAppStore.AmazonAppStore)
-                    _Instance = new AdsAmazon();
-                else
-                    _Instance = new AdsGoogle();
+                    return _Instance;
+                }
+                switch (VersionInfo.Instance.PlatformAppStore)
+                {
+                    case PlatformAppStore.AmazonAppStore:
+                        _Instance = new AdsAmazon();
+                        _Instance._StaticAdProviders.Add(NORVEVOAmazonAds.Instance);
+                        break;
+                    case PlatformAppStore.ChinaStore:
+                        _Instance = new Ads();
+                        _Instance._VideoAdProviders.Add(NORVEVOChinaAds.Instance);
+                        _Instance._StaticAdProviders.Add(NORVEVOChinaAds.Instance);
+                        _Instance._MoreAppsProviders.Add(NORVEVOChinaAds.Instance);
+                        GameObject listener = new GameObject("NORVEVOChinaServicesListener");
+                        listener.AddComponent<NORVEVOChinaServicesListener>();
+                        UnityEngine.Object.DontDestroyOnLoad(listener);
+                        break;
+                    default:
+                        _Instance = new AdsGoogle();
+                        break;
+                }
+                // Flurry's video is every device store's last resort.
+                _Instance._VideoAdProviders.Add(NORVEVOFlurry.Instance);
             }
             return _Instance;
         }
@@ -51,7 +71,7 @@ public class Ads
 
     private IEnumerable<BannerAdProvider> BannerAdProviders
     {
-        get { return _VideoAdProviders.Cast<object>().Concat(_StaticAdProviders).OfType<BannerAdProvider>().Distinct(); }
+        get { return _VideoAdProviders.OfType<BannerAdProvider>(); }
     }
 
     public void EnsureLoaded()
@@ -87,19 +107,14 @@ public class Ads
     }
 
     /// <summary>
-    /// False when no provider has a video; the result then goes only to OnVideoWatchComplete.
+    /// False when no provider has a video.
     /// </summary>
     public bool WatchVideoForItem(ItemData inItem, bool inIsLimitedPerDay)
     {
         return WatchVideoForItem(ref inItem, 1, null, inIsLimitedPerDay);
     }
 
-    public bool WatchVideoForItem(ref ItemData inItem, int inCount, Action<Error> inOnDone)
-    {
-        return WatchVideoForItem(ref inItem, inCount, inOnDone, true);
-    }
-
-    private bool WatchVideoForItem(ref ItemData inItem, int inCount, Action<Error> inOnDone, bool inIsLimitedPerDay)
+    public bool WatchVideoForItem(ref ItemData inItem, int inCount, Action<Error> inOnDone, bool inIsLimitedPerDay = true)
     {
         VideoAdProvider provider = GetAvailableVideoProvider();
         if (provider == null)
@@ -235,9 +250,7 @@ public class Ads
 
     public void ShowMoreApps()
     {
-        foreach (MoreAppsProvider provider in _MoreAppsProviders)
-            if (provider.ShowMoreApps())
-                break;
+        _MoreAppsProviders.Any(provider => provider.ShowMoreApps());
     }
 
     public bool IsMoreAppsShowing

@@ -2,6 +2,5 @@ public interface BannerAdProvider
 {
     void ShowBannerAd(BannerLocation inLocation);
     void HideBannerAd();
-    bool IsBannerAdVisible();
     bool IsBannerAdAvailable();
 }

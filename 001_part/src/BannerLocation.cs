@@ -1,5 +1,4 @@
 public enum BannerLocation
 {
-    Top,
     Bottom
 }

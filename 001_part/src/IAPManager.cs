@@ -30,7 +30,7 @@ public class IAPManager
     public event Action<Error> OnIAPComplete;
 
     /// <summary>
-    /// Asks the store for the prices of every real-money item; null when the store gave none.
+    /// Asks the store for the prices of every real-money item.
     /// </summary>
     public void RefreshProductData(Action inOnDone)
     {

@@ -7,7 +7,9 @@ using UnityEngine;
 using SimpleJSON;
 
 /// <summary>
-/// Copies public fields and properties (private setters too) between objects and JSON by name.
+/// Copies public fields and properties (private setters too) between objects and JSON by name
+/// ([NonSerialized] fields are not written). ReadValue and WriteValue convert one value, lists
+/// and dictionaries too.
 /// </summary>
 public static class JSONUtils
 {
@@ -44,6 +46,11 @@ public static class JSONUtils
         }
     }
 
+    public static T ReadValue<T>(JSONNode inNode)
+    {
+        return (T)ReadValue(typeof(T), inNode);
+    }
+
     private static object ReadValue(Type inType, JSONNode inNode)
     {
         if (inType.IsInstanceOfType(inNode)) return inNode;
@@ -53,6 +60,16 @@ public static class JSONUtils
         if (inType == typeof(bool)) return inNode.AsBool;
         if (inType.IsPrimitive) return Convert.ChangeType(inNode.Value, inType, CultureInfo.InvariantCulture);
         if (inType == typeof(Vector3)) return new Vector3(inNode["x"].AsFloat, inNode["y"].AsFloat, inNode["z"].AsFloat);
+        if (typeof(IDictionary).IsAssignableFrom(inType))
+        {
+            IDictionary dictionary = (IDictionary)Activator.CreateInstance(inType);
+            Type[] types = inType.GetGenericArguments();
+            foreach (KeyValuePair<string, JSONNode> p in inNode.AsObject)
+            {
+                dictionary.Add(ReadValue(types[0], p.Key), ReadValue(types[1], p.Value));
+            }
+            return dictionary;
+        }
         if (inType.IsGenericType && inType.GetGenericTypeDefinition() == typeof(List<>))
         {
             IList list = (IList)Activator.CreateInstance(inType);
@@ -72,7 +89,10 @@ public static class JSONUtils
     {
         foreach (FieldInfo field in inType.GetFields(_PublicMembers))
         {
-            inNode[field.Name] = WriteValue(field.GetValue(inObject));
+            if (!field.IsNotSerialized)
+            {
+                inNode[field.Name] = WriteValue(field.GetValue(inObject));
+            }
         }
         foreach (PropertyInfo property in inType.GetProperties(_PublicMembers))
         {
@@ -83,7 +103,7 @@ public static class JSONUtils
         }
     }
 
-    private static JSONNode WriteValue(object inValue)
+    public static JSONNode WriteValue(object inValue)
     {
         if (inValue == null) return new JSONData((string)null);
         if (inValue is JSONNode) return (JSONNode)inValue;
@@ -100,6 +120,15 @@ public static class JSONUtils
             vectorNode["y"] = new JSONData(vector.y);
             vectorNode["z"] = new JSONData(vector.z);
             return vectorNode;
+        }
+        if (inValue is IDictionary)
+        {
+            JSONClass dictionaryNode = new JSONClass();
+            foreach (DictionaryEntry entry in (IDictionary)inValue)
+            {
+                dictionaryNode[entry.Key.ToString()] = WriteValue(entry.Value);
+            }
+            return dictionaryNode;
         }
         if (inValue is IList)
         {

@@ -51,6 +51,7 @@ public class LocalizationManager : ScriptableObject
 
     public void EnsureLoaded()
     {
+        // Reaching Instance has loaded the texts.
     }
 
     public void SetupLocalizationFromLanguage(SystemLanguage inLanguage)

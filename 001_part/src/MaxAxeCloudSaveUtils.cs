@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class MaxAxeCloudSaveUtils
 {
-	public static string IncomingFilePath
+	private static string IncomingFilePath
 	{
 		get { return Path.Combine(Application.persistentDataPath, "CloudPlayerData.json"); }
 	}

@@ -13,22 +13,11 @@ public class MenuManager : MonoBehaviour
 	private static MenuManager _Instance;
 
 	/// <summary>
-	/// Each menu name the code pushes, to the class that shows it. A name with no screen of its
-	/// own, or whose class is not in the build, gets a PlainMenu of that name.
+	/// Menu names the code pushes that are not the name of their class. A name with no screen of
+	/// its own gets a PlainMenu of that name.
 	/// </summary>
 	private static readonly Dictionary<string, string> _MenuClassNames = new Dictionary<string, string>
 	{
-		{ "MainMenu", "MainMenu" },
-		{ "GuideMenu", "GuideMenu" },
-		{ "ShopMenu", "ShopMenu" },
-		{ "FancyItemShopMenu", "FancyItemShopMenu" },
-		{ "GoldMenu", "GoldMenu" },
-		{ "MissionUpdateMenu", "MissionUpdateMenu" },
-		{ "PauseMenu", "PauseMenu" },
-		{ "RezMenu", "RezMenu" },
-		{ "WrapUpMenu", "WrapUpMenu" },
-		{ "NGUIMainMenu", "NGUIMainMenu" },
-		{ "NGUIRezMenu", "NGUIRezMenu" },
 		{ "NGUIShopMenu", "ShopMenuNGUI" },
 		{ "NGUI InboxMenu", "InboxMenu" },
 		{ "SettingsMenu", "PlainMenu" },
@@ -83,17 +72,12 @@ public class MenuManager : MonoBehaviour
 		get { return _Stack; }
 	}
 
-	public BaseMenu PushMenu(string inMenuName, MenuTransitionType inTransitionType)
-	{
-		return PushMenu(inMenuName, inTransitionType, BaseMenu.DefaultMenuTransitionTime);
-	}
-
 	/// <summary>
 	/// Null, with the stack left as it was, for a name no menu has.
 	/// </summary>
-	public BaseMenu PushMenu(string inMenuName, MenuTransitionType inTransitionType, float inTransitionTime)
+	public BaseMenu PushMenu(string inMenuName, MenuTransitionType inTransitionType, float inTransitionTime = BaseMenu.DefaultMenuTransitionTime)
 	{
-		if (!IsKnownMenu(inMenuName))
+		if (GetMenuType(inMenuName) == null)
 		{
 			return null;
 		}
@@ -119,11 +103,6 @@ public class MenuManager : MonoBehaviour
 		return PushMenu(inMenuName, inTransitionType);
 	}
 
-	public BaseMenu PopMenu(MenuTransitionType inTransitionType)
-	{
-		return PopMenu(inTransitionType, BaseMenu.DefaultMenuTransitionTime);
-	}
-
 	/// <summary>
 	/// Pops, and turns the scene camera a covered menu turned off back on when asked.
 	/// </summary>
@@ -140,7 +119,7 @@ public class MenuManager : MonoBehaviour
 	/// <summary>
 	/// Returns the menu rebuilt below, before its Start has run, or null when the stack was empty.
 	/// </summary>
-	public BaseMenu PopMenu(MenuTransitionType inTransitionType, float inTransitionTime)
+	public BaseMenu PopMenu(MenuTransitionType inTransitionType, float inTransitionTime = BaseMenu.DefaultMenuTransitionTime)
 	{
 		if (_TopMenu)
 		{
@@ -162,7 +141,7 @@ public class MenuManager : MonoBehaviour
 	/// </summary>
 	public BaseMenu SetTopMenu(string inMenuName, MenuTransitionType inTransitionType, float inTransitionTime)
 	{
-		if (!IsKnownMenu(inMenuName))
+		if (GetMenuType(inMenuName) == null)
 		{
 			return null;
 		}
@@ -224,24 +203,21 @@ public class MenuManager : MonoBehaviour
 		Destroy(inMenu.gameObject);
 	}
 
-	private static bool IsKnownMenu(string inMenuName)
+	private static Type GetMenuType(string inMenuName)
 	{
-		if (!_MenuClassNames.ContainsKey(inMenuName))
+		string className;
+		Type menuType = typeof(BaseMenu).Assembly.GetType(_MenuClassNames.TryGetValue(inMenuName, out className) ? className : inMenuName);
+		if (menuType == null || !typeof(BaseMenu).IsAssignableFrom(menuType))
 		{
 			Debug.LogError("MenuManager: no menu named " + inMenuName);
-			return false;
+			return null;
 		}
-		return true;
+		return menuType;
 	}
 
 	private static BaseMenu CreateMenu(MenuState inMenuState, MenuTransitionType inTransitionType, float inTransitionTime)
 	{
-		Type menuType = typeof(BaseMenu).Assembly.GetType(_MenuClassNames[inMenuState.Name]);
-		if (menuType == null || !typeof(BaseMenu).IsAssignableFrom(menuType))
-		{
-			menuType = typeof(PlainMenu);
-		}
-		BaseMenu menu = CreateMenuObject(inMenuState.Name, menuType);
+		BaseMenu menu = CreateMenuObject(inMenuState.Name, GetMenuType(inMenuState.Name));
 		if (inTransitionType == MenuTransitionType.None)
 		{
 			inTransitionTime = 0.0f;

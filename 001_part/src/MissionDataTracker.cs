@@ -5,16 +5,16 @@ using SimpleJSON;
 /// </summary>
 public class MissionDataTracker
 {
-    public const int MaxActiveMissions = 3;
+    private const int _MaxActiveMissions = 3;
 
     public MissionDataTracker()
     {
-        ActiveMissionData = new ActiveMissionData[MaxActiveMissions];
+        ActiveMissionData = new ActiveMissionData[_MaxActiveMissions];
     }
 
     public MissionDataTracker(JSONArray inJSON) : this()
     {
-        for (int i = 0; i < MaxActiveMissions && i < inJSON.Count; i++)
+        for (int i = 0; i < _MaxActiveMissions && i < inJSON.Count; i++)
         {
             JSONClass missionJSON = inJSON[i] as JSONClass;
             ActiveMissionData data = missionJSON != null ? new ActiveMissionData(missionJSON) : null;

@@ -5,6 +5,10 @@ public class NORVEVOTwitterManager
 {
 	private static NORVEVOTwitterManager _Instance;
 
+	private string _ConsumerKey;
+
+	private string _ConsumerSecret;
+
 	public static NORVEVOTwitterManager Instance
 	{
 		get
@@ -17,19 +21,9 @@ public class NORVEVOTwitterManager
 		}
 	}
 
-	public string ConsumerKey
-	{
-		get; private set;
-	}
-
-	public string ConsumerSecret
-	{
-		get; private set;
-	}
-
 	public void Init(string inConsumerKey, string inConsumerSecret)
 	{
-		ConsumerKey = inConsumerKey;
-		ConsumerSecret = inConsumerSecret;
+		_ConsumerKey = inConsumerKey;
+		_ConsumerSecret = inConsumerSecret;
 	}
 }

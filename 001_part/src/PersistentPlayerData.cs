@@ -30,17 +30,18 @@ public class PersistentPlayerData
     private PlayerBank _PlayerBank = new PlayerBank();
     private MissionDataTracker _MissionDataTracker = new MissionDataTracker();
     private SentMessageTracker _SentMessageTracker = new SentMessageTracker();
-    private AccountData _AccountData;
+    private AccountData _AccountData = new AccountData();
     private AchievementTracker _AchievementTracker = new AchievementTracker();
     private CampTracker _CampTracker = new CampTracker(new JSONClass());
     private Dictionary<string, ItemStatus> _ItemStatuses = new Dictionary<string, ItemStatus>();
     private Dictionary<string, float> _UpgradedAttributes = new Dictionary<string, float>();
+    private StatRecord _PermaRecord = new StatRecord();
+    private bool _IsGenuine = true;
     private bool _HasShownComboOfferThisSession;
     private bool _HasShownRezGiveThisSession;
 
     private PersistentPlayerData()
     {
-        IsGenuine = true;
         MusicLevel = 1.0f;
         SFXLevel = 1.0f;
         LastVersionPlayed = string.Empty;
@@ -76,14 +77,12 @@ public class PersistentPlayerData
         _Instance = null;
     }
 
-    public bool IsGenuine { get; private set; }
+    public bool IsGenuine { get { return _IsGenuine; } }
 
     public PlayerBank PlayerBank { get { return _PlayerBank; } }
     public MissionDataTracker MissionDataTracker { get { return _MissionDataTracker; } }
     public SentMessageTracker SentMessageTracker { get { return _SentMessageTracker; } }
-    public AccountData AccountData { get { return _AccountData; } }
-    public AchievementTracker AchievementTracker { get { return _AchievementTracker; } }
-    public CampTracker CampTracker { get { return _CampTracker; } }
+    public StatRecord PermaRecord { get { return _PermaRecord; } }
 
     public int CoinCount { get; private set; }
     public int ResurrectionTokenCount { get { return _PlayerBank.GetCurrentValue(CurrencyType.Rez); } }
@@ -123,15 +122,13 @@ public class PersistentPlayerData
 
     public string FacebookId { get; private set; }
     public string FacebookName { get; private set; }
-    public string FacebookFirstName { get; private set; }
-    public string FacebookLastName { get; private set; }
     public string FacebookGender { get; private set; }
     public string FacebookEmail { get; private set; }
 
     // Not saved: requests handed from one scene to the next.
-    public ItemData WantsToBuyItem { get; set; }
-    public bool WantsToGoToShop { get; set; }
-    public MainMenuPurpose MainMenuPurpose { get; set; }
+    [NonSerialized] public ItemData WantsToBuyItem;
+    [NonSerialized] public bool WantsToGoToShop;
+    [NonSerialized] public MainMenuPurpose MainMenuPurpose;
 
     public bool IsReadyForBlackheartTutorial
     {
@@ -170,11 +167,13 @@ public class PersistentPlayerData
     }
 
     #region Load and save
+    /// <summary>
+    /// Public properties with setters load by name; the rest under their own keys.
+    /// </summary>
     private void Load()
     {
         if (!File.Exists(FilePath))
         {
-            _AccountData = new AccountData();
             ActivateMission(0, MissionManager.Instance.GetNextMissionOfDifficulty(MissionDifficulty.Easy));
             return;
         }
@@ -182,84 +181,20 @@ public class PersistentPlayerData
         JSONClass data = root != null ? root["Data"] as JSONClass : null;
         if (data == null)
         {
-            IsGenuine = false;
-            _AccountData = new AccountData();
+            _IsGenuine = false;
             return;
         }
         JSONUtils.LoadFieldsAndPropertiesFromJSON<PersistentPlayerData>(this, data);
-        IsGenuine = (string)root["Checksum"] == GetChecksum(data.ToString());
+        _IsGenuine = (string)root["Checksum"] == GetChecksum(data.ToString());
         _PlayerBank = new PlayerBank(data["Bank"].AsObject);
         _MissionDataTracker = new MissionDataTracker(data["Missions"].AsArray);
         _SentMessageTracker = new SentMessageTracker(data["SentMessages"].AsObject);
         _AccountData = new AccountData(data["Account"].AsObject);
         _AchievementTracker = new AchievementTracker(data["Achievements"].AsObject);
         _CampTracker = new CampTracker(data["Camp"].AsObject);
-        foreach (KeyValuePair<string, JSONNode> p in data["ItemStatuses"].AsObject)
-        {
-            _ItemStatuses[p.Key] = (ItemStatus)Enum.Parse(typeof(ItemStatus), p.Value.Value);
-        }
-        foreach (KeyValuePair<string, JSONNode> p in data["ItemUpgrades"].AsObject)
-        {
-            _UpgradedAttributes[p.Key] = p.Value.AsFloat;
-        }
-    }
-
-    public JSONClass GetAsJSON()
-    {
-        JSONClass json = new JSONClass();
-        json["CoinCount"] = new JSONData(CoinCount);
-        json["PlayerLevelIndex"] = new JSONData(PlayerLevelIndex);
-        json["XPThisLevel"] = new JSONData(XPThisLevel);
-        json["TutorialStage"] = TutorialStage.ToString();
-        json["CompletedMissionCount"] = new JSONData(CompletedMissionCount);
-        json["CurrentDailyMission"] = CurrentDailyMission;
-        json["DailyMissionProgress"] = new JSONData(DailyMissionProgress);
-        json["DailyMissionStreak"] = new JSONData(DailyMissionStreak);
-        json["DayOfLastDailyMissionCompleted"] = new JSONData(DayOfLastDailyMissionCompleted);
-        json["LastDayPlayed"] = new JSONData(DateTime.UtcNow.DayOfYear);
-        json["HasResurrected"] = new JSONData(HasResurrected);
-        json["HasPurchasedIntroComboPack"] = new JSONData(HasPurchasedIntroComboPack);
-        json["HasGoneToRateGame"] = new JSONData(HasGoneToRateGame);
-        json["HasRewardForSigningInFacebook"] = new JSONData(HasRewardForSigningInFacebook);
-        json["HasRewardForLikingOnFacebook"] = new JSONData(HasRewardForLikingOnFacebook);
-        json["HasSeenIntroFacebookPopup"] = new JSONData(HasSeenIntroFacebookPopup);
-        json["HasSeenBlackheartTutorial"] = new JSONData(HasSeenBlackheartTutorial);
-        json["HasSeenMultiplayerTutorial"] = new JSONData(HasSeenMultiplayerTutorial);
-        json["HasVisitedShoppe"] = new JSONData(HasVisitedShoppe);
-        json["ShowWelcomeBackShopTutorial"] = new JSONData(ShowWelcomeBackShopTutorial);
-        json["NeedsToShowDailyLoginBonus"] = new JSONData(NeedsToShowDailyLoginBonus);
-        json["MusicLevel"] = new JSONData(MusicLevel);
-        json["SFXLevel"] = new JSONData(SFXLevel);
-        json["LastVersionPlayed"] = LastVersionPlayed;
-        json["HighScore"] = new JSONData(HighScore);
-        json["LeaderboardRank"] = new JSONData(LeaderboardRank);
-        json["VideosWatchedForGold"] = new JSONData(VideosWatchedForGold);
-        json["VideosWatchedForToken"] = new JSONData(VideosWatchedForToken);
-        json["FacebookId"] = FacebookId;
-        json["FacebookName"] = FacebookName;
-        json["FacebookFirstName"] = FacebookFirstName;
-        json["FacebookLastName"] = FacebookLastName;
-        json["FacebookGender"] = FacebookGender;
-        json["FacebookEmail"] = FacebookEmail;
-        json["Bank"] = _PlayerBank.GetAsJSON();
-        json["Missions"] = _MissionDataTracker.GetAsJSON();
-        json["SentMessages"] = _SentMessageTracker.GetAsJSON();
-        json["Account"] = _AccountData.GetAsJSON();
-        json["Achievements"] = _AchievementTracker.GetAsJSON();
-        json["Camp"] = _CampTracker.GetAsJSON();
-        JSONClass statuses = new JSONClass();
-        foreach (KeyValuePair<string, ItemStatus> p in _ItemStatuses)
-        {
-            statuses[p.Key] = p.Value.ToString();
-        }
-        json["ItemStatuses"] = statuses;
-        JSONClass upgrades = new JSONClass();
-        foreach (KeyValuePair<string, float> p in _UpgradedAttributes)
-        {
-            upgrades[p.Key] = new JSONData(p.Value);
-        }
-        json["ItemUpgrades"] = upgrades;
-        return json;
+        _ItemStatuses = JSONUtils.ReadValue<Dictionary<string, ItemStatus>>(data["ItemStatuses"]);
+        _UpgradedAttributes = JSONUtils.ReadValue<Dictionary<string, float>>(data["ItemUpgrades"]);
+        _PermaRecord.Values = JSONUtils.ReadValue<Dictionary<int, int>>(data["PermaRecord"]);
     }
 
     public void Save()
@@ -268,10 +203,21 @@ public class PersistentPlayerData
         {
             return;
         }
-        string data = GetAsJSON().ToString();
+        JSONClass data = new JSONClass();
+        JSONUtils.SetNodeFromPublicFieldsAndProperties(data, this);
+        data["LastDayPlayed"] = new JSONData(DateTime.UtcNow.DayOfYear);
+        data["Bank"] = _PlayerBank.GetAsJSON();
+        data["Missions"] = _MissionDataTracker.GetAsJSON();
+        data["SentMessages"] = _SentMessageTracker.GetAsJSON();
+        data["Account"] = _AccountData.GetAsJSON();
+        data["Achievements"] = _AchievementTracker.GetAsJSON();
+        data["Camp"] = _CampTracker.GetAsJSON();
+        data["ItemStatuses"] = JSONUtils.WriteValue(_ItemStatuses);
+        data["ItemUpgrades"] = JSONUtils.WriteValue(_UpgradedAttributes);
+        data["PermaRecord"] = JSONUtils.WriteValue(_PermaRecord.Values);
         JSONClass root = new JSONClass();
-        root["Checksum"] = GetChecksum(data);
-        root["Data"] = JSON.Parse(data, "PersistentPlayerData.Save");
+        root["Checksum"] = GetChecksum(data.ToString());
+        root["Data"] = data;
         Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(FilePath, root.ToString());
     }
@@ -327,10 +273,7 @@ public class PersistentPlayerData
             AddCoins(finishedLevel.GoldBonusOnCompletion);
             foreach (string itemID in finishedLevel.ItemsUnlockedOnCompletion)
             {
-                if (!string.IsNullOrEmpty(itemID))
-                {
-                    UnlockItem(itemID);
-                }
+                UnlockItem(itemID);
             }
         }
     }
@@ -619,8 +562,6 @@ public class PersistentPlayerData
     {
         FacebookId = inId;
         FacebookName = inName;
-        FacebookFirstName = inFirstName;
-        FacebookLastName = inLastName;
         FacebookGender = inGender;
         FacebookEmail = inEmail;
         _AccountData.FacebookId = inId;

@@ -1,26 +1,10 @@
 /// <summary>
-/// What the game needs to know of the platform it runs on, as the build's settings give it.
+/// What the game knows of the platform it runs on is the build's settings.
 /// </summary>
-public class PlatformInfoManager
+public static class PlatformInfoManager
 {
-    private static PlatformInfoManager _Instance;
-    public static PlatformInfoManager Instance
+    public static VersionInfo Instance
     {
-        get
-        {
-            if (_Instance == null)
-                _Instance = new PlatformInfoManager();
-            return _Instance;
-        }
-    }
-
-    public PlatformAppStore PlatformAppStore
-    {
-        get { return VersionInfo.Instance.PlatformAppStore; }
-    }
-
-    public bool IsPlatformSlow
-    {
-        get { return VersionInfo.Instance.IsPlatformSlow; }
+        get { return VersionInfo.Instance; }
     }
 }

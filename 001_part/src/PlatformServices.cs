@@ -1,5 +1,5 @@
 /// <summary>
-/// One place to reach the platform's services; each is the same object its own Instance gives.
+/// One place to reach the platform's services, the same objects their own Instance gives.
 /// </summary>
 public class PlatformServices
 {
@@ -17,5 +17,5 @@ public class PlatformServices
     public Ads Ads { get { return Ads.Instance; } }
     public IAPManager IAPManager { get { return IAPManager.Instance; } }
     public LeaderboardManager LeaderboardManager { get { return LeaderboardManager.Instance; } }
-    public SignInManager SignInManager { get { return SignInManager.Instance; } }
+    public readonly SignInManager SignInManager = new SignInManager();
 }

@@ -8,7 +8,7 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Counters kept for the player across games, e.g. crates broken by type.
     /// </summary>
-    public StatRecord PermaRecord = new StatRecord();
+    public StatRecord PermaRecord { get { return PersistentPlayerData.Instance.PermaRecord; } }
 
     public bool IsDead { get; set; }
 

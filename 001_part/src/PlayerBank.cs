@@ -18,24 +18,12 @@ public class PlayerBank
 
     public PlayerBank(JSONClass inJSON)
     {
-        foreach (KeyValuePair<string, JSONNode> p in inJSON)
-        {
-            CurrencyType type;
-            if (Enum.TryParse(p.Key, out type))
-            {
-                _Currencies[type] = p.Value.AsInt;
-            }
-        }
+        _Currencies = JSONUtils.ReadValue<Dictionary<CurrencyType, int>>(inJSON);
     }
 
-    public JSONClass GetAsJSON()
+    public JSONNode GetAsJSON()
     {
-        JSONClass json = new JSONClass();
-        foreach (KeyValuePair<CurrencyType, int> p in _Currencies)
-        {
-            json[p.Key.ToString()] = new JSONData(p.Value);
-        }
-        return json;
+        return JSONUtils.WriteValue(_Currencies);
     }
 
     public int GetCurrentValue(CurrencyType inType)

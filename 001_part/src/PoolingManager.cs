@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holder of the object pools; created once and kept across scenes.
+/// Holder of object pools, kept across scenes; nothing in these scripts is pooled.
 /// </summary>
 public class PoolingManager : MonoBehaviour
 {

@@ -4,28 +4,12 @@ using UnityEngine;
 /// <summary>
 /// A modal message that slides down from the top: a header, a text and zero, one or two options.
 /// A choice goes to the callback with the option's index (0 for the first, 1 for the second).
-/// The owning menu draws it from its OnGUI.
 /// </summary>
 [Serializable]
-public class PopupDialog
+public class PopupDialog : SlidingPanel
 {
 	[SerializeField]
-	private Rect _BackgroundRect = new Rect(40.0f, 260.0f, 560.0f, 440.0f);
-
-	[SerializeField]
-	private Rect _HeaderRect = new Rect(20.0f, 20.0f, 520.0f, 80.0f);
-
-	[SerializeField]
 	private Rect _TextRect = new Rect(30.0f, 110.0f, 500.0f, 190.0f);
-
-	[SerializeField]
-	private GUIStyle _HeaderStyle;
-
-	[SerializeField]
-	private GUIStyle _TextStyle;
-
-	[SerializeField]
-	private Vector2 _ShadowOffset = new Vector2(2.0f, 2.0f);
 
 	[SerializeField]
 	private PrettyButton _Option0Button = new PrettyButton { ButtonRect = new Rect(30.0f, 320.0f, 230.0f, 90.0f) };
@@ -36,15 +20,10 @@ public class PopupDialog
 	[SerializeField]
 	private PrettyButton _SingleOptionButton = new PrettyButton { ButtonRect = new Rect(165.0f, 320.0f, 230.0f, 90.0f) };
 
-	[SerializeField]
-	private float _SlideDuration = 0.3f;
-
 	/// <summary>
 	/// When true (the default after each Show), a choice slides the dialog out.
 	/// </summary>
 	public bool ShouldHideOnChoice = true;
-
-	private string _Header = string.Empty;
 
 	private string _Text = string.Empty;
 
@@ -54,20 +33,8 @@ public class PopupDialog
 
 	private Action<int> _OnChoice;
 
-	private bool _IsShown;
-
-	private bool _IsSlidingOut;
-
-	private float _SlideStartTime;
-
-	public bool IsVisible
+	public PopupDialog() : base(new Rect(40.0f, 260.0f, 560.0f, 440.0f))
 	{
-		get { return _IsShown && !(_IsSlidingOut && SlideProgress >= 1.0f); }
-	}
-
-	private float SlideProgress
-	{
-		get { return Mathf.Clamp01((Time.realtimeSinceStartup - _SlideStartTime) / _SlideDuration); }
 	}
 
 	public void Show(string inText, string inOption0, string inOption1, Action<int> inOnChoice)
@@ -104,46 +71,14 @@ public class PopupDialog
 		SlideIn();
 	}
 
-	/// <summary>
-	/// Does nothing when the dialog is already in or sliding in.
-	/// </summary>
-	public void SlideIn()
-	{
-		if (IsVisible && !_IsSlidingOut)
-		{
-			return;
-		}
-		_IsShown = true;
-		_IsSlidingOut = false;
-		_SlideStartTime = Time.realtimeSinceStartup;
-		UIAudioManager.Instance.PlayUIAudio(SharedUI.Instance.PopUpSlideInClip);
-	}
-
-	public void SlideOut()
-	{
-		if (!IsVisible || _IsSlidingOut)
-		{
-			return;
-		}
-		_IsSlidingOut = true;
-		_SlideStartTime = Time.realtimeSinceStartup;
-		UIAudioManager.Instance.PlayUIAudio(SharedUI.Instance.PopUpSlideOutClip);
-	}
-
 	public void DoGUI()
 	{
 		if (!IsVisible)
 		{
 			return;
 		}
-		float slide = SharedUI.Instance.SlideBounceCurve.Evaluate(SlideProgress);
-		float hiddenPart = _IsSlidingOut ? slide : 1.0f - slide;
-		Vector2 origin = new Vector2(_BackgroundRect.x, _BackgroundRect.y - hiddenPart * BaseMenu.MenuHeight);
-
-		SharedUI.Instance.DrawFullScreenTint();
-		SharedUI.Instance.DrawVellum(new Rect(origin.x, origin.y, _BackgroundRect.width, _BackgroundRect.height));
-		UIUtils.LabelWithDropShadow(UIUtils.GetOffsetRect(_HeaderRect, origin), _Header, _HeaderStyle, _ShadowOffset);
-		UIUtils.LabelWithDropShadow(UIUtils.GetOffsetRect(_TextRect, origin), _Text, _TextStyle, _ShadowOffset);
+		Vector2 origin = DrawPanel(Vector2.zero, new Vector2(0.0f, -BaseMenu.MenuHeight));
+		DrawLabel(_TextRect, _Text, _TextStyle, origin);
 
 		int choice = -1;
 		if (_Option1 == null)
@@ -165,10 +100,8 @@ public class PopupDialog
 			}
 		}
 
-		// Choices count only once the dialog has come to rest.
-		if (choice >= 0 && !_IsSlidingOut && SlideProgress >= 1.0f)
+		if (IsChoiceTaken(choice >= 0))
 		{
-			UIAudioManager.Instance.PlayUIAudio(SharedUI.Instance.ButtonPressClip);
 			if (ShouldHideOnChoice)
 			{
 				SlideOut();

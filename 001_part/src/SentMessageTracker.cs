@@ -6,7 +6,7 @@ using SimpleJSON;
 /// </summary>
 public class SentMessageTracker
 {
-    private Dictionary<string, Dictionary<string, long>> _SentTimes = new Dictionary<string, Dictionary<string, long>>();
+    private Dictionary<SocialMessage.MessageType, Dictionary<string, long>> _SentTimes = new Dictionary<SocialMessage.MessageType, Dictionary<string, long>>();
 
     public SentMessageTracker()
     {
@@ -15,30 +15,12 @@ public class SentMessageTracker
 
     public SentMessageTracker(JSONClass inJSON)
     {
-        foreach (KeyValuePair<string, JSONNode> type in inJSON)
-        {
-            Dictionary<string, long> users = new Dictionary<string, long>();
-            foreach (KeyValuePair<string, JSONNode> user in type.Value.AsObject)
-            {
-                users[user.Key] = user.Value.AsLong;
-            }
-            _SentTimes[type.Key] = users;
-        }
+        _SentTimes = JSONUtils.ReadValue<Dictionary<SocialMessage.MessageType, Dictionary<string, long>>>(inJSON);
     }
 
-    public JSONClass GetAsJSON()
+    public JSONNode GetAsJSON()
     {
-        JSONClass json = new JSONClass();
-        foreach (KeyValuePair<string, Dictionary<string, long>> type in _SentTimes)
-        {
-            JSONClass users = new JSONClass();
-            foreach (KeyValuePair<string, long> user in type.Value)
-            {
-                users[user.Key] = new JSONData(user.Value);
-            }
-            json[type.Key] = users;
-        }
-        return json;
+        return JSONUtils.WriteValue(_SentTimes);
     }
 
     /// <summary>
@@ -47,10 +29,10 @@ public class SentMessageTracker
     public void RememberMessagingUser(string inUserID, SocialMessage.MessageType inMessageType)
     {
         Dictionary<string, long> users;
-        if (!_SentTimes.TryGetValue(inMessageType.ToString(), out users))
+        if (!_SentTimes.TryGetValue(inMessageType, out users))
         {
             users = new Dictionary<string, long>();
-            _SentTimes[inMessageType.ToString()] = users;
+            _SentTimes[inMessageType] = users;
         }
         users[inUserID] = Utils.GetUTCSecondsSince1970();
     }

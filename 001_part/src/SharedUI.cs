@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 public class SharedUI : MonoBehaviour
 {
-	public const string ComboOfferItemID = "IntroOffer";
+	private const string _ComboOfferItemID = "IntroOffer";
 
-	public const string InviteFriendsItemID = "SocialInvite";
+	private const string _InviteFriendsItemID = "SocialInvite";
 
 	private static SharedUI _Instance;
 
@@ -175,7 +175,7 @@ public class SharedUI : MonoBehaviour
 	/// </summary>
 	public void ShowInstantComboPurchase(InstantPurchase.HandlePurchaseDelegate inOnPurchase)
 	{
-		InstantPurchase.Show(LM.Localize("Special Offer!"), ItemManager.Instance.GetItemByID(ComboOfferItemID), inOnPurchase);
+		InstantPurchase.Show(LM.Localize("Special Offer!"), ItemManager.Instance.GetItemByID(_ComboOfferItemID), inOnPurchase);
 	}
 
 	public void PromptToConnectToFacebook()
@@ -210,7 +210,7 @@ public class SharedUI : MonoBehaviour
 	{
 		if (inOptionIndex == 1)
 		{
-			NORVEVOFacebookManager.Instance.InviteFriends((inError, inInviteCount) => HandleFriendInviteResponse(inError, inInviteCount, ItemManager.Instance.GetItemByID(InviteFriendsItemID)), null);
+			NORVEVOFacebookManager.Instance.InviteFriends((inError, inInviteCount) => HandleFriendInviteResponse(inError, inInviteCount, ItemManager.Instance.GetItemByID(_InviteFriendsItemID)), null);
 		}
 	}
 	#endregion
@@ -301,7 +301,7 @@ public class SharedUI : MonoBehaviour
 
 	public void ShowNGUIInstantComboPurchase()
 	{
-		_NGUIComboPurchasePopup = ShowNGUIPurchaseOffer(LM.Localize("Special Offer!"), ItemManager.Instance.GetItemByID(ComboOfferItemID), delegate {
+		_NGUIComboPurchasePopup = ShowNGUIPurchaseOffer(LM.Localize("Special Offer!"), ItemManager.Instance.GetItemByID(_ComboOfferItemID), delegate {
 			PersistentPlayerData.Instance.HasPurchasedIntroComboPack = true;
 		}, null, null);
 	}

@@ -3,17 +3,6 @@
 /// </summary>
 public class SignInManager
 {
-    private static SignInManager _Instance;
-    public static SignInManager Instance
-    {
-        get
-        {
-            if (_Instance == null)
-                _Instance = new SignInManager();
-            return _Instance;
-        }
-    }
-
     public ISocialServicesProvider Provider
     {
         get { return NORVEVOFacebookManager.Instance; }

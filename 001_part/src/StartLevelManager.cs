@@ -21,12 +21,7 @@ public class StartLevelManager
 		}
 	}
 
-	public void StartGame()
-	{
-		StartGame(null);
-	}
-
-	public void StartGame(string inLevelName)
+	public void StartGame(string inLevelName = null)
 	{
 		Application.LoadLevel(string.IsNullOrEmpty(inLevelName) ? DefaultLevelName : inLevelName);
 	}

@@ -1,21 +1,21 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Counters by key, e.g. crates broken of each type.
+/// Counters by key, e.g. crates broken of each type; the player's are saved with the player data.
 /// </summary>
 public class StatRecord
 {
-    private Dictionary<int, int> _Values = new Dictionary<int, int>();
+    public Dictionary<int, int> Values = new Dictionary<int, int>();
 
     public int GetValue(int inKey)
     {
         int value = 0;
-        _Values.TryGetValue(inKey, out value);
+        Values.TryGetValue(inKey, out value);
         return value;
     }
 
     public void IncrementValue(int inKey)
     {
-        _Values[inKey] = GetValue(inKey) + 1;
+        Values[inKey] = GetValue(inKey) + 1;
     }
 }

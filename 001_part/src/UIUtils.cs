@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -43,14 +42,9 @@ public static class UIUtils
 		return string.IsNullOrEmpty(inText) ? inText : _ColorTagRegex.Replace(inText, string.Empty);
 	}
 
-	/// <summary>
-	/// Time left until the next day starts (UTC), as h:mm:ss.
-	/// </summary>
 	public static string GetTimeUntilTomorrow()
 	{
-		DateTime now = DateTime.UtcNow;
-		TimeSpan left = now.Date.AddDays(1) - now;
-		return string.Format("{0}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
+		return Utils.GetTimeUntilTomorrow();
 	}
 
 	public static void LabelWithDropShadow(Rect inRect, string inText, GUIStyle inStyle, Vector2 inShadowOffset)

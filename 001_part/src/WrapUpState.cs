@@ -18,7 +18,7 @@ public class WrapUpState
 	}
 
 	[SerializeField]
-	protected float _SlideDuration = 0.25f;
+	private float _SlideDuration = 0.25f;
 
 	protected WrapUpMenu _WrapUpMenu;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace ChartboostSDK
 {
-    public enum CBImpressionError { Internal, NoAdFound, NetworkFailure }
+    public enum CBImpressionError { }
 
     public class CBLocation
     {

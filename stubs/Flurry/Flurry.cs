@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public enum FlurryAdPlacement { BannerTop, BannerBottom, FullScreen }
+public enum FlurryAdPlacement { FullScreen }
 
 public static class FlurryAndroid
 {

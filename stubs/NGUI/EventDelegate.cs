@@ -12,28 +12,18 @@ public class EventDelegate
         _Callback = inCallback;
     }
 
-    public void Execute()
-    {
-        if (_Callback != null)
-        {
-            _Callback();
-        }
-    }
-
     // Replaces whatever the list held with the one callback.
-    public static EventDelegate Set(List<EventDelegate> inList, Callback inCallback)
+    public static void Set(List<EventDelegate> inList, Callback inCallback)
     {
-        EventDelegate eventDelegate = new EventDelegate(inCallback);
         inList.Clear();
-        inList.Add(eventDelegate);
-        return eventDelegate;
+        inList.Add(new EventDelegate(inCallback));
     }
 
     public static void Execute(List<EventDelegate> inList)
     {
         foreach (EventDelegate eventDelegate in new List<EventDelegate>(inList))
         {
-            eventDelegate.Execute();
+            eventDelegate._Callback?.Invoke();
         }
     }
 }

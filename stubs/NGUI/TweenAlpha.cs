@@ -1,6 +1,4 @@
 // Stand-in for the NGUI plug-in's TweenAlpha: tweens the alpha of the widget on its object.
-using UnityEngine;
-
 public class TweenAlpha : UITweener
 {
     public float from = 1f;

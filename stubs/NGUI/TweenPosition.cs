@@ -1,19 +1,15 @@
 // Stand-in for the NGUI plug-in's TweenPosition: tweens transform.localPosition.
 using UnityEngine;
 
-public class TweenPosition : UITweener
+public class TweenPosition : TweenVector3
 {
-    public Vector3 from;
-    public Vector3 to;
-
     public Vector3 value
     {
         get { return transform.localPosition; }
-        set { transform.localPosition = value; }
     }
 
-    protected override void OnUpdate(float inFactor)
+    protected override void Apply(Vector3 inValue)
     {
-        value = from + (to - from) * inFactor;
+        transform.localPosition = inValue;
     }
 }

@@ -1,19 +1,16 @@
 // Stand-in for the NGUI plug-in's TweenScale: tweens transform.localScale.
 using UnityEngine;
 
-public class TweenScale : UITweener
+public class TweenScale : TweenVector3
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-
-    public Vector3 value
+    public TweenScale()
     {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
+        from = Vector3.one;
+        to = Vector3.one;
     }
 
-    protected override void OnUpdate(float inFactor)
+    protected override void Apply(Vector3 inValue)
     {
-        value = from + (to - from) * inFactor;
+        transform.localScale = inValue;
     }
 }

@@ -1,7 +1,4 @@
-// Stand-in for the NGUI plug-in's UITexture: a widget showing one texture.
-using UnityEngine;
-
+// Stand-in for the NGUI plug-in's UITexture, a widget that shows a texture.
 public class UITexture : UIWidget
 {
-    public Texture mainTexture { get; set; }
 }

@@ -8,9 +8,7 @@ public abstract class UITweener : MonoBehaviour
     public enum Method
     {
         Linear,
-        EaseIn,
-        EaseOut,
-        EaseInOut
+        EaseIn
     }
 
     public float duration = 1f;
@@ -40,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
     }
 
     // Runs each frame while enabled; at the end it applies 'to', switches itself off and fires onFinished.
-    public void Update()
+    private void Update()
     {
         _Factor = duration > 0f ? _Factor + Time.deltaTime / duration : 1f;
         if (_Factor < 1f)
@@ -56,20 +54,7 @@ public abstract class UITweener : MonoBehaviour
 
     private void Sample(float inFactor)
     {
-        float f = inFactor;
-        switch (method)
-        {
-            case Method.EaseIn:
-                f = 1f - (float)Math.Sin(0.5 * Math.PI * (1f - f));
-                break;
-            case Method.EaseOut:
-                f = (float)Math.Sin(0.5 * Math.PI * f);
-                break;
-            case Method.EaseInOut:
-                f = f - (float)(Math.Sin(2.0 * Math.PI * f) / (2.0 * Math.PI));
-                break;
-        }
-        OnUpdate(f);
+        OnUpdate(method == Method.EaseIn ? 1f - (float)Math.Sin(0.5 * Math.PI * (1f - inFactor)) : inFactor);
     }
 
     protected abstract void OnUpdate(float inFactor);

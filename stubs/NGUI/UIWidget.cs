@@ -19,7 +19,6 @@ public class UIWidget : MonoBehaviour
     public AnchorPoint leftAnchor = new AnchorPoint();
     public AnchorPoint rightAnchor = new AnchorPoint();
 
-    public int width { get; set; } = 100;
     public int height { get; set; } = 100;
 
     public float alpha

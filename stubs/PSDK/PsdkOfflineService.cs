@@ -1,4 +1,4 @@
-// Stands in for the PSDK plug-in's services with no network: nothing is ready, shown or active; a test may make the rewarded ad ready.
+// Stands in for the PSDK plug-in's services with no network: nothing is ready, shown or active.
 using System.Collections.Generic;
 
 namespace TabTale.Plugins.PSDK
@@ -8,10 +8,9 @@ namespace TabTale.Plugins.PSDK
     {
         /// <summary>Every request the game made, e.g. "Show sessionStart".</summary>
         public List<string> Requests = new List<string>();
-        public bool IsRewardedAdReady;
 
         public void SetConfigParams(int sessionTimeSeconds, int newSessionTimeSeconds) { Requests.Add("SetConfigParams " + sessionTimeSeconds + " " + newSessionTimeSeconds); }
-        public bool IsAdReady() { return IsRewardedAdReady; }
+        public bool IsAdReady() { return false; }
         public bool ShowAd() { Requests.Add("ShowAd"); return false; }
         public bool Show() { Requests.Add("ShowBanner"); return false; }
         public bool Hide() { Requests.Add("HideBanner"); return true; }

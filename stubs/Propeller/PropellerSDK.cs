@@ -15,7 +15,7 @@ public abstract class PropellerSDKListener
 
 public class PropellerSDK : MonoBehaviour
 {
-    public enum ContentOrientation { landscape, portrait }
+    public enum ContentOrientation { portrait }
 
     public string GameKey;
     public string GameSecret;
@@ -23,15 +23,13 @@ public class PropellerSDK : MonoBehaviour
     public ContentOrientation Orientation;
     public bool AndroidGameHandleLogin;
     public bool iOSGameHandleLogin;
-    public bool IsInitialized;
 
     /// <summary>Plays the service: gets each launch's listener, and the match result sent with it (null for a plain launch).</summary>
     public static Action<PropellerSDKListener, Dictionary<string, object>> OnLaunch;
-    /// <summary>Every social login answer the game gave, and every other request, e.g. "SyncVirtualGoods".</summary>
+    /// <summary>Every social login answer the game gave.</summary>
     public static List<Dictionary<string, string>> SocialLogins = new List<Dictionary<string, string>>();
-    public static List<string> Requests = new List<string>();
 
-    public void Init() { IsInitialized = true; }
+    public void Init() { }
 
     public static void SdkSocialLoginCompleted(Dictionary<string, string> inLoginInfo) { SocialLogins.Add(inLoginInfo); }
 
@@ -45,8 +43,8 @@ public class PropellerSDK : MonoBehaviour
             inListener.SdkFailed("Network unreachable");
     }
 
-    public static void SyncChallengeCounts() { Requests.Add("SyncChallengeCounts"); }
-    public static void SyncTournamentInfo() { Requests.Add("SyncTournamentInfo"); }
-    public static void SyncVirtualGoods() { Requests.Add("SyncVirtualGoods"); }
-    public static void AcknowledgeVirtualGoods(string inTransactionId, bool inConsumed) { Requests.Add("AcknowledgeVirtualGoods " + inTransactionId + " " + inConsumed); }
+    public static void SyncChallengeCounts() { }
+    public static void SyncTournamentInfo() { }
+    public static void SyncVirtualGoods() { }
+    public static void AcknowledgeVirtualGoods(string inTransactionId, bool inConsumed) { }
 }

@@ -10,14 +10,12 @@ namespace SimpleJSON
     public abstract class JSONNode
     {
         public virtual string Value { get { return ""; } }
-        public virtual int Count { get { return 0; } }
         public virtual JSONNode this[string aKey] { get { return null; } set { } }
-        public virtual JSONNode this[int aIndex] { get { return null; } set { } }
 
         public int AsInt { get { return (int)AsDouble; } }
         public long AsLong { get { long v; return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : (long)AsDouble; } }
         public float AsFloat { get { return (float)AsDouble; } }
-        public double AsDouble { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; } }
+        private double AsDouble { get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; } }
         public bool AsBool { get { bool v; return bool.TryParse(Value, out v) ? v : AsDouble != 0; } }
         public JSONArray AsArray { get { return this as JSONArray; } }
         public JSONClass AsObject { get { return this as JSONClass; } }
@@ -84,12 +82,11 @@ namespace SimpleJSON
     {
         private List<JSONNode> _List = new List<JSONNode>();
 
-        public override int Count { get { return _List.Count; } }
+        public int Count { get { return _List.Count; } }
 
-        public override JSONNode this[int aIndex]
+        public JSONNode this[int aIndex]
         {
             get { return aIndex >= 0 && aIndex < _List.Count ? _List[aIndex] : null; }
-            set { _List[aIndex] = value; }
         }
 
         public void Add(JSONNode aItem) { _List.Add(aItem); }
@@ -118,8 +115,6 @@ namespace SimpleJSON
     public class JSONClass : JSONNode, IEnumerable<KeyValuePair<string, JSONNode>>
     {
         private Dictionary<string, JSONNode> _Dict = new Dictionary<string, JSONNode>();
-
-        public override int Count { get { return _Dict.Count; } }
 
         public override JSONNode this[string aKey]
         {

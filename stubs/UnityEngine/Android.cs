@@ -9,7 +9,6 @@ namespace UnityEngine
 		public string ClassName, Method;
 		public object[] Args;
 		public bool IsStatic;
-		public override string ToString() { return ClassName + "." + Method + "(" + string.Join(", ", Args) + ")"; }
 	}
 
 	public class AndroidJavaObject : IDisposable
@@ -17,24 +16,23 @@ namespace UnityEngine
 		public static List<AndroidCall> Calls { get; } = new List<AndroidCall>();
 		// A test may answer a call in the device's place; null means the return type's default.
 		public static Func<AndroidCall, object> Answer;
-		public readonly string ClassName;
+		readonly string _ClassName;
 
-		public AndroidJavaObject(string inClassName, params object[] inArgs) { ClassName = inClassName; }
+		public AndroidJavaObject(string inClassName) { _ClassName = inClassName; }
 
 		object Record(string inMethod, object[] inArgs, bool inStatic, Type inReturn)
 		{
-			var call = new AndroidCall { ClassName = ClassName, Method = inMethod, Args = inArgs ?? new object[0], IsStatic = inStatic };
+			var call = new AndroidCall { ClassName = _ClassName, Method = inMethod, Args = inArgs ?? new object[0], IsStatic = inStatic };
 			Calls.Add(call);
 			object answer = Answer?.Invoke(call);
 			if (answer != null || inReturn == null) return answer;
 			// An object-returning call gets an object of the same class, so chained calls are recorded too.
-			if (inReturn == typeof(AndroidJavaObject)) return new AndroidJavaObject(ClassName);
+			if (inReturn == typeof(AndroidJavaObject)) return new AndroidJavaObject(_ClassName);
 			return inReturn.IsValueType ? Activator.CreateInstance(inReturn) : null;
 		}
 
 		public void Call(string inMethod, params object[] inArgs) { Record(inMethod, inArgs, false, null); }
 		public T Call<T>(string inMethod, params object[] inArgs) { return (T)Record(inMethod, inArgs, false, typeof(T)); }
-		public void CallStatic(string inMethod, params object[] inArgs) { Record(inMethod, inArgs, true, null); }
 		public T CallStatic<T>(string inMethod, params object[] inArgs) { return (T)Record(inMethod, inArgs, true, typeof(T)); }
 		public void Dispose() { }
 	}

@@ -35,7 +35,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string inName)
 		{
 			EngineHost.LoadLevel(inName);
-			return new AsyncOperation { isDone = true, progress = 1f };
+			return new AsyncOperation();
 		}
 		public static void OpenURL(string inURL) { EngineHost.OpenedURLs.Add(inURL); }
 
@@ -44,34 +44,25 @@ namespace UnityEngine
 			platform = RuntimePlatform.WindowsEditor;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			systemLanguage = SystemLanguage.English;
-			targetFrameRate = -1;
 			_IsLoadingLevel = false;
 			_LoadedLevelName = "";
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-	}
+	public class AsyncOperation { }
 
 	public static class Time
 	{
-		public static float time => (float)EngineHost._Time;
 		public static float timeSinceLevelLoad => (float)(EngineHost._Time - EngineHost._LevelLoadTime);
-		public static float deltaTime => EngineHost.FrameStep * timeScale;
-		public static float unscaledDeltaTime => EngineHost.FrameStep;
-		public static float realtimeSinceStartup => (float)EngineHost._RealTime;
+		public static float deltaTime => EngineHost.FrameStep;
+		public static float realtimeSinceStartup => (float)EngineHost._Time;
 		public static int frameCount => (int)EngineHost._FrameCount;
-		public static float timeScale { get; set; } = 1f;
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = EngineHost.ScreenWidth;
-		public static int height { get; set; } = EngineHost.ScreenHeight;
+		public static int height => EngineHost.ScreenHeight;
 	}
 
 	public class Camera : Behaviour
@@ -86,53 +77,36 @@ namespace UnityEngine
 			}
 		}
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float orthographicSize = 5f, depth;
-		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
 	}
 
 	public static class SystemInfo
 	{
-		public static string operatingSystem { get; set; } = "Windows 10 (10.0.0) 64bit";
+		public static string operatingSystem => "Windows 10 (10.0.0) 64bit";
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get; set; } = true;
+		public static bool isDebugBuild => true;
 		public static List<string> Messages { get; } = new List<string>();
 		static void Write(string inKind, object inMessage)
 		{
 			if (Messages.Count >= 1000) Messages.RemoveAt(0);
 			Messages.Add(inKind + inMessage);
-			if (Environment.GetEnvironmentVariable("UNITY_LOG") != null) Console.Error.WriteLine(inKind + inMessage);
 		}
-		public static void Log(object inMessage, Object inContext = null) { Write("", inMessage); }
-		public static void LogWarning(object inMessage, Object inContext = null) { Write("Warning: ", inMessage); }
-		public static void LogError(object inMessage, Object inContext = null) { Write("Error: ", inMessage); }
+		public static void Log(object inMessage) { Write("", inMessage); }
+		public static void LogError(object inMessage) { Write("Error: ", inMessage); }
 		public static void LogException(Exception inException) { Write("Exception: ", inException); }
 	}
 
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, object> _Values = new Dictionary<string, object>();
+		internal static readonly Dictionary<string, int> _Values = new Dictionary<string, int>();
 		public static void SetInt(string k, int v) { _Values[k] = v; }
-		public static void SetFloat(string k, float v) { _Values[k] = v; }
-		public static void SetString(string k, string v) { _Values[k] = v; }
-		public static int GetInt(string k, int d = 0) => _Values.TryGetValue(k, out object v) && v is int i ? i : d;
-		public static float GetFloat(string k, float d = 0f) => _Values.TryGetValue(k, out object v) && v is float f ? f : d;
-		public static string GetString(string k, string d = "") => _Values.TryGetValue(k, out object v) && v is string s ? s : d;
-		public static bool HasKey(string k) => _Values.ContainsKey(k);
-		public static void DeleteKey(string k) { _Values.Remove(k); }
-		public static void DeleteAll() { _Values.Clear(); }
+		public static int GetInt(string k, int d = 0) => _Values.TryGetValue(k, out int v) ? v : d;
 		public static void Save() { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage
-	{
-		Arabic = 1, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9, English = 10, Finnish = 13, French = 14, German = 15, Greek = 16,
-		Hungarian = 18, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Norwegian = 26, Polish = 27, Portuguese = 28,
-		Romanian = 29, Russian = 30, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39,
-		ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
-	}
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, Portuguese, Spanish, ChineseSimplified, ChineseTraditional }
 }

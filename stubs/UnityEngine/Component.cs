@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component, Behaviour and Transform.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,23 +9,14 @@ namespace UnityEngine
 		internal GameObject _GameObject;
 
 		public GameObject gameObject { get { return _GameObject; } }
-		public Transform transform { get { return _GameObject?.transform; } }
+		public Transform transform { get { return _GameObject.transform; } }
 		public override string name
 		{
-			get { return _GameObject != null ? _GameObject.name : base.name; }
-			set { if (_GameObject != null) _GameObject.name = value; else base.name = value; }
+			get { return _GameObject.name; }
+			set { _GameObject.name = value; }
 		}
-		public string tag { get { return _GameObject.tag; } set { _GameObject.tag = value; } }
-		public bool CompareTag(string inTag) { return _GameObject.tag == inTag; }
 
 		public T GetComponent<T>() { return _GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type inType) { return _GameObject.GetComponent(inType); }
-		public T[] GetComponents<T>() { return _GameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type inType) { return _GameObject.GetComponents(inType); }
-		public T GetComponentInChildren<T>(bool inIncludeInactive = false) { return _GameObject.GetComponentInChildren<T>(inIncludeInactive); }
-		public T[] GetComponentsInChildren<T>(bool inIncludeInactive = false) { return _GameObject.GetComponentsInChildren<T>(inIncludeInactive); }
-		public void SendMessage(string inMethod, object inValue = null, SendMessageOptions inOptions = SendMessageOptions.RequireReceiver) { _GameObject.SendMessage(inMethod, inValue, inOptions); }
-		public void BroadcastMessage(string inMethod, object inValue = null, SendMessageOptions inOptions = SendMessageOptions.RequireReceiver) { _GameObject.BroadcastMessage(inMethod, inValue, inOptions); }
 	}
 
 	public class Behaviour : Component
@@ -39,11 +29,10 @@ namespace UnityEngine
 			{
 				if (_Enabled == value) return;
 				_Enabled = value;
-				if (this is MonoBehaviour mb && _GameObject != null) mb.RefreshState(_GameObject.activeInHierarchy);
+				if (this is MonoBehaviour mb) mb.RefreshState(_GameObject.activeInHierarchy);
 			}
 		}
 		internal void SetEnabledSilently(bool inValue) { _Enabled = inValue; }
-		public bool isActiveAndEnabled { get { return _Enabled && _GameObject != null && _GameObject.activeInHierarchy; } }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -59,7 +48,6 @@ namespace UnityEngine
 			get { return _Parent; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform inParent) { SetParent(inParent, true); }
 		public void SetParent(Transform inParent, bool inWorldPositionStays)
 		{
 			Vector3 pos = position; Quaternion rot = rotation;
@@ -67,19 +55,10 @@ namespace UnityEngine
 			_Parent = inParent;
 			inParent?._Children.Add(this);
 			if (inWorldPositionStays) { position = pos; rotation = rot; }
-			_GameObject?.Refresh();
+			_GameObject.Refresh();
 		}
 		public Transform root => _Parent == null ? this : _Parent.root;
-		public int childCount => _Children.Count;
-		public Transform GetChild(int inIndex) { return _Children[inIndex]; }
 		public IEnumerator GetEnumerator() { return _Children.ToArray().GetEnumerator(); }
-		public Transform Find(string inPath)
-		{
-			Transform t = this;
-			foreach (string part in inPath.Split('/'))
-				if ((t = t._Children.Find(c => c.name == part)) == null) return null;
-			return t;
-		}
 
 		public Vector3 position
 		{
@@ -91,9 +70,9 @@ namespace UnityEngine
 			get { return _Parent == null ? localRotation : _Parent.rotation * localRotation; }
 			set { localRotation = _Parent == null ? value : Quaternion.Inverse(_Parent.rotation) * value; }
 		}
-		public Vector3 lossyScale => _Parent == null ? localScale : Vector3.Scale(_Parent.lossyScale, localScale);
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p)
+		Vector3 lossyScale => _Parent == null ? localScale : Vector3.Scale(_Parent.lossyScale, localScale);
+		Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);

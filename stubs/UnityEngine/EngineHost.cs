@@ -12,14 +12,13 @@ namespace UnityEngine
 
 		internal class PendingInvoke { public MonoBehaviour Owner; public string Method; public double Due; public float Repeat; }
 
-		internal static double _Time, _LevelLoadTime, _RealTime;
+		internal static double _Time, _LevelLoadTime;
 		internal static long _FrameCount;
 		internal static readonly List<GameObject> _Objects = new List<GameObject>();
 		internal static readonly List<Coroutine> _Coroutines = new List<Coroutine>();
 		internal static readonly List<PendingInvoke> _Invokes = new List<PendingInvoke>();
-		static readonly List<KeyValuePair<Object, double>> _Destroys = new List<KeyValuePair<Object, double>>();
+		static readonly List<GameObject> _Destroys = new List<GameObject>();
 		static readonly Queue<Event> _Inputs = new Queue<Event>();
-		internal static List<DrawRecord> _Drawing;
 
 		public static List<DrawRecord> Draws { get; } = new List<DrawRecord>();
 		public static Action<string> LoadSceneHandler;
@@ -73,11 +72,8 @@ namespace UnityEngine
 			}
 
 			foreach (Coroutine co in _Coroutines.ToArray())
-			{
-				if (!co._Owner) co.Stop();
-				else if (co.IsDue)
+				if (co.IsDue)
 					try { co.Step(); } catch (Exception e) { co.Stop(); Fail(e); }
-			}
 			foreach (PendingInvoke inv in _Invokes.OrderBy(i => i.Due).ToArray())
 			{
 				if (!inv.Owner) { _Invokes.Remove(inv); continue; }
@@ -87,24 +83,19 @@ namespace UnityEngine
 			}
 
 			foreach (MonoBehaviour mb in LiveBehaviours()) if (mb._Started && mb._Live) Messages.Send(mb, "Update");
-			foreach (MonoBehaviour mb in LiveBehaviours()) if (mb._Started && mb._Live) Messages.Send(mb, "LateUpdate");
 
 			List<MonoBehaviour> gui = LiveBehaviours().FindAll(mb => mb._Started && Messages.Find(mb.GetType(), "OnGUI", false) != null);
 			RunGUI(gui, new Event(EventType.Layout));
 			if (input != null) RunGUI(gui, input);
 			if (input != null && input.rawType == EventType.MouseUp) GUI._HotControl = null;
-			_Drawing = new List<DrawRecord>();
-			RunGUI(gui, new Event(EventType.Repaint));
 			Draws.Clear();
-			Draws.AddRange(_Drawing);
-			_Drawing = null;
+			RunGUI(gui, new Event(EventType.Repaint));
 
-			var due = _Destroys.FindAll(d => d.Value <= _Time + 1e-5);
-			_Destroys.RemoveAll(d => d.Value <= _Time + 1e-5);
-			foreach (var d in due) DestroyNow(d.Key);
+			GameObject[] due = _Destroys.ToArray();
+			_Destroys.Clear();
+			foreach (GameObject go in due) DestroyNow(go);
 
-			_Time += FrameStep * Time.timeScale;
-			_RealTime += FrameStep;
+			_Time += FrameStep;
 			_FrameCount++;
 		}
 
@@ -135,20 +126,18 @@ namespace UnityEngine
 			Draws.Clear(); OpenedURLs.Clear(); Debug.Messages.Clear(); WWW.Service = null; PlayerPrefs._Values.Clear(); Resources._Cache.Clear();
 			AndroidJavaObject.Calls.Clear();
 			AndroidJavaObject.Answer = null;
-			AudioListener.volume = 1f;
 			GUI._HotControl = null;
-			_Time = _LevelLoadTime = _RealTime = 0; _FrameCount = 0;
-			Time.timeScale = 1f;
+			_Time = _LevelLoadTime = 0; _FrameCount = 0;
 			Input.ResetState();
 			Application.ResetState();
-			Screen.width = ScreenWidth; Screen.height = ScreenHeight;
+			Screen.width = ScreenWidth;
 		}
 
 		public static void MouseDown(float x, float y) { QueueMouse(EventType.MouseDown, x, y); }
 		public static void MouseUp(float x, float y) { QueueMouse(EventType.MouseUp, x, y); }
 		static void QueueMouse(EventType inType, float x, float y)
 		{
-			_Inputs.Enqueue(new Event(inType) { mousePosition = new Vector2(x, y), button = 0, clickCount = 1 });
+			_Inputs.Enqueue(new Event(inType) { mousePosition = new Vector2(x, y) });
 		}
 		public static void Click(float x, float y)
 		{
@@ -162,38 +151,23 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveBehaviours()) Messages.Send(mb, "OnApplicationPause", inPaused);
 		}
 
-		internal static void QueueDestroy(Object inObject, double inDue) { _Destroys.Add(new KeyValuePair<Object, double>(inObject, inDue)); }
+		internal static void QueueDestroy(GameObject inObject) { _Destroys.Add(inObject); }
 
-		internal static void DestroyNow(Object inObject)
+		internal static void DestroyNow(GameObject inObject)
 		{
 			if (!inObject || inObject._Dying) return;
 			inObject._Dying = true;
-			if (inObject is GameObject go)
-			{
-				foreach (Component c in go._Components.ToArray()) DestroyComponent(c);
-				foreach (Transform child in go.transform._Children.ToArray()) DestroyNow(child.gameObject);
-				go.transform._Parent?._Children.RemoveAll(c => ReferenceEquals(c, go.transform));
-				go._Destroyed = true;
-				_Objects.RemoveAll(o => ReferenceEquals(o, go));
-			}
-			else if (inObject is Transform)
-			{
-				inObject._Dying = false;
-				Debug.LogError("Destroying the transform component is not permitted.");
-			}
-			else if (inObject is Component comp)
-			{
-				DestroyComponent(comp);
-				comp.gameObject._Components.RemoveAll(c => ReferenceEquals(c, comp));
-			}
-			else inObject._Destroyed = true;
+			foreach (Component c in inObject._Components.ToArray()) DestroyComponent(c);
+			foreach (Transform child in inObject.transform._Children.ToArray()) DestroyNow(child.gameObject);
+			inObject.transform._Parent?._Children.RemoveAll(c => ReferenceEquals(c, inObject.transform));
+			inObject._Destroyed = true;
+			_Objects.RemoveAll(o => ReferenceEquals(o, inObject));
 		}
 
 		static void DestroyComponent(Component inComponent)
 		{
 			if (inComponent is MonoBehaviour mb)
 			{
-				if (mb._Live) { mb._Live = false; Messages.Send(mb, "OnDisable"); }
 				if (mb._Awoken) Messages.Send(mb, "OnDestroy");
 				mb.StopAllCoroutines();
 				mb.CancelInvoke();
@@ -218,11 +192,5 @@ namespace UnityEngine
 		public Rect Rect;
 		public string Text;
 		public string TextureName;
-		public Color Color;
-		public string StyleName;
-		public override string ToString()
-		{
-			return Kind + " " + Rect + (Text != null ? " \"" + Text + "\"" : "") + (TextureName != null ? " [" + TextureName + "]" : "");
-		}
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		internal static void BeginCall(MonoBehaviour inOwner)
 		{
-			color = Color.white;
 			matrix = Matrix4x4.identity;
 			enabled = true;
 			_Owner = inOwner;
@@ -33,24 +32,16 @@ namespace UnityEngine
 
 		internal static void Record(string inKind, Rect inRect, string inText, Texture inTexture, GUIStyle inStyle = null)
 		{
-			if (EngineHost._Drawing == null || Event.current == null || Event.current.type != EventType.Repaint) return;
+			if (Event.current?.type != EventType.Repaint) return;
 			if (inTexture == null && inStyle != null) inTexture = inStyle.normal.background;
-			EngineHost._Drawing.Add(new DrawRecord
-			{
-				Kind = inKind, Rect = ToScreen(inRect), Text = inText, TextureName = inTexture?.name, Color = color, StyleName = inStyle?.name
-			});
+			EngineHost.Draws.Add(new DrawRecord { Kind = inKind, Rect = ToScreen(inRect), Text = inText, TextureName = inTexture?.name });
 		}
 
-		public static void Label(Rect r, string text, GUIStyle style = null) { Label(r, new GUIContent(text), style); }
-		public static void Label(Rect r, Texture image, GUIStyle style = null) { Label(r, new GUIContent(image), style); }
+		public static void Label(Rect r, string text, GUIStyle style = null) { Record("Label", r, text, null, style); }
+		public static void Label(Rect r, Texture image, GUIStyle style = null) { Record("Label", r, null, image, style); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style = null) { Record("Label", r, content.text, content.image, style); }
 
-		public static void Box(Rect r, string text, GUIStyle style = null) { Box(r, new GUIContent(text), style); }
-		public static void Box(Rect r, GUIContent content, GUIStyle style = null) { Record("Box", r, content.text, content.image, style); }
-
-		public static bool Button(Rect r, string text, GUIStyle style = null) { return Button(r, new GUIContent(text), style); }
-		public static bool Button(Rect r, Texture image, GUIStyle style = null) { return Button(r, new GUIContent(image), style); }
-		public static bool Button(Rect r, GUIContent content, GUIStyle style = null)
+		public static bool Button(Rect r, string text, GUIStyle style = null)
 		{
 			Event e = Event.current;
 			if (e == null) return false;
@@ -70,16 +61,16 @@ namespace UnityEngine
 					}
 					break;
 				case EventType.Repaint:
-					Record("Button", r, content.text, content.image, style);
+					Record("Button", r, text, null, style);
 					break;
 			}
 			return false;
 		}
 
-		public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill, bool alphaBlend = true, float imageAspect = 0f)
+		public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill)
 		{
 			if (image == null) { Debug.LogError("Texture is null"); return; }
-			float aspect = imageAspect != 0f ? imageAspect : image.width > 0 && image.height > 0 ? (float)image.width / image.height : 0f;
+			float aspect = image.width > 0 && image.height > 0 ? (float)image.width / image.height : 0f;
 			if (scaleMode == ScaleMode.ScaleToFit && aspect > 0f && r.height != 0f)
 			{
 				if (aspect > r.width / r.height) { float h = r.width / aspect; r = new Rect(r.x, r.y + (r.height - h) / 2f, r.width, h); }
@@ -87,7 +78,7 @@ namespace UnityEngine
 			}
 			Record("Texture", r, null, image);
 		}
-		public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords, bool alphaBlend = true)
+		public static void DrawTextureWithTexCoords(Rect r, Texture image, Rect texCoords)
 		{
 			if (image == null) { Debug.LogError("Texture is null"); return; }
 			Record("Texture", r, null, image);
@@ -99,10 +90,6 @@ namespace UnityEngine
 		public static void RotateAroundPivot(float angle, Vector2 pivot)
 		{
 			GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivot)
-		{
-			GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.identity, new Vector3(scale.x, scale.y, 1)) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
 	}
 
@@ -121,21 +108,15 @@ namespace UnityEngine
 	[Serializable]
 	public class GUIStyle
 	{
-		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
-		public Font font;
+		public GUIStyleState normal = new GUIStyleState();
 		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
 
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
-			foreach (var f in typeof(GUIStyle).GetFields()) f.SetValue(this, f.GetValue(other));
-			normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active);
+			normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
+			fontSize = other.fontSize;
 		}
-		static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
 	}
 
 	[Serializable]
@@ -144,23 +125,18 @@ namespace UnityEngine
 		public string text;
 		public Texture image;
 		public GUIContent() : this("", null) { }
-		public GUIContent(string text) : this(text, null) { }
-		public GUIContent(Texture image) : this("", image) { }
 		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public static GUIContent none => new GUIContent("");
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12 }
+	public enum EventType { MouseDown, MouseUp, KeyDown, Repaint, Layout, Used }
 
 	public class Event
 	{
 		public static Event current;
 		public EventType type, rawType;
 		public KeyCode keyCode;
-		public int button, clickCount;
 		Vector2 _ScreenMouse;
 
-		public Event() { }
 		public Event(EventType inType) { type = rawType = inType; }
 
 		// Like Unity, the current event's mouse position is in the space GUI.matrix sets up.
@@ -169,12 +145,8 @@ namespace UnityEngine
 			get { return this == current && !GUI.matrix.isIdentity ? (Vector2)GUI.matrix.inverse.MultiplyPoint3x4(_ScreenMouse) : _ScreenMouse; }
 			set { _ScreenMouse = value; }
 		}
-		public bool isKey => rawType == EventType.KeyDown || rawType == EventType.KeyUp;
-		public bool isMouse => rawType <= EventType.MouseDrag;
 		public void Use() { if (type != EventType.Repaint && type != EventType.Layout) type = EventType.Used; }
 	}
 
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 }

@@ -9,21 +9,19 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> _Components = new List<Component>();
 		internal bool _ActiveSelf = true;
-		internal bool _DontDestroy, _IsPrefab;
+		internal bool _DontDestroy, _IsPrefab, _Dying;
 		readonly Transform _Transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string inName, params Type[] inComponents)
+		public GameObject(string inName)
 		{
 			name = inName;
 			_Transform = new Transform();
 			_Transform._GameObject = this;
 			_Components.Add(_Transform);
 			EngineHost.Register(this);
-			foreach (Type t in inComponents) AddComponent(t);
 		}
 
 		public Transform transform { get { return _Transform; } }
@@ -33,7 +31,6 @@ namespace UnityEngine
 		{
 			get { return !_Destroyed && !_IsPrefab && _ActiveSelf && (_Transform.parent == null || _Transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string inTag) { return tag == inTag; }
 
 		public void SetActive(bool inValue)
 		{
@@ -69,58 +66,23 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type inType)
-		{
-			return _Components.FirstOrDefault(c => c && inType.IsInstanceOfType(c));
-		}
+		public Component GetComponent(Type inType) { return GetComponents(inType).FirstOrDefault(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 		public Component[] GetComponents(Type inType)
 		{
 			return _Components.Where(c => c && inType.IsInstanceOfType(c)).ToArray();
 		}
-		public T GetComponentInChildren<T>(bool inIncludeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), inIncludeInactive); }
-		public Component GetComponentInChildren(Type inType, bool inIncludeInactive = false)
+		public void SendMessage(string inMethod, object inValue, SendMessageOptions inOptions = SendMessageOptions.DontRequireReceiver)
 		{
-			return GetComponentsInChildren(inType, inIncludeInactive).FirstOrDefault();
-		}
-		public T[] GetComponentsInChildren<T>(bool inIncludeInactive = false) { return GetComponentsInChildren(typeof(T), inIncludeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type inType, bool inIncludeInactive = false)
-		{
-			var found = new List<Component>();
-			Collect(this, inType, inIncludeInactive, found);
-			return found.ToArray();
-		}
-		static void Collect(GameObject inObject, Type inType, bool inIncludeInactive, List<Component> ioFound)
-		{
-			if (!inIncludeInactive && !inObject.activeInHierarchy) return;
-			ioFound.AddRange(inObject.GetComponents(inType));
-			foreach (Transform child in inObject._Transform._Children) Collect(child.gameObject, inType, inIncludeInactive, ioFound);
-		}
-		public void SendMessage(string inMethod, object inValue = null, SendMessageOptions inOptions = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
 			foreach (Component c in _Components.ToArray())
-				if (c is MonoBehaviour mb && mb) received |= Messages.Send(mb, inMethod, inValue);
-			if (!received && inOptions == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + inMethod + " has no receiver!");
-		}
-		public void BroadcastMessage(string inMethod, object inValue = null, SendMessageOptions inOptions = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(inMethod, inValue, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in _Transform._Children.ToArray())
-				child.gameObject.BroadcastMessage(inMethod, inValue, SendMessageOptions.DontRequireReceiver);
+				if (c is MonoBehaviour mb && mb) Messages.Send(mb, inMethod, inValue);
 		}
 
-		public static GameObject Find(string inName)
+		public static GameObject FindGameObjectWithTag(string inTag)
 		{
-			return EngineHost.AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == inName);
-		}
-		public static GameObject FindGameObjectWithTag(string inTag) { return FindGameObjectsWithTag(inTag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string inTag)
-		{
-			return EngineHost.AllGameObjects.Where(g => g.activeInHierarchy && g.tag == inTag).ToArray();
+			return EngineHost.AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g.tag == inTag);
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 }

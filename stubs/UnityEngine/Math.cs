@@ -1,6 +1,5 @@
 // Stand-in for Unity's Rect, Color, Mathf, Random and AnimationCurve.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -9,20 +8,12 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 inPosition, Vector2 inSize) : this(inPosition.x, inPosition.y, inSize.x, inSize.y) { }
-		public float xMin { get => x; set { width += x - value; x = value; } }
-		public float yMin { get => y; set { height += y - value; y = value; } }
-		public float xMax { get => x + width; set => width = value - x; }
-		public float yMax { get => y + height; set => height = value - y; }
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-		public Vector2 center { get => new Vector2(x + width / 2f, y + height / 2f); set { x = value.x - width / 2f; y = value.y - height / 2f; } }
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
-		public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
-		public static bool operator !=(Rect a, Rect b) => !(a == b);
-		public override bool Equals(object o) => o is Rect r && r == this;
-		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
 
 	[Serializable]
@@ -32,38 +23,23 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
 		public static Color black => new Color(0, 0, 0);
-		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
-		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-		public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-		public static bool operator !=(Color x, Color y) => !(x == y);
-		public override bool Equals(object o) => o is Color c && c == this;
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+		public const float PI = (float)Math.PI;
 		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float SmoothStep(float from, float to, float t)
@@ -81,7 +57,6 @@ namespace UnityEngine
 		public static int seed { get => _Seed; set { _Seed = value; _Random = new System.Random(value); } }
 		// Both ends included, as in Unity.
 		public static float value => (float)(_Random.Next(0, 16777217) / 16777216.0);
-		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : _Random.Next(min, max);
 	}
 
@@ -100,13 +75,11 @@ namespace UnityEngine
 	{
 		Keyframe[] _Keys;
 		public AnimationCurve() : this(new Keyframe[0]) { }
-		public AnimationCurve(params Keyframe[] inKeys) { keys = inKeys; }
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] inKeys)
 		{
-			get => (Keyframe[])_Keys.Clone();
-			set { _Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(_Keys, (p, q) => p.time.CompareTo(q.time)); }
+			_Keys = (Keyframe[])inKeys.Clone();
+			Array.Sort(_Keys, (p, q) => p.time.CompareTo(q.time));
 		}
-		public int length => _Keys.Length;
 
 		// Hermite between the keys around t; the ends hold their values.
 		public float Evaluate(float t)
@@ -119,7 +92,6 @@ namespace UnityEngine
 			while (_Keys[i].time < t) i++;
 			Keyframe k0 = _Keys[i - 1], k1 = _Keys[i];
 			float dt = k1.time - k0.time;
-			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
 			float s = (t - k0.time) / dt, s2 = s * s, s3 = s2 * s;
 			return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * dt * k0.outTangent + (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
 		}
@@ -129,6 +101,5 @@ namespace UnityEngine
 			float slope = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
 			return new AnimationCurve(new Keyframe(t0, v0, 0, slope), new Keyframe(t1, v1, slope, 0));
 		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 	}
 }

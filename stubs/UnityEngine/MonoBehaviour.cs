@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -23,16 +24,11 @@ namespace UnityEngine
 			if (live == _Live) return;
 			_Live = live;
 			if (live) Messages.Send(this, "OnEnable");
-			else
-			{
-				if (!inObjectActive) StopAllCoroutines();
-				Messages.Send(this, "OnDisable");
-			}
+			else if (!inObjectActive) StopAllCoroutines();
 		}
 
 		public Coroutine StartCoroutine(IEnumerator inRoutine)
 		{
-			if (inRoutine == null) throw new NullReferenceException("routine is null");
 			if (!_GameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -43,8 +39,7 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(Coroutine inRoutine) { inRoutine?.Stop(); }
-		public void StopAllCoroutines()
+		internal void StopAllCoroutines()
 		{
 			foreach (Coroutine co in EngineHost._Coroutines.ToArray())
 				if (ReferenceEquals(co._Owner, this)) co.Stop();
@@ -55,12 +50,11 @@ namespace UnityEngine
 		{
 			EngineHost._Invokes.Add(new EngineHost.PendingInvoke { Owner = this, Method = inMethod, Due = EngineHost._Time + inDelay, Repeat = inRepeatRate });
 		}
-		public void CancelInvoke() { EngineHost._Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
+		internal void CancelInvoke() { EngineHost._Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
 		public void CancelInvoke(string inMethod) { EngineHost._Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == inMethod); }
 	}
 
 	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal readonly float _Seconds;
@@ -70,42 +64,36 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour _Owner;
 		internal bool _Done;
-		readonly Stack<IEnumerator> _Stack = new Stack<IEnumerator>();
+		readonly IEnumerator _Routine;
 		long _ReadyFrame;
 		double _WaitUntil;
 		Coroutine _WaitFor;
-		AsyncOperation _WaitOp;
 
 		internal Coroutine(MonoBehaviour inOwner, IEnumerator inRoutine)
 		{
-			_Owner = inOwner; _Stack.Push(inRoutine);
+			_Owner = inOwner; _Routine = inRoutine;
 		}
 
-		internal void Stop() { _Done = true; _Stack.Clear(); EngineHost._Coroutines.Remove(this); }
+		internal void Stop() { _Done = true; EngineHost._Coroutines.Remove(this); }
 
 		internal bool IsDue
 		{
 			get
 			{
-				return !_Done && EngineHost._FrameCount >= _ReadyFrame && EngineHost._Time >= _WaitUntil - 1e-5
-					&& (_WaitFor == null || _WaitFor._Done) && (_WaitOp == null || _WaitOp.isDone);
+				return !_Done && EngineHost._FrameCount >= _ReadyFrame && EngineHost._Time >= _WaitUntil - 1e-5 && (_WaitFor == null || _WaitFor._Done);
 			}
 		}
 
 		internal void Step()
 		{
-			_WaitFor = null; _WaitOp = null;
+			_WaitFor = null;
 			while (!_Done)
 			{
-				if (!_Owner || _Stack.Count == 0) { Stop(); return; }
-				IEnumerator top = _Stack.Peek();
-				if (!top.MoveNext()) { _Stack.Pop(); continue; }
-				object y = top.Current;
+				if (!_Owner || !_Routine.MoveNext()) { Stop(); return; }
+				object y = _Routine.Current;
 				_ReadyFrame = EngineHost._FrameCount + 1;
-				if (y is WaitForSeconds w) { _WaitUntil = EngineHost._Time + w._Seconds; return; }
-				if (y is IEnumerator nested) { _Stack.Push(nested); continue; }
-				if (y is Coroutine c) { if (c._Done) continue; _WaitFor = c; _ReadyFrame = 0; return; }
-				if (y is AsyncOperation op) { _WaitOp = op; return; }
+				if (y is WaitForSeconds w) _WaitUntil = EngineHost._Time + w._Seconds;
+				else if (y is Coroutine c) { if (c._Done) continue; _WaitFor = c; _ReadyFrame = 0; }
 				return;
 			}
 		}
@@ -119,24 +107,10 @@ namespace UnityEngine
 		{
 			var key = (inType, inName, inWithArgument);
 			if (_Cache.TryGetValue(key, out MethodInfo found)) return found;
-			MethodInfo any = null;
-			for (Type t = inType; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
-			{
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (m.Name != inName || m.IsGenericMethod || m.GetParameters().Length > 1) continue;
-					if ((m.GetParameters().Length == 1) == inWithArgument) { found = m; break; }
-					any = any ?? m;
-				}
-				if (found != null) break;
-			}
-			return _Cache[key] = found ?? any;
-		}
-
-		internal static object Call(object inTarget, MethodInfo inMethod, object inValue)
-		{
-			object[] args = inMethod.GetParameters().Length == 1 ? new[] { inValue } : null;
-			return inMethod.Invoke(inTarget, BindingFlags.DoNotWrapExceptions, null, args, null);
+			for (Type t = inType; found == null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(m => m.Name == inName && !m.IsGenericMethod && m.GetParameters().Length == (inWithArgument ? 1 : 0));
+			return _Cache[key] = found;
 		}
 
 		internal static bool Send(object inTarget, string inName, object inValue = null)
@@ -145,7 +119,7 @@ namespace UnityEngine
 			if (m == null) return false;
 			try
 			{
-				if (Call(inTarget, m, inValue) is IEnumerator routine && inTarget is MonoBehaviour mb && mb._GameObject.activeInHierarchy) mb.StartCoroutine(routine);
+				if (m.Invoke(inTarget, BindingFlags.DoNotWrapExceptions, null, inValue != null ? new[] { inValue } : null, null) is IEnumerator routine && inTarget is MonoBehaviour mb && mb._GameObject.activeInHierarchy) mb.StartCoroutine(routine);
 			}
 			catch (Exception e) when (EngineHost._InFrame) { EngineHost.Fail(e); }
 			return true;

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		const int MaxReferenceDepth = 3, MaxClassDepth = 7;
 		static readonly Dictionary<string, Type> _Types = new Dictionary<string, Type>();
-		[ThreadStatic] static Transform _PrefabRoot;
+		static Transform _PrefabRoot;
 
 		// A new object under inParent; while a prefab is read, its objects are the prefab's (cloned with it), not the scene's.
 		static GameObject NewObject(string inName, Transform inParent)
@@ -26,39 +26,23 @@ namespace UnityEngine
 
 		internal static Type FindType(string inName)
 		{
-			if (string.IsNullOrEmpty(inName)) return null;
-			if (_Types.TryGetValue(inName, out Type found)) return found;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				string an = a.GetName().Name;
-				if (an.StartsWith("System") || an.StartsWith("Microsoft") || an.StartsWith("xunit") || an == "mscorlib" || an == "netstandard") continue;
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-				found = types.FirstOrDefault(t => t.FullName == inName) ?? types.FirstOrDefault(t => t.Name == inName && !t.IsGenericTypeDefinition);
-				if (found != null) break;
-			}
-			return _Types[inName] = found;
+			if (!_Types.TryGetValue(inName, out Type found))
+				_Types[inName] = found = typeof(Serializer).Assembly.GetTypes().FirstOrDefault(t => t.FullName == inName);
+			return found;
 		}
 
-		static bool IsEngineBase(Type t)
+		static IEnumerable<FieldInfo> Fields(Type inType)
 		{
-			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
-		}
-
-		static IEnumerable<FieldInfo> Fields(Type inType, bool inSerializedOnly)
-		{
-			for (Type t = inType; t != null && !IsEngineBase(t); t = t.BaseType)
+			for (Type t = inType; t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!inSerializedOnly || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly))
+					if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 						yield return f;
 		}
 
-		static FieldInfo FindField(Type inType, string inName) { return Fields(inType, false).FirstOrDefault(f => f.Name == inName); }
-
 		static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-				&& t != typeof(string) && (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
+				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
 		static bool IsEngineType(Type t) => t.Namespace == "UnityEngine";
@@ -68,7 +52,7 @@ namespace UnityEngine
 		static void Fill(object inTarget, int inDepth, int inClassDepth)
 		{
 			if (inClassDepth > MaxClassDepth) return;
-			foreach (FieldInfo f in Fields(inTarget.GetType(), true))
+			foreach (FieldInfo f in Fields(inTarget.GetType()))
 			{
 				object value = f.GetValue(inTarget);
 				// No one sets an object into a field hidden from the inspector: the code does.
@@ -82,14 +66,12 @@ namespace UnityEngine
 		static object Default(Type t, string inName, int inDepth, int inClassDepth)
 		{
 			if (t == typeof(string)) return "";
-			if (t == typeof(GUIStyle)) return new GUIStyle { name = inName };
-			if (t == typeof(GUIContent)) return new GUIContent();
 			if (t == typeof(AnimationCurve)) return AnimationCurve.Linear(0, 0, 1, 1);
-			if (t.IsArray) return t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null;
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				if (inDepth >= MaxReferenceDepth || t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+				if (inDepth >= MaxReferenceDepth || t.IsAbstract) return null;
 				var container = NewObject(inName + " Container", _PrefabRoot);
 				var go = NewObject(inName, container.transform);
 				if (t == typeof(GameObject)) return go;
@@ -112,7 +94,6 @@ namespace UnityEngine
 			}
 			if (typeof(Object).IsAssignableFrom(t))
 			{
-				if (t.IsAbstract) return null;
 				var placeholder = (Object)Activator.CreateInstance(t, true);
 				placeholder.name = inName;
 				return placeholder;
@@ -128,18 +109,11 @@ namespace UnityEngine
 
 		internal static object Read(JsonElement e, Type t, object inExisting, string inName, int inDepth)
 		{
-			if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			Type underlying = Nullable.GetUnderlyingType(t);
-			if (underlying != null) t = underlying;
-			if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
-			if (t.IsEnum)
-				return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString(), true) : Enum.ToObject(t, e.GetInt64());
-			if (t == typeof(bool)) return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.GetBoolean();
-			if (t.IsPrimitive || t == typeof(decimal))
-			{
-				double d = e.ValueKind == JsonValueKind.String ? double.Parse(e.GetString(), CultureInfo.InvariantCulture) : e.GetDouble();
-				return Convert.ChangeType(d, t, CultureInfo.InvariantCulture);
-			}
+			if (e.ValueKind == JsonValueKind.Null) return null;
+			if (t == typeof(string)) return e.GetString();
+			if (t.IsEnum) return Enum.Parse(t, e.GetString());
+			if (t == typeof(bool)) return e.GetBoolean();
+			if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t, CultureInfo.InvariantCulture);
 			if (t.IsArray)
 			{
 				Type elem = t.GetElementType();
@@ -157,13 +131,12 @@ namespace UnityEngine
 			if (t == typeof(AnimationCurve))
 				return new AnimationCurve(e.EnumerateArray().Select(k => (Keyframe)Read(k, typeof(Keyframe), null, inName, inDepth)).ToArray());
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) return ReadPrefab(e, t, inName, inDepth);
-			if (typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String)
+			if (typeof(Object).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String)
 			{
 				var asset = (Object)Activator.CreateInstance(t, true);
 				asset.name = e.GetString();
 				return asset;
 			}
-			if (typeof(ScriptableObject).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String) return Resources.Load(e.GetString(), t, inDepth + 1);
 
 			object target = inExisting ?? Activator.CreateInstance(t, true);
 			if (inExisting == null && ((IsSerializableClass(t) && !IsEngineType(t)) || target is ScriptableObject)) Fill(target, inDepth);
@@ -176,7 +149,7 @@ namespace UnityEngine
 			Type t = ioTarget.GetType();
 			foreach (JsonProperty p in e.EnumerateObject())
 			{
-				FieldInfo f = FindField(t, p.Name);
+				FieldInfo f = Fields(t).FirstOrDefault(x => x.Name == p.Name);
 				if (f != null)
 				{
 					object old = f.GetValue(ioTarget);
@@ -193,7 +166,7 @@ namespace UnityEngine
 		static object ReadPrefab(JsonElement e, Type t, string inName, int inDepth)
 		{
 			Transform outer = _PrefabRoot, parent = outer;
-			if (outer != null && e.ValueKind == JsonValueKind.Object && e.TryGetProperty("parent", out JsonElement p)) parent = FindInPrefab(outer, p.GetString()) ?? outer;
+			if (outer != null && e.TryGetProperty("parent", out JsonElement p)) parent = FindInPrefab(outer, p.GetString()) ?? outer;
 			var go = outer != null ? NewObject(inName, NewObject(inName + " Container", parent).transform) : new GameObject(inName) { _IsPrefab = true };
 			EngineHost._Objects.RemoveAll(o => ReferenceEquals(o, go));
 			_PrefabRoot = outer ?? go.transform;
@@ -217,21 +190,16 @@ namespace UnityEngine
 
 		static void ReadPrefabObject(JsonElement e, GameObject go, int inDepth)
 		{
-			if (e.ValueKind == JsonValueKind.String) go.name = e.GetString();
-			else
-			{
-				if (e.TryGetProperty("name", out JsonElement n)) go.name = n.GetString();
-				if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
-				if (e.TryGetProperty("active", out JsonElement active)) go._ActiveSelf = active.GetBoolean();
-				if (e.TryGetProperty("components", out JsonElement comps))
-					foreach (JsonElement c in comps.EnumerateArray())
-					{
-						string typeName = c.ValueKind == JsonValueKind.String ? c.GetString() : c.GetProperty("type").GetString();
-						Type ct = FindType(typeName) ?? throw new ArgumentException("Unknown component type " + typeName);
-						Component comp = go.GetComponent(ct) ?? go.AddComponentSilently(ct, inDepth + 1);
-						if (c.ValueKind == JsonValueKind.Object) Populate(comp, c, inDepth + 1);
-					}
-			}
+			if (e.TryGetProperty("name", out JsonElement n)) go.name = n.GetString();
+			if (e.TryGetProperty("active", out JsonElement active)) go._ActiveSelf = active.GetBoolean();
+			if (e.TryGetProperty("components", out JsonElement comps))
+				foreach (JsonElement c in comps.EnumerateArray())
+				{
+					string typeName = c.ValueKind == JsonValueKind.String ? c.GetString() : c.GetProperty("type").GetString();
+					Type ct = FindType(typeName) ?? throw new ArgumentException("Unknown component type " + typeName);
+					Component comp = go.GetComponent(ct) ?? go.AddComponentSilently(ct, inDepth + 1);
+					if (c.ValueKind == JsonValueKind.Object) Populate(comp, c, inDepth + 1);
+				}
 		}
 	}
 
@@ -250,7 +218,7 @@ namespace UnityEngine
 
 		static GameObject Build(GameObject inSource, Transform inParent, Dictionary<object, object> ioMap)
 		{
-			var go = new GameObject(inSource.name) { tag = inSource.tag, layer = inSource.layer, _ActiveSelf = inSource._ActiveSelf };
+			var go = new GameObject(inSource.name) { tag = inSource.tag, _ActiveSelf = inSource._ActiveSelf };
 			ioMap[inSource] = go;
 			Transform st = inSource.transform, t = go.transform;
 			ioMap[st] = t;
@@ -266,7 +234,7 @@ namespace UnityEngine
 
 		// Serialized data (values, serializable classes, lists, arrays) is copied deeply, references into the
 		// copied hierarchy are remapped, and other objects (dictionaries, delegates) keep the copy's own.
-		internal static object CopyFields(object inSource, object inTarget, Dictionary<object, object> inMap, int inDepth = 0)
+		static object CopyFields(object inSource, object inTarget, Dictionary<object, object> inMap, int inDepth = 0)
 		{
 			for (Type t = inSource.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -278,7 +246,7 @@ namespace UnityEngine
 		{
 			outValue = inValue;
 			if (inValue == null || inValue is string || inValue.GetType().IsValueType) return true;
-			if (inValue is Object) { if (inMap != null && inMap.TryGetValue(inValue, out object mapped)) outValue = mapped; return true; }
+			if (inValue is Object) { if (inMap.TryGetValue(inValue, out object mapped)) outValue = mapped; return true; }
 			Type t = inValue.GetType();
 			if (inDepth > 7) return false;
 			if (inValue is Array array)
