@@ -1,32 +1,18 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class InGameMenuTests
 {
-	static PersistentPlayerData Data { get { return PersistentPlayerData.Instance; } }
 	static Player Player { get { return MaxAxeGame.Instance.Player; } }
-	static BaseMenu Top { get { return MenuManager.Instance.TopMenu; } }
 	static Mission Mission(string inID) { return MissionManager.Instance.GetMissionByID(inID); }
 
 	// A fresh game scene as the host builds it; inSetup runs on the new player data first.
 	static void StartGame(Action<PersistentPlayerData> inSetup = null)
 	{
-		EngineHost.Reset();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "ingame-" + Guid.NewGuid().ToString("N")));
-		foreach (Type type in typeof(MaxAxeGame).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			type.GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
-		FB.Service = null;
-		FB.IsLoggedIn = false;
-		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, false);
-		Data.TutorialStage = PersistentPlayerData.TutorialStages.TutorialStage3;
-		inSetup?.Invoke(Data);
-		Scenes.Build(StartLevelManager.DefaultLevelName, false);
-		EngineHost.Frame();
+		StartScene(StartLevelManager.DefaultLevelName, inSetup, EngineHost.FrameStep);
 	}
 
 	// The host's `push`.
@@ -36,22 +22,9 @@ public class InGameMenuTests
 		EngineHost.RunFor(inWait);
 	}
 
-	static DrawRecord Find(string inName)
-	{
-		return EngineHost.Draws.FirstOrDefault(d => d.Text == inName || d.TextureName == inName);
-	}
-
 	static DrawRecord FindText(string inPart)
 	{
 		return EngineHost.Draws.FirstOrDefault(d => d.Text != null && d.Text.Contains(inPart));
-	}
-
-	static void ClickOn(string inName, float inWait = 1f)
-	{
-		DrawRecord draw = Find(inName);
-		Assert.True(draw != null, inName + " is not on screen");
-		EngineHost.Click(draw.Rect.center.x, draw.Rect.center.y);
-		EngineHost.RunFor(inWait);
 	}
 
 	static void WaitFor(Func<bool> inCondition, string inWhat, float inMax = 15f)

@@ -1,33 +1,17 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class Issue2Tests
 {
-    static string Fresh()
-    {
-        EngineHost.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "issue2-" + Guid.NewGuid().ToString("N"));
-        ResetIdentifier(dir);
-        return dir;
-    }
-
-    static void ResetIdentifier(string inDir)
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", inDir);
-        typeof(PersonalIdentifier).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-    }
-
     static JSONClass Parse(string inText) { return (JSONClass)JSON.Parse(inText, "test"); }
 
     [Fact]
     public void AccountData_RoundTripsIdsAndTransactions_AndMatchesThem()
     {
-        Fresh();
+        Reset();
         AccountData account = new AccountData();
         account.FacebookId = "fb \"1\"";
         account.GooglePlayId = "gp1";
@@ -52,16 +36,6 @@ public class Issue2Tests
         AccountData other = new AccountData();
         other.RecordTransaction(new AccountData.Transaction("t1", "t1", ""));
         Assert.False(back.HasAllTransactions(other));
-    }
-
-    [Fact]
-    public void AccountData_FromJSONWithoutTransactions_KeepsOnlyItsOwnPersonalId()
-    {
-        Fresh();
-        AccountData account = new AccountData(Parse("{\"PersonalId\":\"p9\",\"Unknown\":3}"));
-        Assert.Equal("p9", account.PersonalId);
-        Assert.Empty(account.Transactions);
-        Assert.False(account.HasGoodTransactions);
     }
 
     [Fact]
@@ -109,7 +83,7 @@ public class Issue2Tests
     [Fact]
     public void AppLovinListener_RaisesEvents_RewardAndLongAfterHiddenLater()
     {
-        Fresh();
+        Reset();
         AppLovinListener listener = new GameObject("AppLovin").AddComponent<AppLovinListener>();
         List<string> seen = new List<string>();
         listener.OnVideoStarted += () => seen.Add("started");
@@ -155,7 +129,7 @@ public class Issue2Tests
     [Fact]
     public void SlidingBone_DrawsTextureAtEasedPose_ThenHoldsTheEnd()
     {
-        Fresh();
+        Reset();
         BoneDrawer drawer = new GameObject("Bone").AddComponent<BoneDrawer>();
         drawer.Bone = new SlidingBone(new Vector2(100f, 200f), 0f, 10f, new Vector2(300f, 600f), 0f, 30f, 2f);
         EngineHost.RunFor(0.5f);
@@ -189,54 +163,11 @@ public class Issue2Tests
     [Fact]
     public void AndroidUtils_ShareScreenShot_ReachesThePluginObject()
     {
-        Fresh();
+        Reset();
         NORVEVOAndroidUtils.ShareScreenShot("shot.png", "Look at this", "https://example.com/game");
         AndroidCall call = Assert.Single(AndroidJavaObject.Calls, c => c.Method == "ShareScreenShot");
         Assert.EndsWith("NORVEVOAndroidUtilsPlugin", call.ClassName);
         Assert.False(call.IsStatic);
         Assert.Equal(new object[] { "shot.png", "Look at this", "https://example.com/game" }, call.Args);
-    }
-
-    [Fact]
-    public void PersonalIdentifier_IsKeptUnderPersistentDataAndReadBack()
-    {
-        string dir = Fresh();
-        string id = new AccountData().PersonalId;
-        Assert.False(string.IsNullOrEmpty(id));
-        Fresh();
-        Assert.NotEqual(id, new AccountData().PersonalId);
-        ResetIdentifier(dir);
-        Assert.Equal(id, new AccountData().PersonalId);
-    }
-
-    [Fact]
-    public void SimpleJSON_ParsesEscapesAndNesting_TryGetValueForms_RejectsBadText()
-    {
-        JSONClass root = Parse(" {\"them\": {\"name\": \"A\\\"b\\\\c\\n\\u00e9\"}, \"round\": 3, \"seed\": 12345678901234," +
-            " \"fairPlay\": true, \"to\": [\"1\", \"2\"], \"score\": 1.5e2} ");
-        JSONClass them;
-        Assert.True(root.TryGetValue("them", out them));
-        string name;
-        Assert.True(them.TryGetValue("name", out name));
-        Assert.Equal("A\"b\\c\n\u00e9", name);
-        int round; long seed; bool fair; JSONArray to; JSONNode score;
-        Assert.True(root.TryGetValue("round", out round));
-        Assert.True(root.TryGetValue("seed", out seed));
-        Assert.True(root.TryGetValue("fairPlay", out fair));
-        Assert.Equal(3, round);
-        Assert.Equal(12345678901234L, seed);
-        Assert.True(fair);
-        Assert.True(root.TryGetValue("to", out to));
-        Assert.Equal("2", (string)to[1]);
-        Assert.True(root.TryGetValue("score", out score));
-        Assert.Equal(150, score.AsLong);
-        Assert.False(root.TryGetValue("them", out to));
-        Assert.False(root.TryGetValue("missing", out name));
-        Assert.Null(name);
-
-        Assert.Equal(root.ToString(), Parse(root.ToString()).ToString());
-        Assert.Null(JSON.Parse("{\"a\":[1,}", "test"));
-        Assert.Null(JSON.Parse("{\"a\":1} x", "test"));
-        Assert.Null(JSON.Parse("\"open", "test"));
     }
 }

@@ -1,49 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Store;
 using UnityEngine;
 using Xunit;
 using Stages = PersistentPlayerData.TutorialStages;
+using static TestGame;
 
 public class MenuTests
 {
 	// A fresh main menu scene, as the host builds it, after its start; inSetup runs on the new
 	// player data first.
-	static void StartMainMenu(Stages inStage = Stages.TutorialStage3, Action<PersistentPlayerData> inSetup = null)
+	static void StartMainMenu(Action<PersistentPlayerData> inSetup = null)
 	{
-		EngineHost.Reset();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menus-" + Guid.NewGuid().ToString("N")));
-		foreach (Type type in typeof(MainMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			type.GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
-		Intro.HasPlayedIntro = true;
-		InAppStore.Prices.Clear();
-		InAppStore.Pay = null;
-		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, false);
-		PersistentPlayerData.Instance.TutorialStage = inStage;
-		inSetup?.Invoke(PersistentPlayerData.Instance);
-		Scenes.Build("MainMenu", false);
-		EngineHost.RunFor(1f);
-	}
-
-	// The last frame's draw showing that text or texture.
-	static DrawRecord Find(string inName)
-	{
-		return EngineHost.Draws.FirstOrDefault(d => d.Text == inName || d.TextureName == inName);
-	}
-
-	static void ClickOn(string inName, float inWait = 1f)
-	{
-		DrawRecord draw = Find(inName);
-		Assert.True(draw != null, inName + " is not on screen");
-		EngineHost.Click(draw.Rect.center.x, draw.Rect.center.y);
-		EngineHost.RunFor(inWait);
-	}
-
-	static BaseMenu Top
-	{
-		get { return MenuManager.Instance.TopMenu; }
+		StartScene("MainMenu", inSetup);
 	}
 
 	static string[] StackNames()
@@ -54,11 +24,11 @@ public class MenuTests
 	[Fact]
 	public void MainMenu_ShowsPlay_AndFromTutorialStage3TheOtherButtons()
 	{
-		StartMainMenu(Stages.Intro, data => data.UnlockItem("MAXAXE"));
+		StartMainMenu(data => { data.TutorialStage = Stages.Intro; data.UnlockItem("MAXAXE"); });
 		Assert.NotNull(Find("PlayButton"));
 		Assert.Null(Find("ShopButton"));
 
-		PersistentPlayerData.Instance.TutorialStage = Stages.TutorialStage3;
+		Data.TutorialStage = Stages.TutorialStage3;
 		EngineHost.Frame();
 		foreach (string name in new[] { "PlayButton", "ShopButton", "GuideButton", "MissionsButton", "SettingsButton", "Connect", "NewLabelTexture" })
 			Assert.True(Find(name) != null, name + " is not drawn");
@@ -75,23 +45,20 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void MainMenu_GuidePushesGuideMenu()
+	public void MainMenu_GuideSettingsShopAndMissionsPushTheirMenus()
 	{
-		StartMainMenu();
-		ClickOn("GuideButton");
-		Assert.IsType<GuideMenu>(Top);
-		Assert.Equal(new[] { "MainMenu" }, StackNames());
-		Assert.Null(UnityEngine.Object.FindObjectOfType<MainMenu>());
-		Assert.Null(Camera.main);
-	}
-
-	[Fact]
-	public void MainMenu_SettingsPushesSettingsMenu()
-	{
-		StartMainMenu();
-		ClickOn("SettingsButton");
-		Assert.Equal("SettingsMenu", Top.MenuName);
-		Assert.Equal("MainMenu", MenuManager.Instance.PreviousMenuState.Name);
+		foreach (var button in new[] { Tuple.Create("GuideButton", "GuideMenu", "GuideMenu"), Tuple.Create("SettingsButton", "SettingsMenu", "PlainMenu"),
+			Tuple.Create("ShopButton", "ShopMenu", "ShopMenu"), Tuple.Create("MissionsButton", "MissionUpdateMenu", "MissionUpdateMenu") })
+		{
+			StartMainMenu();
+			ClickOn(button.Item1);
+			Assert.Equal(button.Item2, Top.MenuName);
+			Assert.Equal(button.Item3, Top.GetType().Name);
+			Assert.Equal(new[] { "MainMenu" }, StackNames());
+			Assert.Equal("MainMenu", MenuManager.Instance.PreviousMenuState.Name);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<MainMenu>());
+			Assert.Equal(button.Item1 != "MissionsButton", Camera.main == null);
+		}
 	}
 
 	[Fact]
@@ -110,7 +77,7 @@ public class MenuTests
 	public void MainMenu_ComboOfferShowsWhenDue_AndItsBuyGoesToTheStore()
 	{
 		string asked = null;
-		StartMainMenu(inSetup: data =>
+		StartMainMenu(data =>
 		{
 			data.HandleVisitedShoppe();
 			InAppStore.Prices["IntroOffer"] = "$0.99";
@@ -121,7 +88,7 @@ public class MenuTests
 
 		ClickOn("Buy");
 		Assert.Equal("IntroOffer", asked);
-		Assert.True(PersistentPlayerData.Instance.HasPurchasedIntroComboPack);
+		Assert.True(Data.HasPurchasedIntroComboPack);
 	}
 
 	[Fact]
@@ -142,10 +109,10 @@ public class MenuTests
 	[Fact]
 	public void MainMenu_APlayerSentToTheShopGoesStraightThere()
 	{
-		StartMainMenu(inSetup: data => data.WantsToGoToShop = true);
+		StartMainMenu(data => data.WantsToGoToShop = true);
 		Assert.Equal("ShopMenu", Top.MenuName);
 		Assert.Equal(new[] { "MainMenu" }, StackNames());
-		Assert.False(PersistentPlayerData.Instance.WantsToGoToShop);
+		Assert.False(Data.WantsToGoToShop);
 	}
 
 	[Fact]

@@ -7,38 +7,16 @@ using ChartboostSDK;
 using Store;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Stages = PersistentPlayerData.TutorialStages;
 
 public class NGUITests
 {
-	readonly string _DataPath = Path.Combine(Path.GetTempPath(), "ngui-" + Guid.NewGuid().ToString("N"));
+	// Each test: a fresh engine and player, levels built as the --ngui host builds them.
+	readonly string _DataPath = Reset(inNGUI: true);
 
-	public NGUITests()
-	{
-		EngineHost.Reset();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", _DataPath);
-		foreach (Type type in typeof(NGUIMainMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-		{
-			FieldInfo instance = type.GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static);
-			if (instance != null && !instance.IsInitOnly)
-				instance.SetValue(null, null);
-		}
-		foreach (FieldInfo field in typeof(Chartboost).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-			field.SetValue(null, null);
-		Chartboost.Requests.Clear();
-		Intro.HasPlayedIntro = true;
-		FB.Service = null;
-		FB.IsLoggedIn = false;
-		InAppStore.Prices.Clear();
-		InAppStore.Pay = null;
-		PropellerSDK.OnLaunch = null;
-		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, true);
-	}
-
-	static PersistentPlayerData Data { get { return PersistentPlayerData.Instance; } }
 	static string[] Shown { get { return Scenes.Describe().ToArray(); } }
-	static string TopName { get { return MenuManager.Instance.TopMenu == null ? null : MenuManager.Instance.TopMenu.MenuName; } }
-	static int Tokens { get { return Data.PlayerBank.GetCurrentValue(CurrencyType.Rez); } }
+	static string TopName { get { return Top == null ? null : Top.MenuName; } }
 
 	// The host's --ngui main menu scene, for a returning player past the menu tutorials unless inSetup says otherwise.
 	static void StartMenu(Action<PersistentPlayerData> inSetup = null)
@@ -64,13 +42,6 @@ public class NGUITests
 		MenuManager.Instance.PopMenu(MenuTransitionType.None, true);
 		EngineHost.RunFor(0.2f);
 		Assert.Equal("NGUIMainMenu", TopName);
-	}
-
-	static void SignInFacebook()
-	{
-		FB.IsLoggedIn = true;
-		NORVEVOFacebookManager facebook = NORVEVOFacebookManager.Instance;
-		EngineHost.Frame();
 	}
 
 	static void Key(KeyCode inKey)
@@ -115,7 +86,7 @@ public class NGUITests
 
 		StartMenu();
 		Tap("DoPlay");
-		ShopMenuNGUI shop = Assert.IsType<ShopMenuNGUI>(MenuManager.Instance.TopMenu);
+		ShopMenuNGUI shop = Assert.IsType<ShopMenuNGUI>(Top);
 		Assert.True(shop.CameFromMainMenu);
 		Assert.Equal(new[] { "NGUIMainMenu" }, MenuManager.Instance.Stack.Select(state => state.Name));
 	}
@@ -160,10 +131,10 @@ public class NGUITests
 	{
 		StartMenu();
 		Tap("DoInboxButton");
-		Assert.Equal(InboxMenu.Tabs.Inbox, Assert.IsType<InboxMenu>(MenuManager.Instance.TopMenu).CurrentTab);
+		Assert.Equal(InboxMenu.Tabs.Inbox, Assert.IsType<InboxMenu>(Top).CurrentTab);
 		PopToMainMenu();
 		Tap("DoAddRezMenu");
-		Assert.Equal(InboxMenu.Tabs.RequestRez, Assert.IsType<InboxMenu>(MenuManager.Instance.TopMenu).CurrentTab);
+		Assert.Equal(InboxMenu.Tabs.RequestRez, Assert.IsType<InboxMenu>(Top).CurrentTab);
 		PopToMainMenu();
 		foreach (var button in new[] { Tuple.Create("GoToFree", "NGUI Free Stuff Popup", true), Tuple.Create("GoToSettingsMenu", "SettingsMenu", false),
 			Tuple.Create("GoToTiltMenu", "TiltMenu", false), Tuple.Create("GoToMissionMenu", "NGUIMissionUpdateMenu", true) })
@@ -244,12 +215,12 @@ public class NGUITests
 		SocialMessageManager.Instance.ReceiveMessage(new SocialMessage("m1", new SocialPlayer("2", "Ann", "Ann", true, null), "Rez", "Help!", "RequestRez", DateTime.UtcNow));
 		PopToMainMenu();
 		Tap("ShowMessageUponInitialBoot");
-		Assert.Equal(InboxMenu.Tabs.Inbox, ((InboxMenu)MenuManager.Instance.TopMenu).CurrentTab);
+		Assert.Equal(InboxMenu.Tabs.Inbox, ((InboxMenu)Top).CurrentTab);
 
 		SocialMessageManager.Instance.RefreshMessages(null);
 		PopToMainMenu();
 		Tap("ShowMessageUponInitialBoot");
-		Assert.Equal(InboxMenu.Tabs.GiveRez, ((InboxMenu)MenuManager.Instance.TopMenu).CurrentTab);
+		Assert.Equal(InboxMenu.Tabs.GiveRez, ((InboxMenu)Top).CurrentTab);
 
 		PopToMainMenu();
 		TuningVariables.Instance.ChanceOfAdAtSessionStart = 1f;
@@ -297,7 +268,7 @@ public class NGUITests
 		Assert.Equal(2, Tokens);
 		Assert.False(MaxAxeGame.Instance.Player.IsDead);
 		Assert.True(Data.HasResurrected);
-		Assert.Null(MenuManager.Instance.TopMenu);
+		Assert.Null(Top);
 		PersistentPlayerData.Reload();
 		Assert.Equal(2, Tokens);
 
@@ -318,7 +289,7 @@ public class NGUITests
 		Assert.Contains("label _TitleLabel \"Not Enough Tokens!\"", Shown);
 		Tap("HandleOption1");
 		Assert.Equal(4, Tokens);
-		Assert.Null(MenuManager.Instance.TopMenu);
+		Assert.Null(Top);
 
 		TuningVariables.Instance.IsIAPAllowed = false;
 		StartRezMenu(0);
@@ -337,7 +308,7 @@ public class NGUITests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ClickBlocker>());
 		Assert.Equal("NGUIRezMenu", TopName);
 		EngineHost.RunFor(1f);
-		Assert.Null(MenuManager.Instance.TopMenu);
+		Assert.Null(Top);
 		Assert.Equal(0, Tokens);
 		Assert.False(MaxAxeGame.Instance.Player.IsDead);
 	}

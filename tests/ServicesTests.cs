@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using ChartboostSDK;
@@ -8,6 +6,7 @@ using Store;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ServicesTests
 {
@@ -17,38 +16,16 @@ public class ServicesTests
 
     public ServicesTests()
     {
-        EngineHost.Reset();
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N")));
-        foreach (Type type in typeof(Ads).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-            .Concat(new[] { typeof(PsdkRewardedAdsListnerService), typeof(PsdkBannersListnerService), typeof(PsdkLocationListnerService) }.Select(t => t.BaseType)))
-        {
-            FieldInfo instance = type.GetField("_Instance", Statics);
-            if (instance != null && !instance.IsInitOnly)
-                instance.SetValue(null, null);
-        }
-        foreach (Type type in new[] { typeof(Chartboost), typeof(FlurryAndroidManager), typeof(NORVEVOChinaServicesListener) })
-            foreach (FieldInfo field in type.GetFields(Statics).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-                field.SetValue(null, null);
-        Chartboost.Requests.Clear();
-        FlurryAndroid.Requests.Clear();
-        AdColony.Requests.Clear();
-        AdColony.AvailableZones.Clear();
-        AndroidJavaObject.Calls.Clear();
-        AndroidJavaObject.Answer = null;
-        FB.Service = null;
-        FB.IsLoggedIn = false;
-        InAppStore.Prices.Clear();
-        InAppStore.Pay = null;
-        PropellerSDK.OnLaunch = null;
-        PropellerSDK.SocialLogins.Clear();
+        Reset();
     }
 
     static string J(string inText) { return inText.Replace('\'', '"'); }
-    static ItemData Item(string inID) { return ItemManager.Instance.GetItemByID(inID); }
-    static int Tokens { get { return PersistentPlayerData.Instance.PlayerBank.GetCurrentValue(CurrencyType.Rez); } }
     static bool Paused { get { return GameClock.Instance.IsPaused; } }
+
+    // A new Ads, for that store.
     static Ads StoreAds(PlatformAppStore inStore)
     {
+        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
         Application.platform = RuntimePlatform.Android;
         VersionInfo.Instance.PlatformAppStore = inStore;
         return Ads.Instance;
@@ -56,13 +33,6 @@ public class ServicesTests
     void Answer(Dictionary<string, string> inAnswers)
     {
         FB.Service = request => { _Asked.Add(request); string text; return inAnswers.TryGetValue(request, out text) ? J(text) : null; };
-    }
-    NORVEVOFacebookManager SignedInFacebook()
-    {
-        FB.IsLoggedIn = true;
-        NORVEVOFacebookManager facebook = NORVEVOFacebookManager.Instance;
-        EngineHost.Frame();
-        return facebook;
     }
 
     static List<object> Providers(Ads inAds, string inList)
@@ -78,14 +48,12 @@ public class ServicesTests
         Assert.IsType<CheatVideoAdProvider>(Assert.Single(Providers(editor, "_VideoAdProviders")));
         Assert.Empty(Providers(editor, "_StaticAdProviders"));
 
-        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
         Ads google = StoreAds(PlatformAppStore.GooglePlayStore);
         Assert.IsType<AdsGoogle>(google);
         Assert.Same(google, PlatformServices.Instance.Ads);
         Assert.Equal(new object[] { NSEPSDK.Instance, NORVEVOFlurry.Instance }, Providers(google, "_VideoAdProviders"));
         Assert.Equal(new object[] { NORVEVOChartboost.Instance }, Providers(google, "_MoreAppsProviders"));
 
-        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
         Ads amazon = StoreAds(PlatformAppStore.AmazonAppStore);
         Assert.IsType<AdsAmazon>(amazon);
         List<object> videos = Providers(amazon, "_VideoAdProviders");
@@ -93,7 +61,6 @@ public class ServicesTests
         Assert.IsType<NORVEVOAdColony>(videos[1]);
         Assert.Equal(new object[] { NORVEVOChartboost.Instance, NORVEVOChartboost.Instance, NORVEVOAmazonAds.Instance }, Providers(amazon, "_StaticAdProviders"));
 
-        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
         Ads china = StoreAds(PlatformAppStore.ChinaStore);
         Assert.Equal(new object[] { NORVEVOChinaAds.Instance, NORVEVOFlurry.Instance }, Providers(china, "_VideoAdProviders"));
         Assert.Equal(new object[] { NORVEVOChinaAds.Instance }, Providers(china, "_MoreAppsProviders"));
@@ -238,7 +205,6 @@ public class ServicesTests
         EngineHost.RunFor(0.6f);
         Assert.Equal(new object[] { Ads.Error.Failed }, _Results);
 
-        typeof(Ads).GetField("_Instance", Statics).SetValue(null, null);
         StoreAds(PlatformAppStore.AmazonAppStore).ShowStaticAd("any");
         Assert.Equal("Configure version:1.6.0,store:amazon ADCOLONY_APP_KEY ADCOLONY_ZONE", AdColony.Requests[0]);
         Assert.NotNull(EngineHost.AllGameObjects.FirstOrDefault(g => g.name == "NORVEVOAmazonAdsListener"));
@@ -262,8 +228,8 @@ public class ServicesTests
         EngineHost.RunFor(0.1f);
         Assert.Equal(new object[] { "in" }, _Results);
         Assert.Equal("LOGIN publish_actions", _Asked.Last());
-        Assert.Equal("Sam", PersistentPlayerData.Instance.FacebookName);
-        Assert.Equal("sam@example.com", PersistentPlayerData.Instance.FacebookEmail);
+        Assert.Equal("Sam", Data.FacebookName);
+        Assert.Equal("sam@example.com", Data.FacebookEmail);
         Assert.Equal("7", facebook.PlayerID);
     }
 
@@ -290,7 +256,7 @@ public class ServicesTests
     {
         Answer(new Dictionary<string, string> { { "GET /me", "{'id':'1','first_name':'Me'}" },
             { "GET /YOUR_FACEBOOK_APP_ID/scores?fields=user,score", "{'data':[{'score':900,'user':{'name':'Ann','id':'2'}},{'score':400,'user':{'name':'Me','id':'1'}},{'score':100,'user':{'name':'Bo','id':'3'}}]}" } });
-        SignedInFacebook();
+        SignInFacebook();
         Leaderboard board = LeaderboardManager.Instance.GetLeaderboard(MaxAxeGame.ScoreLeaderboardName);
         Assert.Equal(new[] { "Ann", "Me", "Bo" }, board.Entries.Select(e => e.Name));
         Assert.Equal("900", board.Entries[0].FormattedScore);
@@ -307,10 +273,10 @@ public class ServicesTests
     {
         Answer(new Dictionary<string, string> { { "APPREQUEST Invite Friends! to= data=", "{'request':'r','to':['5','6']}" },
             { "GET me/apprequests", "{'data':[{'id':'m1','from':{'name':'Ann','id':'2'},'data':'RequestRez'},{'id':'m2'}]}" } });
-        NORVEVOFacebookManager facebook = SignedInFacebook();
+        NORVEVOFacebookManager facebook = SignInFacebook();
         facebook.InviteFriends((error, count) => _Results.Add(count));
         Assert.Equal(new object[] { 2 }, _Results);
-        Assert.Equal(2, PersistentPlayerData.Instance.SentMessageTracker.GetAsJSON()["RequestRez"].AsObject.Count());
+        Assert.Equal(2, Data.SentMessageTracker.GetAsJSON()["RequestRez"].AsObject.Count());
 
         SocialMessageManager inbox = SocialMessageManager.Instance;
         inbox.RefreshMessages(() => _Results.Add("done"));
@@ -328,7 +294,7 @@ public class ServicesTests
     {
         Dictionary<string, string> answers = new Dictionary<string, string> { { "GET /me?fields=likes.target_id(YOUR_FAN_PAGE_ID)", "{'likes':{'data':[]}}" } };
         Answer(answers);
-        NORVEVOFacebookManager facebook = SignedInFacebook();
+        NORVEVOFacebookManager facebook = SignInFacebook();
         facebook.DoesLike(NORVEVOFacebookManager.FanPageFacebookID, b => _Results.Add(b), true);
         Assert.Equal(new[] { "http://www.facebook.com/YOUR_FAN_PAGE_ID" }, EngineHost.OpenedURLs);
         Assert.Empty(_Results);
@@ -353,7 +319,7 @@ public class ServicesTests
     public void MultiplayerAnswersLoginStartsMatchOnceSubmitsOnceAndTakesSdkCallbacks()
     {
         Answer(new Dictionary<string, string> { { "GET /me", "{'id':'9','first_name':'Sam','email':'sam@example.com'}" } });
-        SignedInFacebook();
+        SignInFacebook();
         MultiplayerManager multiplayer = MultiplayerManager.Instance;
         multiplayer.ShowUI(b => _Results.Add(b));
         Assert.Equal("9", PropellerSDK.SocialLogins[0]["id"]);
@@ -436,7 +402,7 @@ public class ServicesTests
     {
         Answer(new Dictionary<string, string> { { "GET /me", "{'id':'1','first_name':'Me'}" },
             { "GET /YOUR_FACEBOOK_APP_ID/scores?fields=user,score", "{'data':[{'score':900,'user':{'name':'Ann','id':'2'}}]}" } });
-        SignedInFacebook();
+        SignInFacebook();
         Leaderboard board = LeaderboardManager.Instance.GetLeaderboard(MaxAxeGame.ScoreLeaderboardName);
         Assert.Equal(-1, LeaderboardManager.Instance.GetPlayerRankOnLeaderboard(board));
         LeaderboardManager.Instance.ForceUpdateOnLeaderboard(300, board);

@@ -1,42 +1,20 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Store;
 using UnityEngine;
 using Xunit;
 using Stages = PersistentPlayerData.TutorialStages;
+using static TestGame;
 
-public class ShopTests : IDisposable
+public class ShopTests
 {
-	// Facebook's stand-in keeps its sign-in between tests.
-	public void Dispose()
-	{
-		FB.Service = null;
-		FB.IsLoggedIn = false;
-	}
-
-	static PersistentPlayerData Data { get { return PersistentPlayerData.Instance; } }
-	static BaseMenu Top { get { return MenuManager.Instance.TopMenu; } }
-	static ItemData Item(string inID) { return ItemManager.Instance.GetItemByID(inID); }
 	static string N(int inCount) { return inCount.ToString("n0"); }
 
 	// The host's main menu scene with a fresh player (inSetup runs on its data first), then Shop
 	// clicked unless the player was sent straight there.
-	static void OpenShop(Stages inStage = Stages.TutorialStage3, Action<PersistentPlayerData> inSetup = null)
+	static void OpenShop(Action<PersistentPlayerData> inSetup = null)
 	{
-		EngineHost.Reset();
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N")));
-		foreach (Type type in typeof(ShopMenu).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			type.GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
-		Intro.HasPlayedIntro = true;
-		InAppStore.Prices.Clear();
-		InAppStore.Pay = null;
-		EngineHost.LoadSceneHandler = inLevel => Scenes.Build(inLevel, false);
-		Data.TutorialStage = inStage;
-		inSetup?.Invoke(Data);
-		Scenes.Build("MainMenu", false);
-		EngineHost.RunFor(1f);
+		StartScene("MainMenu", inSetup);
 		if (Top is MainMenu)
 			ClickOn("ShopButton");
 	}
@@ -48,19 +26,6 @@ public class ShopTests : IDisposable
 		inData.AddCoins(-inData.CoinCount);
 		foreach (string id in new[] { "WoodAxe", "RustyBucket" })
 			inData.EquipItem(Item(id));
-	}
-
-	static DrawRecord Find(string inName)
-	{
-		return EngineHost.Draws.FirstOrDefault(d => d.Text == inName || d.TextureName == inName);
-	}
-
-	static void ClickOn(string inName, float inWait = 1f)
-	{
-		DrawRecord draw = Find(inName);
-		Assert.True(draw != null, inName + " is not on screen");
-		EngineHost.Click(draw.Rect.center.x, draw.Rect.center.y);
-		EngineHost.RunFor(inWait);
 	}
 
 	// Presses at one point, moves the held pointer to the other over a few frames, releases there.
@@ -87,7 +52,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void SlotList_ShowsTheHeaderAndABlingRowPerSlot_ALockedSlotIgnoresClicks()
 	{
-		OpenShop(inSetup: data =>
+		OpenShop(data =>
 		{
 			data.AddCoins(1234);
 			data.EquipItem(Item("WoodAxe"));
@@ -147,7 +112,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void ItemShop_StartsOnTheBestItem_ArrowsAndDragsMoveBetweenItems()
 	{
-		OpenShop(inSetup: Level2);
+		OpenShop(Level2);
 		ClickOn("Axe");
 		Assert.NotNull(Find("Legend Axe"));
 		Assert.Null(Find("Wood Axe"));
@@ -173,7 +138,7 @@ public class ShopTests : IDisposable
 		ClickOn("How Get It?!");
 		Assert.NotNull(Find("Level Not High Enough!"));
 
-		OpenShop(inSetup: data => data.AddXP(4));
+		OpenShop(data => data.AddXP(4));
 		ClickOn("Axe");
 		ClickOn("_RightArrowTexture");
 		Assert.NotNull(Find("<color=red>Req. Wood Axe</color>"));
@@ -185,7 +150,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void ItemShop_BuyingConfirmsThenPaysOwnsEquipsAndFlourishes_TooFewCoinsOffersGold()
 	{
-		OpenShop(inSetup: data => { Level2(data); data.AddCoins(3000); });
+		OpenShop(data => { Level2(data); data.AddCoins(3000); });
 		PlayerMannequin mannequin = UnityEngine.Object.FindObjectOfType<PlayerMannequin>();
 		ClickOn("Helm");
 		ClickOn("Buy");
@@ -212,7 +177,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void ItemShop_TheTutorialsFirstPurchaseNeedsNoConfirmation()
 	{
-		OpenShop(Stages.Intro, data => data.WantsToGoToShop = true);
+		OpenShop(data => { data.TutorialStage = Stages.Intro; data.WantsToGoToShop = true; });
 		Assert.Null(Find("Gimme"));
 		Assert.NotNull(Find("_BouncingArrowTexture"));
 		ClickOn("Helm");
@@ -227,7 +192,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void ItemShop_BackMarksItemsSeenAndReturnsTheListsScroll_APendingPurchaseIsBoughtOnArrival()
 	{
-		OpenShop(inSetup: data => { Level2(data); data.UnlockItem("MAXAXE"); });
+		OpenShop(data => { Level2(data); data.UnlockItem("MAXAXE"); });
 		Assert.Equal(2, EngineHost.Draws.Count(d => d.TextureName == "NewLabelTexture"));
 		float top = Find("Ye Shoppe!").Rect.y;
 		Drag(320, 700, 320, 400);
@@ -239,7 +204,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(top - 110f, Find("Ye Shoppe!").Rect.y, 1);
 		Assert.Single(EngineHost.Draws, d => d.TextureName == "NewLabelTexture");
 
-		OpenShop(inSetup: data =>
+		OpenShop(data =>
 		{
 			Level2(data);
 			data.AddCoins(3000);
@@ -255,7 +220,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void Gold_RowsShowPacks_ARealMoneyPackAsksTheStoreWhichAnswersLater()
 	{
-		OpenShop(inSetup: data => InAppStore.Prices["GoldSack"] = "$0.99");
+		OpenShop(data => InAppStore.Prices["GoldSack"] = "$0.99");
 		ClickOn("Buy Gold");
 		foreach (string text in new[] { "Sack of Gold", "Chest of Gold", N(5000), N(20000), "$9.99", "_MostPopularTexture", "_BestDealTexture" })
 			Assert.True(Find(text) != null, text);
@@ -348,7 +313,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void MenuState_LeavingAndComingBackKeepsTheSlotItemAndList()
 	{
-		OpenShop(inSetup: Level2);
+		OpenShop(Level2);
 		ClickOn("Helm");
 		ClickOn("_LeftArrowTexture");
 		Scenes.Push("SettingsMenu");
@@ -371,7 +336,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void Scrolling_StaysWithinTheContent_ADragIsNoClick_AShortDragSettlesBack()
 	{
-		OpenShop(inSetup: Level2);
+		OpenShop(Level2);
 		float top = Find("Ye Shoppe!").Rect.y;
 		Drag(300, 700, 300, 900);
 		Assert.Equal(top, Find("Ye Shoppe!").Rect.y, 1);

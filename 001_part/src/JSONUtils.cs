@@ -89,7 +89,7 @@ public static class JSONUtils
     {
         foreach (FieldInfo field in inType.GetFields(_PublicMembers))
         {
-            if (!field.IsNotSerialized)
+            if (!field.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 inNode[field.Name] = WriteValue(field.GetValue(inObject));
             }
