@@ -16,7 +16,7 @@ public static class Scenes
 			mannequin.AddComponent<PlayerMannequin>();
 			new GameObject("Intro").AddComponent<Intro>();
 			if (inNGUI)
-				MenuManager.CreateMenuObject("NGUIMainMenu", typeof(NGUIMainMenu)).transform.parent = NGUIRoot.Instance.RootTransform;
+				MenuManager.CreateMenuObject("NGUIMainMenu", typeof(NGUIMainMenu));
 			else
 				MenuManager.CreateMenuObject("MainMenu", typeof(MainMenu));
 		}

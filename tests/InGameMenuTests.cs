@@ -93,13 +93,15 @@ public class InGameMenuTests
 		ClickOn("Skip");
 		Assert.NotNull(Find("Skip Mission"));
 		Assert.Null(Find("Unpause"));
-		ClickOn(" 500");
+		Assert.NotNull(Find(" 500"));
+		ClickOn("Skip");
 		Assert.True(Data.IsMissionComplete("Easy1"));
 		Assert.Equal(100, Data.CoinCount);
 		Assert.Null(Find("Skip Mission"));
 
 		ClickOn("Skip");
-		ClickOn(" 1,000");
+		Assert.NotNull(Find(" 1,000"));
+		ClickOn("Skip");
 		Assert.NotNull(Find("Not Enough Gold!"));
 		Assert.False(Data.IsMissionComplete("Medium1"));
 		ClickOn("Yes");
@@ -263,7 +265,7 @@ public class InGameMenuTests
 		ClickOn("Missions");
 		Assert.IsType<MissionUpdateMenu>(Top);
 		ClickOn("Skip");
-		ClickOn(" 500");
+		ClickOn("Skip");
 		Assert.Equal(150, Data.CoinCount);
 		WaitFor(() => Data.XPThisLevel == 2 && Find("Back") != null, "the skipped mission's XP");
 		Assert.Equal(3, Data.ActiveMissions.Count);

@@ -219,14 +219,14 @@ public class NGUITests
 
 		SocialMessageManager.Instance.RefreshMessages(null);
 		PopToMainMenu();
-		Tap("ShowMessageUponInitialBoot");
-		Assert.Equal(InboxMenu.Tabs.GiveRez, ((InboxMenu)Top).CurrentTab);
-
-		PopToMainMenu();
 		TuningVariables.Instance.ChanceOfAdAtSessionStart = 1f;
 		Tap("ShowMessageUponInitialBoot");
 		Assert.Equal("NGUIMainMenu", TopName);
 		Assert.True(PlatformServices.Instance.Ads.HasShownAdAtSessionStart);
+
+		SignInFacebook();
+		Tap("ShowMessageUponInitialBoot");
+		Assert.Equal(InboxMenu.Tabs.GiveRez, ((InboxMenu)Top).CurrentTab);
 	}
 
 	[Fact]
@@ -253,6 +253,7 @@ public class NGUITests
 		Data.PlayerBank.AddCurrency(CurrencyType.Rez, inTokens - Tokens);
 		Scenes.Push("NGUIRezMenu");
 		EngineHost.RunFor(0.5f);
+		Assert.Same(NGUIRoot.Instance.RootTransform, Top.transform.parent);
 	}
 
 	[Fact]

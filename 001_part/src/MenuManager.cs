@@ -228,13 +228,17 @@ public class MenuManager : MonoBehaviour
 
 	/// <summary>
 	/// A menu with a prefab in Resources/Menus is a copy of it, laid out as the prefab says; any
-	/// other gets its class's defaults.
+	/// other gets its class's defaults. The NGUI screens' menus sit under the NGUI root.
 	/// </summary>
 	public static BaseMenu CreateMenuObject(string inMenuName, Type inMenuType)
 	{
 		BaseMenu prefab = Resources.Load("Menus/" + inMenuName, inMenuType) as BaseMenu;
 		BaseMenu menu = prefab != null ? (BaseMenu)Instantiate(prefab) : (BaseMenu)new GameObject().AddComponent(inMenuType);
 		menu.gameObject.name = inMenuName;
+		if (inMenuName.StartsWith("NGUI"))
+		{
+			menu.transform.parent = NGUIRoot.Instance.RootTransform;
+		}
 		return menu;
 	}
 

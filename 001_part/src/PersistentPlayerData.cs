@@ -541,11 +541,11 @@ public class PersistentPlayerData
     }
 
     /// <summary>
-    /// Once a session.
+    /// Once a session, for a player signed in to Facebook: tokens are given to Facebook friends.
     /// </summary>
     public bool IsTimeToShowRezGive()
     {
-        if (_HasShownRezGiveThisSession)
+        if (_HasShownRezGiveThisSession || !NORVEVOFacebookManager.Instance.IsSignedIn)
         {
             return false;
         }

@@ -93,9 +93,8 @@ public class SharedUI : MonoBehaviour
 		{
 			if (!_Instance)
 			{
-				GameObject sharedObject = new GameObject("SharedUI");
-				DontDestroyOnLoad(sharedObject);
-				_Instance = sharedObject.AddComponent<SharedUI>();
+				_Instance = (SharedUI)Instantiate(Resources.Load("SharedUI", typeof(SharedUI)));
+				DontDestroyOnLoad(_Instance.gameObject);
 			}
 			return _Instance;
 		}
