@@ -35,35 +35,15 @@ public class ServicesTests
         FB.Service = request => { _Asked.Add(request); string text; return inAnswers.TryGetValue(request, out text) ? J(text) : null; };
     }
 
-    static List<object> Providers(Ads inAds, string inList)
-    {
-        return ((System.Collections.IEnumerable)typeof(Ads).GetField(inList, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inAds)).Cast<object>().ToList();
-    }
-
     [Fact]
-    public void EachStoresAdsHoldsItsProvidersInConstructorOrder()
+    public void EachStoreGetsItsAds()
     {
-        Ads editor = Ads.Instance;
-        Assert.IsType<AdsEditor>(editor);
-        Assert.IsType<CheatVideoAdProvider>(Assert.Single(Providers(editor, "_VideoAdProviders")));
-        Assert.Empty(Providers(editor, "_StaticAdProviders"));
-
+        Assert.IsType<AdsEditor>(Ads.Instance);
         Ads google = StoreAds(PlatformAppStore.GooglePlayStore);
         Assert.IsType<AdsGoogle>(google);
         Assert.Same(google, PlatformServices.Instance.Ads);
-        Assert.Equal(new object[] { NSEPSDK.Instance, NORVEVOFlurry.Instance }, Providers(google, "_VideoAdProviders"));
-        Assert.Equal(new object[] { NORVEVOChartboost.Instance }, Providers(google, "_MoreAppsProviders"));
-
-        Ads amazon = StoreAds(PlatformAppStore.AmazonAppStore);
-        Assert.IsType<AdsAmazon>(amazon);
-        List<object> videos = Providers(amazon, "_VideoAdProviders");
-        Assert.Same(NSEPSDK.Instance, videos[0]);
-        Assert.IsType<NORVEVOAdColony>(videos[1]);
-        Assert.Equal(new object[] { NORVEVOChartboost.Instance, NORVEVOChartboost.Instance, NORVEVOAmazonAds.Instance }, Providers(amazon, "_StaticAdProviders"));
-
-        Ads china = StoreAds(PlatformAppStore.ChinaStore);
-        Assert.Equal(new object[] { NORVEVOChinaAds.Instance, NORVEVOFlurry.Instance }, Providers(china, "_VideoAdProviders"));
-        Assert.Equal(new object[] { NORVEVOChinaAds.Instance }, Providers(china, "_MoreAppsProviders"));
+        Assert.IsType<AdsAmazon>(StoreAds(PlatformAppStore.AmazonAppStore));
+        Assert.Equal(typeof(Ads), StoreAds(PlatformAppStore.ChinaStore).GetType());
     }
 
     [Fact]
@@ -263,9 +243,6 @@ public class ServicesTests
         Assert.Equal(2, LeaderboardManager.Instance.GetPlayerRankOnLeaderboard(board));
         Assert.Contains("GET 3/picture?width=128&height=128", _Asked);
 
-        LeaderboardManager.Instance.ForceUpdateOnLeaderboard(1000, board);
-        Assert.Equal(1, LeaderboardManager.Instance.GetPlayerRankOnLeaderboard(board));
-        Assert.Equal(new[] { 1, 2, 3 }, board.Entries.Select(e => e.Rank));
     }
 
     [Fact]

@@ -7,8 +7,7 @@ public class ClickBlocker : MonoBehaviour
 {
 	public enum Reason
 	{
-		Video,
-		Purchase
+		Video
 	}
 
 	public Reason BlockReason

@@ -146,11 +146,6 @@ namespace UnityEngine
 		}
 		public static void KeyDown(KeyCode inKey) { _Inputs.Enqueue(new Event(EventType.KeyDown) { keyCode = inKey }); }
 
-		public static void ApplicationPause(bool inPaused)
-		{
-			foreach (MonoBehaviour mb in LiveBehaviours()) Messages.Send(mb, "OnApplicationPause", inPaused);
-		}
-
 		internal static void QueueDestroy(GameObject inObject) { _Destroys.Add(inObject); }
 
 		internal static void DestroyNow(GameObject inObject)

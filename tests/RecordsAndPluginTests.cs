@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class Issue2Tests
+// Save-data records (accounts, achievements, camp), the ad and Android plug-in bindings, the sliding bone.
+public class RecordsAndPluginTests
 {
     static JSONClass Parse(string inText) { return (JSONClass)JSON.Parse(inText, "test"); }
 
@@ -148,16 +149,6 @@ public class Issue2Tests
         EngineHost.RunFor(2f);
         draw = Assert.Single(EngineHost.Draws);
         Assert.Equal(new Rect(270f, 570f, 60f, 60f), draw.Rect);
-    }
-
-    [Fact]
-    public void ChinaIAPProduct_ReadsItsPropertiesFromJSON()
-    {
-        NORVEVOChinaServicesIAPProduct product = new NORVEVOChinaServicesIAPProduct(
-            Parse("{\"Id\":\"gold_pack_1\",\"FormattedPrice\":\"6.00 CNY\",\"CurrencyCountOverride\":\"500\",\"Other\":true}"));
-        Assert.Equal("gold_pack_1", product.Id);
-        Assert.Equal("6.00 CNY", product.FormattedPrice);
-        Assert.Equal(500, product.CurrencyCountOverride);
     }
 
     [Fact]
