@@ -10,6 +10,7 @@ public static class Program
 	public static int Main(string[] inArgs)
 	{
 		bool ngui = inArgs.Contains("--ngui");
+		Application.platform = RuntimePlatform.Android;
 		EngineHost.LoadSceneHandler = (level) => Scenes.Build(level, ngui);
 		Scenes.Build("MainMenu", ngui);
 		EngineHost.RunFor(1f);
@@ -66,13 +67,18 @@ public static class Program
 			Scenes.Push(inWords[1]);
 			EngineHost.RunFor(1f);
 			break;
+		case "stage":
+			PersistentPlayerData.Instance.TutorialStage = Enum.Parse<PersistentPlayerData.TutorialStages>(inWords[1], true);
+			PersistentPlayerData.Instance.Save();
+			EngineHost.RunFor(0.5f);
+			break;
 		case "wait":
 			EngineHost.RunFor(Number(inWords, 1));
 			break;
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("  commands: show, click X Y, key NAME, tap METHOD, push MENU, wait SECONDS, quit");
+			Console.WriteLine("  commands: show, click X Y, key NAME, tap METHOD, push MENU, stage NAME, wait SECONDS, quit");
 			return true;
 		}
 		foreach (string described in Scenes.Describe().Where(d => d.StartsWith("menus:")))

@@ -92,6 +92,19 @@ public class ServicesTests
     }
 
     [Fact]
+    public void PsdkVideoMadeReadyPaysOnce()
+    {
+        Ads ads = StoreAds(PlatformAppStore.GooglePlayStore);
+        ItemData gift = Item("GiftOfLove");
+        PsdkOfflineService.AdReady = true;
+        Assert.True(ads.WatchVideoForItem(ref gift, 1, e => _Results.Add(e)));
+        EngineHost.RunFor(1f);
+        Assert.False(ads.WatchVideoForItem(ref gift, 1, e => _Results.Add(e)));
+        Assert.Equal(new object[] { Ads.Error.Success }, _Results);
+        Assert.Equal(1, Tokens);
+    }
+
+    [Fact]
     public void StaticAdShowsOnlyWhereOneIsCached()
     {
         Ads ads = StoreAds(PlatformAppStore.GooglePlayStore);
@@ -395,6 +408,19 @@ public class ServicesTests
         Assert.False(ads.IsVideoAvailableForItem(gold));
         Assert.True(ads.IsAdAvailableForItem(Item("GiftOfLove")));
         Assert.Equal(100 * (TuningVariables.Instance.MaxVideosPerItemPerDay + 1), PersistentPlayerData.Instance.CoinCount);
+    }
+
+    [Fact]
+    public void VideosForAnItemStayRunOutAfterARestartOnTheSameSave()
+    {
+        ItemData gold = Item("RuntimeCurrencyGiver");
+        for (int i = 0; i < TuningVariables.Instance.MaxVideosPerItemPerDay; i++)
+        {
+            Ads.Instance.WatchVideoForItem(ref gold, 1, null);
+            Ads.Instance.HandleVideoAdWatched(true, "");
+        }
+        Reset(Application.persistentDataPath);
+        Assert.False(Ads.Instance.IsAdAvailableForItem(Item("RuntimeCurrencyGiver")));
     }
 
     [Fact]

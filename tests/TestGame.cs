@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using ChartboostSDK;
 using Store;
+using TabTale.Plugins.PSDK;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,7 @@ static class TestGame
 		FlurryAndroid.Requests.Clear();
 		AdColony.Requests.Clear();
 		AdColony.AvailableZones.Clear();
+		PsdkOfflineService.AdReady = false;
 		FB.IsLoggedIn = false;
 		InAppStore.Prices.Clear();
 		PropellerSDK.SocialLogins.Clear();

@@ -1,4 +1,4 @@
-// Stands in for the PSDK ad plug-in's manager: it sets up, but no ad is ever ready or shown unless a test plays the service through Service and the listener services' Raise.
+// Stands in for the PSDK ad plug-in's manager: it sets up, but no ad is ever ready or shown unless a test plays the service through PsdkOfflineService.AdReady and the listener services' Raise.
 using UnityEngine;
 
 namespace TabTale.Plugins.PSDK

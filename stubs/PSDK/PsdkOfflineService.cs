@@ -1,4 +1,4 @@
-// Stands in for the PSDK plug-in's services with no network: nothing is ready, shown or active.
+// Stands in for the PSDK plug-in's services with no network: nothing is ready, shown or active, unless a test makes a rewarded ad ready through AdReady.
 using System.Collections.Generic;
 
 namespace TabTale.Plugins.PSDK
@@ -10,8 +10,19 @@ namespace TabTale.Plugins.PSDK
         public List<string> Requests = new List<string>();
 
         public void SetConfigParams(int sessionTimeSeconds, int newSessionTimeSeconds) { Requests.Add("SetConfigParams " + sessionTimeSeconds + " " + newSessionTimeSeconds); }
-        public bool IsAdReady() { return false; }
-        public bool ShowAd() { Requests.Add("ShowAd"); return false; }
+        /// <summary>Plays the service: a rewarded ad is ready; showing it plays it to the reward and uses it up.</summary>
+        public static bool AdReady;
+
+        public bool IsAdReady() { return AdReady; }
+        public bool ShowAd()
+        {
+            Requests.Add("ShowAd");
+            if (!AdReady) return false;
+            AdReady = false;
+            foreach (string played in new[] { "adWillShowEvent", "adShouldRewardEvent", "adDidCloseEvent" })
+                PsdkRewardedAdsListnerService.Instance.Raise(played);
+            return true;
+        }
         public bool Show() { Requests.Add("ShowBanner"); return false; }
         public bool Hide() { Requests.Add("HideBanner"); return true; }
         public bool IsActive() { return false; }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -98,12 +99,16 @@ namespace UnityEngine
 		public static void LogException(Exception inException) { Write("Exception: ", inException); }
 	}
 
+	// Kept in a file under persistentDataPath: written on Save, read back on first use after a start.
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, int> _Values = new Dictionary<string, int>();
-		public static void SetInt(string k, int v) { _Values[k] = v; }
-		public static int GetInt(string k, int d = 0) => _Values.TryGetValue(k, out int v) ? v : d;
-		public static void Save() { }
+		internal static Dictionary<string, int> _Values;
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+		static Dictionary<string, int> Values => _Values ??= File.Exists(FilePath)
+			? File.ReadAllLines(FilePath).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new Dictionary<string, int>();
+		public static void SetInt(string k, int v) { Values[k] = v; }
+		public static int GetInt(string k, int d = 0) => Values.TryGetValue(k, out int v) ? v : d;
+		public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value)); }
 	}
 
 	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }

@@ -123,7 +123,7 @@ namespace UnityEngine
 				if (go && go.transform.parent == null)
 					try { DestroyNow(go); } catch (Exception) { }
 			_Objects.Clear(); _Coroutines.Clear(); _Invokes.Clear(); _Destroys.Clear(); _Inputs.Clear(); _Errors.Clear();
-			Draws.Clear(); OpenedURLs.Clear(); Debug.Messages.Clear(); WWW.Service = null; PlayerPrefs._Values.Clear(); Resources._Cache.Clear();
+			Draws.Clear(); OpenedURLs.Clear(); Debug.Messages.Clear(); WWW.Service = null; PlayerPrefs._Values = null; Resources._Cache.Clear();
 			AndroidJavaObject.Calls.Clear();
 			AndroidJavaObject.Answer = null;
 			GUI._HotControl = null;
