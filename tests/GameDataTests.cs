@@ -142,7 +142,7 @@ public class GameDataTests
         Assert.Equal("LuckyCrates", DailyMissionHandler.Instance.CurrentMission._MissionName);
         Assert.Equal(1, data.DailyMissionProgress);
 
-        typeof(PersistentPlayerData).GetProperty("LastDayPlayed").SetValue(data, DateTime.UtcNow.DayOfYear - 1);
+        typeof(PersistentPlayerData).GetProperty("LastDayPlayed").SetValue(data, Utils.GetUTCDaysSince1970(DateTime.UtcNow) - 1);
         Assert.NotNull(NewHandler().CurrentMission);
         Assert.Equal(0, data.DailyMissionProgress);
     }
@@ -159,6 +159,16 @@ public class GameDataTests
         data.Save();
         Fresh(true);
         Assert.Null(DailyMissionHandler.Instance.CurrentMission);
+    }
+
+    [Fact]
+    public void DailyMission_ACompletionOn31DecemberLetsANewOneStartInTheNewYear()
+    {
+        PersistentPlayerData data = Fresh();
+        DailyMissionHandler.Instance.CheatCompleteMission();
+        int december31 = Utils.GetUTCDaysSince1970(new DateTime(DateTime.UtcNow.Year - 1, 12, 31));
+        typeof(PersistentPlayerData).GetProperty("DayOfLastDailyMissionCompleted").SetValue(data, december31);
+        Assert.NotNull(NewHandler().CurrentMission);
     }
 
     [Fact]
@@ -209,8 +219,8 @@ public class GameDataTests
                 Assert.Equal(4, data.DailyMissionStreak);
             }
         }
-        Assert.Equal(new[] { 100, 200, 300, 500, 0 }, current);
-        Assert.Equal(new[] { 200, 300, 500, 0, 0 }, next);
+        Assert.Equal(new[] { 100, 200, 300, 500, 1000 }, current);
+        Assert.Equal(new[] { 200, 300, 500, 1000, 0 }, next);
         handler.StartNewMission();
         Assert.Equal(0, data.DailyMissionStreak);
     }

@@ -116,9 +116,9 @@ public class InGameMenuTests
 	}
 
 	[Fact]
-	public void Revive_WithTokensRisesAndPays_WithTooFewFreezesTheCountdown_WhichThenRunsOut()
+	public void Revive_ANewPlayerWithNoTokensRisesFree_ThenTooFewFreezeTheCountdown_WhichThenRunsOut()
 	{
-		StartGame(data => data.PlayerBank.AddCurrency(CurrencyType.Rez, 1));
+		StartGame();
 		Player.IsDead = true;
 		Push("RezMenu");
 		Assert.NotNull(Find("Rise from your"));
@@ -204,6 +204,36 @@ public class InGameMenuTests
 		Assert.Equal(2, Data.CompletedMissionCount);
 		ClickOn("Continue");
 		Assert.IsType<WrapUpMenu>(Top);
+	}
+
+	[Fact]
+	public void MissionUpdate_WithAllThreeHardMissionsActiveTheCompletedOneComesRoundAgain()
+	{
+		StartGame(data =>
+		{
+			data.IncrementLevel();
+			for (int i = 0; i < 3; i++) data.ActivateMission(i, Mission("Hard" + (i + 1)));
+			MissionEventHandler.Instance.SkipMission(Mission("Hard2"));
+		});
+		Push("MissionUpdateMenu");
+		WaitFor(() => Find("Continue") != null, "the idle menu");
+		Assert.Equal(new[] { "Hard1", "Hard2", "Hard3" }, Data.ActiveMissions.Select(m => m?.ID));
+	}
+
+	[Fact]
+	public void MissionUpdate_CompletingTheTopLevelEntersTheLastOne_WhereXPIsCredited()
+	{
+		StartGame(data =>
+		{
+			for (int i = 0; i < 4; i++) data.IncrementLevel();
+			data.AddXP(19);
+			MissionEventHandler.Instance.SkipMission(Mission("Easy1"));
+		});
+		Push("MissionUpdateMenu");
+		WaitToSee("5000 coins!");
+		EngineHost.Click(320f, 480f);
+		WaitFor(() => Find("Continue") != null, "the idle menu");
+		Assert.Equal(1, Data.XPThisLevel);
 	}
 
 	[Fact]
@@ -325,6 +355,7 @@ public class InGameMenuTests
 			data.HasRewardForSigningInFacebook = inType == Hint.Type.PostOnFacebook;
 			data.HasRewardForLikingOnFacebook = inType == Hint.Type.InviteOnFacebook;
 			data.AddCoins(3000);
+			data.EquipItem(Item("WoodAxe"));
 			data.UnlockItem(inType == Hint.Type.Item ? "MAXAXE" : "WoodAxe");
 		});
 		TuningVariables.Instance.IsVideoAdAllowed = inType == Hint.Type.VideoAd;
@@ -402,7 +433,8 @@ public class InGameMenuTests
 		Data.HasRewardForSigningInFacebook = true;
 		Data.UnlockItem("MAXAXE");
 		TuningVariables.Instance.IsVideoAdAllowed = false;
-		Assert.Equal(new[] { Hint.Type.PostOnFacebook, Hint.Type.Message, Hint.Type.Item, Hint.Type.PostOnFacebook }, next(4));
+		// No item hint: the shop doesn't sell the Legend Axe before the Wood Axe is owned.
+		Assert.Equal(new[] { Hint.Type.PostOnFacebook, Hint.Type.Message, Hint.Type.PostOnFacebook }, next(3));
 
 		Data.EquipItem(ItemManager.Instance.GetItemByID("MAXAXE"));
 		FB.IsLoggedIn = true;

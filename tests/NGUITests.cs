@@ -230,6 +230,14 @@ public class NGUITests
 	}
 
 	[Fact]
+	public void MainMenu_NoPostUpdateMessageForANewPlayer()
+	{
+		StartMenu();
+		Tap("ShowMessageUponInitialBoot");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<NGUIPostUpdateMessage>());
+	}
+
+	[Fact]
 	public void MainMenu_BackWithoutMoreAppsQuitsTheHost()
 	{
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
@@ -256,26 +264,28 @@ public class NGUITests
 	}
 
 	[Fact]
-	public void Revive_ShowsTokensAndCost_AndTokensResurrect()
+	public void Revive_ShowsTokensAndCost_TheFirstIsFree_ThenTokensResurrect()
 	{
 		StartRezMenu(3);
 		Assert.Contains("label _TokenCount \"3\"", Shown);
-		Assert.Contains("label _CostLabel \"x\u20051\"", Shown);
+		Assert.Contains("label _CostLabel \"x\u20050\"", Shown);
 		Assert.DoesNotContain(Shown, line => line.StartsWith("sprite Close") || line.StartsWith("sprite RezForVideo"));
 		MaxAxeGame.Instance.Player.IsDead = true;
 
 		Tap("TryToRez");
-		Assert.Equal(2, Tokens);
+		Assert.Equal(3, Tokens);
 		Assert.False(MaxAxeGame.Instance.Player.IsDead);
 		Assert.True(Data.HasResurrected);
 		Assert.Null(Top);
 		PersistentPlayerData.Reload();
-		Assert.Equal(2, Tokens);
+		Assert.True(Data.HasResurrected);
 
 		Scenes.Push("NGUIRezMenu");
 		EngineHost.RunFor(0.5f);
 		Assert.Contains("label _CostLabel \"x\u20052\"", Shown);
 		Assert.Contains("sprite Close CloseButton", Shown);
+		Tap("TryToRez");
+		Assert.Equal(1, Tokens);
 	}
 
 	[Fact]
@@ -284,6 +294,7 @@ public class NGUITests
 		InAppStore.Prices["TokenHandful"] = "$0.99";
 		IAPManager.Instance.RefreshProductData(ItemManager.Instance.UpdatePricesOfIAPs);
 		InAppStore.Pay = (id, count) => id == "TokenHandful";
+		Data.PayForResurrection(0);
 		StartRezMenu(0);
 		Tap("TryToRez");
 		Assert.Contains("label _TitleLabel \"Not Enough Tokens!\"", Shown);

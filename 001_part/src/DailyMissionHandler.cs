@@ -26,13 +26,13 @@ public class DailyMissionHandler
 		_MissionTable = (DailyMissionTable)Resources.Load("DailyMissionTable", typeof(DailyMissionTable));
 		string currentDailyMission = PersistentPlayerData.Instance.CurrentDailyMission;
 		DateTime currentTime = DateTime.UtcNow;
-		int currentDayOfYear = currentTime.DayOfYear;
+		int currentDay = Utils.GetUTCDaysSince1970(currentTime);
 		int dayOfLastCompletedMission = PersistentPlayerData.Instance.DayOfLastDailyMissionCompleted;
-		// Only the UTC day of year is compared. For example, last completion on day 40 and today
-		// on day 42 gives 2.
-		int daysSinceMissionCompleted = currentDayOfYear - dayOfLastCompletedMission;
+		// UTC day numbers are compared, which run on across the year end. For example, last
+		// completion on 31 December and today on 1 January gives 1.
+		int daysSinceMissionCompleted = currentDay - dayOfLastCompletedMission;
 		int dayOfLastPlay = PersistentPlayerData.Instance.LastDayPlayed;
-		int daysSinceLastPlay = currentDayOfYear - dayOfLastPlay;
+		int daysSinceLastPlay = currentDay - dayOfLastPlay;
 		
 		// With no saved mission, a new one starts only if the last completion was at least a day
 		// ago. A saved mission is replaced once a day has passed since the last play. Otherwise it
@@ -80,8 +80,8 @@ public class DailyMissionHandler
 		get
 		{
 			// The reward for streak n sits at index n-1. With 5 entries, streak 3 reads index 2,
-			// and streak 5 or more returns 0.
-			if(_MissionTable.ConsecutiveDaysPlayedRewardAmount.Count - 1 <= PersistentPlayerData.Instance.DailyMissionStreak - 1)
+			// and streak 6 or more returns 0.
+			if(_MissionTable.ConsecutiveDaysPlayedRewardAmount.Count <= PersistentPlayerData.Instance.DailyMissionStreak - 1)
 			{
 				Debug.Log("Daily Mission Reward Amount not set for a streak of " + PersistentPlayerData.Instance.DailyMissionStreak + " days!");
 				return 0;
@@ -96,8 +96,8 @@ public class DailyMissionHandler
 		get
 		{
 			// The reward for the next day sits at index streak. With 5 entries, streak 3 reads
-			// index 3, and streak 4 or more returns 0.
-			if(_MissionTable.ConsecutiveDaysPlayedRewardAmount.Count - 1 <= PersistentPlayerData.Instance.DailyMissionStreak)
+			// index 3, and streak 5 or more returns 0.
+			if(_MissionTable.ConsecutiveDaysPlayedRewardAmount.Count <= PersistentPlayerData.Instance.DailyMissionStreak)
 			{
 				return 0;
 			}

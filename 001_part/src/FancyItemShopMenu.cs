@@ -360,7 +360,7 @@ public class FancyItemShopMenu : BaseMenu {
 		CheckWantsToBuyItem();
 	}
 
-	ItemLockFlags GetItemLockFlags(ItemData inItem, int inItemIndex)
+	public static ItemLockFlags GetItemLockFlags(ItemData inItem, int inItemIndex)
 	{
 		ItemLockFlags lockFlags = ItemLockFlags.NotLocked;
 
@@ -375,7 +375,7 @@ public class FancyItemShopMenu : BaseMenu {
 		// item reaches Owned or higher.
 		if (inItemIndex > 0 && inItem.DoesRequirePreviousItem)
 		{
-			ItemStatus prevItemCurrentStatus = PersistentPlayerData.Instance.GetItemStatus(_ItemsForSlot[inItemIndex - 1].IDString);
+			ItemStatus prevItemCurrentStatus = PersistentPlayerData.Instance.GetItemStatus(ItemManager.Instance.GetItemsForSlot(inItem.ItemSlotType)[inItemIndex - 1].IDString);
 
 			if (prevItemCurrentStatus < ItemStatus.Owned)
 			{

@@ -43,7 +43,7 @@ public class HintManager : ScriptableObject
 	}
 
 	/// <summary>
-	/// An item hint stands while the item is for sale but not yet owned, a reward hint
+	/// An item hint stands while the shop would sell it (not owned, not locked), a reward hint
 	/// until it has been had, a Facebook hint while the player is signed out (or in, to like and
 	/// invite), a video hint while a video can be watched for its item.
 	/// </summary>
@@ -55,7 +55,9 @@ public class HintManager : ScriptableObject
 		{
 			case Hint.Type.Item:
 				ItemStatus status = data.GetItemStatus(inHint.Item.IDString);
-				return status == ItemStatus.ForSale || status == ItemStatus.NewlyUnlocked;
+				int index = ItemManager.Instance.GetItemsForSlot(inHint.Item.ItemSlotType).IndexOf(inHint.Item);
+				return (status == ItemStatus.ForSale || status == ItemStatus.NewlyUnlocked) &&
+					FancyItemShopMenu.GetItemLockFlags(inHint.Item, index) == ItemLockFlags.NotLocked;
 			case Hint.Type.RateApp:
 				return !data.HasGoneToRateGame;
 			case Hint.Type.VideoAd:

@@ -27,9 +27,10 @@ public class MissionManager : ScriptableObject
 
     /// <summary>
     /// The missions of a difficulty come round in turn: the first one after the last active one
-    /// of that difficulty that is not active itself, or null when all are active.
+    /// of that difficulty that is not active itself, or null when all are active. inReplaced, the
+    /// mission leaving its slot, is free to come round again.
     /// </summary>
-    public Mission GetNextMissionOfDifficulty(MissionDifficulty inDifficulty)
+    public Mission GetNextMissionOfDifficulty(MissionDifficulty inDifficulty, Mission inReplaced = null)
     {
         List<Mission> missions = _Missions.FindAll(mission => mission.Difficulty == inDifficulty);
         ReadOnlyCollection<Mission> activeMissions = PersistentPlayerData.Instance.ActiveMissions;
@@ -41,7 +42,7 @@ public class MissionManager : ScriptableObject
         for (int i = 0; i < missions.Count; i++)
         {
             Mission mission = missions[(start + i) % missions.Count];
-            if (!activeMissions.Contains(mission))
+            if (!activeMissions.Contains(mission) || mission == inReplaced)
             {
                 return mission;
             }

@@ -651,7 +651,7 @@ public class MissionUpdateMenu : BaseMenu
 					Mission oldMission = PersistentPlayerData.Instance.ActiveMissions[ _MissionSlideIndex ];
 					// The mission's value, minus one, is used as the difficulty ordinal. For
 					// example, a mission worth 2 asks for (MissionDifficulty)1.
-					newMission = MissionManager.Instance.GetNextMissionOfDifficulty( (MissionDifficulty)( oldMission.Value - 1 ) );
+					newMission = MissionManager.Instance.GetNextMissionOfDifficulty( (MissionDifficulty)( oldMission.Value - 1 ), oldMission );
 				}
 				else
 				{

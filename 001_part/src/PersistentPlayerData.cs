@@ -97,7 +97,7 @@ public class PersistentPlayerData
     public int DailyMissionStreak { get; private set; }
     public int DayOfLastDailyMissionCompleted { get; private set; }
     /// <summary>
-    /// The UTC day of year of the last session that saved; Save writes today.
+    /// The UTC day number (whole days since 1970) of the last session that saved; Save writes today.
     /// </summary>
     public int LastDayPlayed { get; private set; }
 
@@ -175,6 +175,7 @@ public class PersistentPlayerData
         if (!File.Exists(FilePath))
         {
             ActivateMission(0, MissionManager.Instance.GetNextMissionOfDifficulty(MissionDifficulty.Easy));
+            LastVersionPlayed = VersionInfo.Instance.Version;
             return;
         }
         JSONClass root = JSON.Parse(File.ReadAllText(FilePath), "PersistentPlayerData") as JSONClass;
@@ -205,7 +206,7 @@ public class PersistentPlayerData
         }
         JSONClass data = new JSONClass();
         JSONUtils.SetNodeFromPublicFieldsAndProperties(data, this);
-        data["LastDayPlayed"] = new JSONData(DateTime.UtcNow.DayOfYear);
+        data["LastDayPlayed"] = new JSONData(Utils.GetUTCDaysSince1970(DateTime.UtcNow));
         data["Bank"] = _PlayerBank.GetAsJSON();
         data["Missions"] = _MissionDataTracker.GetAsJSON();
         data["SentMessages"] = _SentMessageTracker.GetAsJSON();
@@ -497,7 +498,7 @@ public class PersistentPlayerData
     /// </summary>
     public void SetNewDailyMission(string inMissionName)
     {
-        if (DateTime.UtcNow.DayOfYear - DayOfLastDailyMissionCompleted > 1)
+        if (Utils.GetUTCDaysSince1970(DateTime.UtcNow) - DayOfLastDailyMissionCompleted > 1)
         {
             DailyMissionStreak = 0;
         }
@@ -516,7 +517,7 @@ public class PersistentPlayerData
     public void CompleteDailyMission()
     {
         DailyMissionStreak++;
-        DayOfLastDailyMissionCompleted = DateTime.UtcNow.DayOfYear;
+        DayOfLastDailyMissionCompleted = Utils.GetUTCDaysSince1970(DateTime.UtcNow);
         CurrentDailyMission = string.Empty;
     }
 

@@ -32,11 +32,12 @@ public class Player : MonoBehaviour
     public List<string> Stickers = new List<string>();
 
     /// <summary>
-    /// 1 token for the first resurrection of a game, doubling with each one after.
+    /// Free until the player has ever resurrected; then 1 token for the first resurrection of a
+    /// game, doubling with each one after.
     /// </summary>
     public int CostToResurrect
     {
-        get { return 1 << _ResurrectionCount; }
+        get { return PersistentPlayerData.Instance.HasResurrected ? 1 << _ResurrectionCount : 0; }
     }
 
     public void ResurrectFromPayment()

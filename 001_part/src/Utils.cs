@@ -11,6 +11,14 @@ public static class Utils
         return (long)(DateTime.UtcNow - _Epoch).TotalSeconds;
     }
 
+    /// <summary>
+    /// Whole UTC days since 1970: a day number that runs on across the year end.
+    /// </summary>
+    public static int GetUTCDaysSince1970(DateTime inTime)
+    {
+        return (inTime - _Epoch).Days;
+    }
+
     public static string GetStringFromDictionary<T>(this Dictionary<string, T> inDictionary)
     {
         List<string> pairs = new List<string>();
@@ -29,8 +37,8 @@ public static class Utils
 
     /// <summary>
     /// -1, 0 or 1 as inVersionA is older than, the same as or newer than inVersionB, number by
-    /// number ("1.10" is newer than "1.9"). A missing or empty number counts as 0, so a new
-    /// player's empty version is older than any.
+    /// number ("1.10" is newer than "1.9"). A missing or empty number counts as 0, so an empty
+    /// version is older than any.
     /// </summary>
     public static int CompareVersions(string inVersionA, string inVersionB)
     {
@@ -54,7 +62,7 @@ public static class Utils
     /// </summary>
     public static bool IsEligibleForDailyLoginBonus()
     {
-        return PersistentPlayerData.Instance.LastDayPlayed != DateTime.UtcNow.DayOfYear;
+        return PersistentPlayerData.Instance.LastDayPlayed != GetUTCDaysSince1970(DateTime.UtcNow);
     }
 
     /// <summary>
