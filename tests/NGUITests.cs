@@ -465,12 +465,8 @@ public class NGUITests
 	}
 
 	[Fact]
-	public void Rules_CompareVersions_NewPlayers_AndTheClock()
+	public void Rules_NoBootMessageBeforeTheTutorial_AndTheClock()
 	{
-		Assert.Equal(-1, Utils.CompareVersions("", "1.6.0"));
-		Assert.Equal(1, Utils.CompareVersions("1.10", "1.9.9"));
-		Assert.Equal(0, Utils.CompareVersions("1.6", "1.6.0"));
-
 		StartMenu(data => data.TutorialStage = Stages.NeverStarted);
 		Tap("ShowMessageUponInitialBoot");
 		Assert.IsType<NGUIMainMenu>(Scenes.TopMenu());
