@@ -255,7 +255,6 @@ public class ServicesTests
         Assert.Equal("900", board.Entries[0].FormattedScore);
         Assert.Equal(2, LeaderboardManager.Instance.GetPlayerRankOnLeaderboard(board));
         Assert.Contains("GET 3/picture?width=128&height=128", _Asked);
-
     }
 
     [Fact]

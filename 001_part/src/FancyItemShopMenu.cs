@@ -360,7 +360,15 @@ public class FancyItemShopMenu : BaseMenu {
 		CheckWantsToBuyItem();
 	}
 
-	public static ItemLockFlags GetItemLockFlags(ItemData inItem, int inItemIndex)
+	ItemLockFlags GetItemLockFlags(ItemData inItem, int inItemIndex)
+	{
+		return GetItemLockFlags(_ItemsForSlot, inItem, inItemIndex);
+	}
+
+	/// <summary>
+	/// The shop's locks on item inItemIndex of its slot's items, inItemsForSlot.
+	/// </summary>
+	public static ItemLockFlags GetItemLockFlags(List<ItemData> inItemsForSlot, ItemData inItem, int inItemIndex)
 	{
 		ItemLockFlags lockFlags = ItemLockFlags.NotLocked;
 
@@ -375,7 +383,7 @@ public class FancyItemShopMenu : BaseMenu {
 		// item reaches Owned or higher.
 		if (inItemIndex > 0 && inItem.DoesRequirePreviousItem)
 		{
-			ItemStatus prevItemCurrentStatus = PersistentPlayerData.Instance.GetItemStatus(ItemManager.Instance.GetItemsForSlot(inItem.ItemSlotType)[inItemIndex - 1].IDString);
+			ItemStatus prevItemCurrentStatus = PersistentPlayerData.Instance.GetItemStatus(inItemsForSlot[inItemIndex - 1].IDString);
 
 			if (prevItemCurrentStatus < ItemStatus.Owned)
 			{

@@ -55,9 +55,9 @@ public class HintManager : ScriptableObject
 		{
 			case Hint.Type.Item:
 				ItemStatus status = data.GetItemStatus(inHint.Item.IDString);
-				int index = ItemManager.Instance.GetItemsForSlot(inHint.Item.ItemSlotType).IndexOf(inHint.Item);
+				List<ItemData> slotItems = ItemManager.Instance.GetItemsForSlot(inHint.Item.ItemSlotType);
 				return (status == ItemStatus.ForSale || status == ItemStatus.NewlyUnlocked) &&
-					FancyItemShopMenu.GetItemLockFlags(inHint.Item, index) == ItemLockFlags.NotLocked;
+					FancyItemShopMenu.GetItemLockFlags(slotItems, inHint.Item, slotItems.IndexOf(inHint.Item)) == ItemLockFlags.NotLocked;
 			case Hint.Type.RateApp:
 				return !data.HasGoneToRateGame;
 			case Hint.Type.VideoAd:
