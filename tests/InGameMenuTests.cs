@@ -399,6 +399,19 @@ public class InGameMenuTests
 	}
 
 	[Fact]
+	public void WrapUp_AHintVideoThatFailsIsNeitherCountedNorThanked()
+	{
+		StartGame(data => { data.HasGoneToRateGame = true; data.EquipItem(Item("WoodAxe")); data.UnlockItem("WoodAxe"); });
+		Push("WrapUpMenu");
+		WaitToSee("Watch a Video");
+		ClickOn("Watch", 0.1f);
+		Ads.Instance.HandleVideoAdWatched(false, "Cheat");
+		EngineHost.RunFor(2f);
+		Assert.Equal(0, Data.VideosWatchedForGold);
+		Assert.Null(Find("Thanks for Watching!"));
+	}
+
+	[Fact]
 	public void WrapUpState_AStepSlidesOutBeforeTheNextSlidesIn_ALaterRequestReplacesTheWaitingOne()
 	{
 		StartGame(data => data.AddCoins(1000));

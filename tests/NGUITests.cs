@@ -54,7 +54,7 @@ public class NGUITests
 	public void MainMenu_LayoutForFirstTimeAndReturningPlayers_AndTheFacebookState()
 	{
 		StartMenu(data => data.TutorialStage = Stages.NeverStarted);
-		Assert.Contains("sprite FirstTime PlayButton", Shown);
+		Assert.Contains("sprite FirstTime PlayAndConnectButtons", Shown);
 		Assert.Contains("sprite PulsingPlay PlayPulse", Shown);
 		Assert.DoesNotContain(Shown, line => line.StartsWith("sprite NotFirstTime") || line.StartsWith("sprite FacebookConnect"));
 
@@ -65,6 +65,8 @@ public class NGUITests
 		Assert.DoesNotContain(shown, line => line.StartsWith("sprite Inbox") || line.StartsWith("sprite BegForRez") || line.StartsWith("sprite FirstTime"));
 
 		SignInFacebook();
+		StartMenu(data => data.TutorialStage = Stages.NeverStarted);
+		Assert.Contains("sprite FirstTime PlayButton", Shown);
 		StartMenu();
 		Assert.Contains("sprite BegForRez AskForRezButton", Shown);
 		Assert.DoesNotContain(Shown, line => line.StartsWith("sprite FacebookConnect") || line.StartsWith("sprite Inbox"));
@@ -74,6 +76,10 @@ public class NGUITests
 		Assert.Contains("sprite Inbox InboxButton", Shown);
 		Assert.Contains("sprite InboxAlert Alert", Shown);
 		Assert.True(EngineHost.AllGameObjects.First(g => g.name == "Envelope").GetComponent<TweenScale>().enabled);
+
+		VersionInfo.Instance.PlatformAppStore = PlatformAppStore.ChinaStore;
+		StartMenu();
+		Assert.Equal("_ChinaLogo", Field<UITexture>(Top, "_LogoTexture").mainTexture.name);
 	}
 
 	[Fact]
@@ -102,7 +108,7 @@ public class NGUITests
 
 		PropellerSDK.OnLaunch = (listener, result) => listener.SdkFailed("closed");
 		Tap("DoMultiplayer");
-		Assert.Contains("sprite FirstTime PlayButton", Shown);
+		Assert.Contains("sprite FirstTime PlayAndConnectButtons", Shown);
 
 		PropellerSDK.OnLaunch = (listener, result) => listener.SdkCompletedWithMatch(new System.Collections.Generic.Dictionary<string, string> { { "matchID", "7" } });
 		Tap("DoMultiplayer");
@@ -319,7 +325,11 @@ public class NGUITests
 		Tap("RezForVideo", 0.2f);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ClickBlocker>());
 		Assert.Equal("NGUIRezMenu", TopName);
+		PlatformServices.Instance.Ads.HandleVideoAdWatched(false, "Cheat");
 		EngineHost.RunFor(1f);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<ClickBlocker>());
+		Assert.Equal("NGUIRezMenu", TopName);
+		Tap("RezForVideo", 1.2f);
 		Assert.Null(Top);
 		Assert.Equal(0, Tokens);
 		Assert.False(MaxAxeGame.Instance.Player.IsDead);
@@ -376,9 +386,9 @@ public class NGUITests
 	[Fact]
 	public void Popup_EscapePicksTheDefaultOption_TheTimeUntilTomorrow_AndPausing()
 	{
-		int chosen = -1;
+		int chosen = -1, choices = 0;
 		PopupParams popupParams = new PopupParams { Header = "Come back", HeaderColor = "FF0000", Prompt = "Next in {0}\nbye", Option1 = "Okay", ShouldPause = true, ShouldFormatPromptWithTimeUntilTomorrow = true };
-		NGUIPopupMenu popup = SharedUI.Instance.ShowNGUIPopupDialog(popupParams, (option, menu) => chosen = option, null, null);
+		NGUIPopupMenu popup = SharedUI.Instance.ShowNGUIPopupDialog(popupParams, (option, menu) => { chosen = option; choices++; }, null, null);
 		EngineHost.RunFor(0.5f);
 		Assert.True(GameClock.Instance.IsPaused);
 		Assert.Contains("label _TitleLabel \"[FF0000]Come back\"", Shown);
@@ -389,6 +399,9 @@ public class NGUITests
 
 		Key(KeyCode.Escape);
 		Assert.Equal(1, chosen);
+		Key(KeyCode.Escape);
+		popup.HandleOption1();
+		Assert.Equal(1, choices);
 		EngineHost.RunFor(0.3f);
 		Assert.False(popup);
 	}
@@ -400,6 +413,7 @@ public class NGUITests
 		Tap("ShowMessageUponInitialBoot");
 		Assert.Contains("label _ComebackBonusDescriptionLabel \"Comeback bonus: 20 Blingonite!\"", Shown);
 		Assert.True(GameClock.Instance.IsPaused);
+		Tap("Close", 0.1f);
 		Tap("Close");
 		Assert.IsType<NGUIMainMenu>(Scenes.TopMenu());
 		Assert.False(GameClock.Instance.IsPaused);

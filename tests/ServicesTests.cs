@@ -165,7 +165,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void FlurrySendsEventsWithParametersAndFetchesShowsAndCompletesVideo()
+    public void FlurrySendsEventsWithParametersAndFetchesShowsAndCompletesVideo_AClosedOrUnrenderedAdFails()
     {
         Analytics.Instance.SendEvent("Entered Guide");
         Analytics.Instance.SendEvent("Video Resurrection", "Level", 3, "Cost", 1);
@@ -183,6 +183,19 @@ public class ServicesTests
         Assert.False(Paused);
         EngineHost.RunFor(0.6f);
         Assert.Equal(new object[] { Ads.Error.Success }, _Results);
+
+        foreach (string ending in new[] { "onAdClosedEvent", "onRenderFailedEvent" })
+        {
+            FlurryAndroidManager.Raise("spaceDidReceiveAdEvent", "FLURRY_AD_SPACE");
+            Assert.True(ads.WatchVideoForItem(ref gift, 1, e => _Results.Add(e)));
+            FlurryAndroidManager.Raise(ending, "FLURRY_AD_SPACE");
+            Assert.False(Paused);
+            Assert.Equal("fetchAdsForSpace FLURRY_AD_SPACE", FlurryAndroid.Requests.Last());
+            EngineHost.RunFor(0.6f);
+            Assert.Equal(Ads.Error.Failed, _Results.Last());
+        }
+        Assert.Equal(3, _Results.Count);
+        Assert.Equal(1, Tokens);
     }
 
     [Fact]

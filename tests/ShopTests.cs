@@ -265,6 +265,14 @@ public class ShopTests
 		EngineHost.RunFor(1.5f);
 		Assert.Equal(1, Data.ResurrectionTokenCount);
 		Assert.Equal(1, Data.VideosWatchedForToken);
+
+		ClickOn("Okay");
+		tokenVideo = EngineHost.Draws.Where(d => d.Text == "Video").ElementAt(1);
+		EngineHost.Click(tokenVideo.Rect.center.x, tokenVideo.Rect.center.y);
+		Ads.Instance.HandleVideoAdWatched(false, "Cheat");
+		EngineHost.RunFor(1.5f);
+		Assert.Null(Find("Thanks for Watching!"));
+		Assert.Equal(1, Data.ResurrectionTokenCount);
 	}
 
 	[Fact]
@@ -283,6 +291,10 @@ public class ShopTests
 		ClickOn("\u2005Connect");
 		Assert.NotNull(Find("Already logged in!"));
 		ClickOn("Okay");
+		NORVEVOFacebookManager.Instance.SignOut();
+		ClickOn("\u2005Connect");
+		Assert.True(NORVEVOFacebookManager.Instance.IsLoggedIn);
+		Assert.Equal(500, Data.CoinCount);
 
 		ClickOn("\u2005Like");
 		Assert.Equal(750, Data.CoinCount);
@@ -348,5 +360,11 @@ public class ShopTests
 		Drag(250, 450, 400, 450, 30);
 		Assert.NotNull(Find("Legend Axe"));
 		Assert.Null(Find("Wood Axe"));
+
+		OpenShop(data => { data.TutorialStage = Stages.ClickBuyButton; data.WantsToGoToShop = true; });
+		top = Find("Ye Shoppe!").Rect.y;
+		Data.TutorialStage = Stages.TutorialStage3;
+		Drag(620, 900, 620, 100);
+		Assert.Equal(top - 110f, Find("Ye Shoppe!").Rect.y, 1);
 	}
 }

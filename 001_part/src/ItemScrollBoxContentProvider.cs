@@ -143,14 +143,15 @@ public class ItemScrollBoxContentProvider : BaseScrollBoxContentProvider
             SharedUI.Instance.DrawVellum(UIUtils.GetOffsetRect(_AllItemsBackgroundRect, inOffset));
         }
 
-        // Runs before the sticker checks below. The Free sticker drawn inside the handlers can
-        // therefore be covered by Most Popular or Best Deal, which use the same rect.
-        DoSpecialRequirementItemButtonGUI(inOffset, item);
-        
         if(_PictureSheetTexture != null)
         {
             GUI.DrawTextureWithTexCoords(UIUtils.GetOffsetRect(_ItemPictureRect, inOffset), _PictureSheetTexture, item.SheetTexCoords);
         }
+        
+        // Runs after the picture and before the sticker checks below. The Free sticker drawn
+        // inside the handlers can therefore be covered by Most Popular or Best Deal, which use the
+        // same rect.
+        DoSpecialRequirementItemButtonGUI(inOffset, item);
         
         // Stickers match the untranslated Description text exactly, so changing that text in item
         // data removes the sticker.
@@ -396,8 +397,9 @@ public class ItemScrollBoxContentProvider : BaseScrollBoxContentProvider
             if(!NORVEVOFacebookManager.Instance.IsLoggedIn)
             {
                 // The success callback checks IsLoggedIn again and routes to the fail path with
-                // "Skipped Permissions" when no session exists.
-                NORVEVOFacebookManager.Instance.LoginWithPermissions(NORVEVOFacebookManager.DesiredReadPermissions, NORVEVOFacebookManager.DesiredPostPermissions, () => { HandleFacebookSuccessIfLoggedIn(inItem); }, HandleFacebookFail);
+                // "Skipped Permissions" when no session exists. A player already rewarded only
+                // signs in.
+                NORVEVOFacebookManager.Instance.LoginWithPermissions(NORVEVOFacebookManager.DesiredReadPermissions, NORVEVOFacebookManager.DesiredPostPermissions, () => { if(!PersistentPlayerData.Instance.HasRewardForSigningInFacebook) { HandleFacebookSuccessIfLoggedIn(inItem); } }, HandleFacebookFail);
             }
             else if(PersistentPlayerData.Instance.HasRewardForSigningInFacebook)
             {
@@ -444,6 +446,10 @@ public class ItemScrollBoxContentProvider : BaseScrollBoxContentProvider
     
     private void HandleVideoWatchComplete(Ads.Error inError)
     {
+        if(inError != Ads.Error.Success)
+        {
+            return;
+        }
         SharedUI.Instance.HandleAdWatched();
     }
     

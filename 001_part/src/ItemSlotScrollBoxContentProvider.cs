@@ -145,21 +145,22 @@ public class ItemSlotScrollBoxContentProvider : BaseScrollBoxContentProvider
     }
 
     /// <summary>
-    /// Computed on the first call and reused afterwards; 0 means "not yet computed", so a total
-    /// that sums to 0 is recomputed on every call.
+    /// The slot rows are summed on the first call and reused afterwards; 0 means "not yet
+    /// computed", so a total that sums to 0 is recomputed on every call. The header row is added
+    /// on every call, since its height follows the tutorial stage.
     /// </summary>
     public override float GetHeightOfAllItems()
     {
         if (_TotalHeight == 0f)
         {
             int itemCount = GetItemCount();
-            for (int index = 0; index < itemCount; ++index)
+            for (int index = 1; index < itemCount; ++index)
             {
                 _TotalHeight += GetItemHeight(index);
             }
         }
 
-        return _TotalHeight;
+        return _TotalHeight + GetItemHeight(0);
     }
 
     public override void HandleClickOnItem(int inItemIndex)

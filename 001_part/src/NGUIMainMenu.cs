@@ -109,6 +109,7 @@ public class NGUIMainMenu : BaseMenu
 				{
 					// If a TweenPosition is present, its target is moved instead of the transform,
 					// because the tween would otherwise drive the logo back to its old target.
+					_LogoTexture.mainTexture = _ChinaLogo;
 					_LogoTexture.transform.rotation = Quaternion.Euler(_ChinaLogoRotation);
 					
 					TweenPosition tweenPosition = _LogoTexture.GetComponent<TweenPosition>();
@@ -545,7 +546,7 @@ public class NGUIMainMenu : BaseMenu
 					}
 					else
 					{
-						MainMenuDisplayStyle = global::MainMenuDisplayStyle.FirstTimeWithoutFacebook;
+						MainMenuDisplayStyle = global::MainMenuDisplayStyle.FirstTimeWithFacebook;
 					}
 				}
 			}

@@ -14,7 +14,7 @@ internal class NGUIPlayerLevelDisplay : MonoBehaviour
     [SerializeField] private TweenScale _LevelUpScaleTween;
     [SerializeField] private TweenAlpha _LevelUpAlphaTween;
     [SerializeField] private TweenScale _NewLevelTweenScale;
-    [SerializeField] private TweenScale _NewLevelTweenAlpha;
+    [SerializeField] private TweenAlpha _NewLevelTweenAlpha;
     [SerializeField] private UILabel _NewLevelNameLabel;
     private List<NGUIPlayerLevelBone> _Bones = new List<NGUIPlayerLevelBone>();
     [SerializeField] private Vector3 _BoneEmbossOffset = new Vector3(2.0f, -2.0f, 0.0f);

@@ -44,6 +44,7 @@ public class NGUIPopupMenu : MonoBehaviour
     [SerializeField] private int _HeightForPadding = 80;
     
     private bool _ShouldDarkenBackground;
+    private bool _IsHiding;
     private bool _ShouldFormatPromptWithTimeUntilTomorrow;
     private string _RawPrompt;
 
@@ -269,6 +270,7 @@ public class NGUIPopupMenu : MonoBehaviour
     
     public void Hide()
     {
+        _IsHiding = true;
         // Tween the Background off the Screen:
         TweenPosition tween = UITweener.Begin<TweenPosition>( _Background.gameObject, 0.25f );
         
@@ -305,6 +307,11 @@ public class NGUIPopupMenu : MonoBehaviour
     #region NGUI Event Handling
     public void HandleOption0()
     {
+        // Once the popup is sliding out, a further press or Escape is ignored.
+        if( _IsHiding )
+        {
+            return;
+        }
         // Hide runs first, so the delegate is called while the popup is sliding out.
         HandleChoice();
         if( _HandleOptionDelegate != null )
@@ -315,6 +322,10 @@ public class NGUIPopupMenu : MonoBehaviour
     
     public void HandleOption1()
     {
+        if( _IsHiding )
+        {
+            return;
+        }
         HandleChoice();
         if( _HandleOptionDelegate != null )
         {

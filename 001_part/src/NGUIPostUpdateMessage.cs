@@ -15,6 +15,7 @@ public class NGUIPostUpdateMessage : MonoBehaviour
     /// Accumulated by CalculateHardReward, which must run only once or the bonus is counted twice.
     /// </summary>
     private int _HardReward; 
+    private bool _IsClosed;
 
     #region Public Methods
     public void Show()
@@ -77,6 +78,12 @@ public class NGUIPostUpdateMessage : MonoBehaviour
     
     public void Close()
     {
+        // A second press during the slide-out is ignored, so the bonus is paid once.
+        if( _IsClosed )
+        {
+            return;
+        }
+        _IsClosed = true;
         // The bonus and the version marker are both set before one Save, so they are stored
         // together and the message isn't granted twice.
         PersistentPlayerData.Instance.PlayerBank.AddCurrency( CurrencyType.Hard, _HardReward );

@@ -173,6 +173,7 @@ public class NGUIRezMenu : BaseMenu
     
     private void HandleVideoWatchComplete( Ads.Error inError )
     {
+        HideClickBlocker();
         switch( inError )
         {
         case Ads.Error.Success:

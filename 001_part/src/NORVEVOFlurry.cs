@@ -95,11 +95,11 @@ internal class NORVEVOFlurry : AnalyticsProvider, VideoAdProvider {
     
     private void HandleRenderFailed(string inSpace) {
         Debug.Log("NORVEVOFlurry.HandleRenderFailed: " + inSpace);
-        // Reports failure 0.5 s later and fetches another ad right away.
+        // Reports failure 0.5 s later; FinishAd unpauses and fetches another ad right away.
         DelayedFunctionCaller.CallAfterDelay(0.5f,
             delegate { PlatformServices.Instance.Ads.HandleVideoAdWatched(false, inSpace); }
         );
-        CacheVideo();
+        FinishAd();
     }
     
     private void HandleVideoCompleteAd(string inSpace) {
@@ -114,6 +114,11 @@ internal class NORVEVOFlurry : AnalyticsProvider, VideoAdProvider {
     
     private void HandleAdClosed(string inSpace) {
         Debug.Log("NORVEVOFlurry.HandleAdClosed: " + inSpace);
+        // Closed before the video completed: the watch ends without a reward.
+        if (_IsAdShowing) {
+            FinishAd();
+            PlatformServices.Instance.Ads.HandleVideoAdWatched(false, inSpace);
+        }
     }
 
     private void HandleAdOpened(string inSpace) {

@@ -344,6 +344,10 @@ public class WrapUpHintDialog
 
 	private void HandleVideoWatchComplete( Ads.Error inError )
 	{
+		if( inError != Ads.Error.Success )
+		{
+			return;
+		}
 		// Any positive token bonus makes the video count for tokens. Otherwise it counts for gold.
 		bool IsForToken = _Item.TokenBonusOnPurchase > 0;
 
