@@ -43,17 +43,16 @@ public class SlidingBone
 		// Progress runs from 0 to 1 over the slide; the duration must be above zero. With no
 		// curve, SmoothStep clamps it, so the end pose holds afterwards. Example: 0.5 s into a 2 s
 		// slide gives 0.25, eased to 0.15625.
-		float num = (Time.timeSinceLevelLoad - _StartSlideTime) / _TotalSlideTime;
-		float t = ((!(SlideCurve != null)) ? Mathf.SmoothStep(0f, 1f, num) : SlideCurve.Evaluate(num));
-		Vector3 position = MathfUtils.LerpUnclamped((Vector3)_StartCenterLocation, (Vector3)_EndCenterLocation, t);
-		float num2 = MathfUtils.LerpUnclamped(_StartRotation, _EndRotation, t);
-		float num3 = MathfUtils.LerpUnclamped(_StartHalfSize, _EndHalfSize, t);
+		float progress = (Time.timeSinceLevelLoad - _StartSlideTime) / _TotalSlideTime;
+		float t = SlideCurve != null ? SlideCurve.Evaluate(progress) : Mathf.SmoothStep(0f, 1f, progress);
+		Vector3 position = MathfUtils.LerpUnclamped(_StartCenterLocation, _EndCenterLocation, t);
+		float rotation = MathfUtils.LerpUnclamped(_StartRotation, _EndRotation, t);
+		float halfSize = MathfUtils.LerpUnclamped(_StartHalfSize, _EndHalfSize, t);
 		Matrix4x4 matrix = GUI.matrix;
-		GUI.matrix = matrix * Matrix4x4.TRS(position, Quaternion.Euler(0f, 0f, num2), Vector3.one);
+		GUI.matrix = matrix * Matrix4x4.TRS(position, Quaternion.Euler(0f, 0f, rotation), Vector3.one);
 		// The square is centred on the origin, so the rotation turns the image about its own
 		// centre.
-		Rect position2 = new Rect(0f - num3, 0f - num3, num3 * 2f, num3 * 2f);
-		GUI.DrawTexture(position2, inTexture);
+		GUI.DrawTexture(new Rect(-halfSize, -halfSize, halfSize * 2f, halfSize * 2f), inTexture);
 		// Restores the saved matrix so later GUI calls are not moved or rotated.
 		GUI.matrix = matrix;
 	}
