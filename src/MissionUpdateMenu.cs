@@ -382,14 +382,14 @@ public class MissionUpdateMenu : BaseMenu
 		Vector2 fromOffset = new Vector2( _MissionDisplayBackgroundRect.x,
 						_MissionDisplayBackgroundRect.y + _CompletedMissionDisplay.GetVerticalOffsetOfMission( _CompletedMissionIndex ) );
 		Vector2 fromPosition;
-		float width, height;
-		_CompletedMissionDisplay.GetBonePose( fromOffset, _CompletedMission.Value, _XPAlreadyAwardedForThisMission[ _CompletedMissionIndex ], out fromPosition,  out width, out height );
+		float fromRotation, fromHalfSize;
+		_CompletedMissionDisplay.GetBonePose( fromOffset, _CompletedMission.Value, _XPAlreadyAwardedForThisMission[ _CompletedMissionIndex ], out fromPosition,  out fromRotation, out fromHalfSize );
 		
 		Vector2 toPosition;
-		float toWidth, toHeight;
-		_PlayerLevelDisplay.GetBonePose( Vector2.zero, PersistentPlayerData.Instance.XPThisLevel, inPlayerLevel.XPToComplete, out toPosition, out toWidth, out toHeight );
+		float toRotation, toHalfSize;
+		_PlayerLevelDisplay.GetBonePose( Vector2.zero, PersistentPlayerData.Instance.XPThisLevel, inPlayerLevel.XPToComplete, out toPosition, out toRotation, out toHalfSize );
 				
-		_SlidingBone = new SlidingBone( fromPosition, width, height, toPosition, toWidth, toHeight, _BoneSlideDuration );	
+		_SlidingBone = new SlidingBone( fromPosition, fromRotation, fromHalfSize, toPosition, toRotation, toHalfSize, _BoneSlideDuration );	
 		_SlidingBone.SlideCurve = _BoneSlideAnimationCurve;
 	}
 	
@@ -833,8 +833,8 @@ public class MissionUpdateMenu : BaseMenu
 		UIUtils.LabelWithDropShadow( _LevelUpMessageRect, _LevelUpMessage, _LevelUpMessageStyle, _LevelUpMessageShadowOffset );
 		GUI.color = oldColor;
 		
-		float xOffset = _NewTitleShrinkAnimationCurve.Evaluate( Mathf.Clamp01( t ) );
-		UIUtils.LabelScaledWithDropShadow( _LevelUpMessageRect, _NewTitle, _NewTitleStyle, _NewTitleShadowOffset, xOffset );
+		float scale = _NewTitleShrinkAnimationCurve.Evaluate( Mathf.Clamp01( t ) );
+		UIUtils.LabelScaledWithDropShadow( _LevelUpMessageRect, _NewTitle, _NewTitleStyle, _NewTitleShadowOffset, scale );
 	}
 
 	private void DoDoneShrinkingNewTitle()

@@ -53,11 +53,11 @@ internal class NGUIPlayerLevelDisplay : MonoBehaviour
      */
     public void BrightenBone(int inBoneIndex)
     {
-        NGUIPlayerLevelBone planet = _Bones[inBoneIndex];
-        planet.IsBright = true;
+        NGUIPlayerLevelBone bone = _Bones[inBoneIndex];
+        bone.IsBright = true;
         // Undoes the offset added to unearned bones at spawn. Call it once per unearned bone, or
         // the bone moves past its row position.
-        planet.transform.localPosition -= _BoneEmbossOffset;
+        bone.transform.localPosition -= _BoneEmbossOffset;
     }
     
     /* GrowLevelUp - Enlarges the LevelUp UILabel.

@@ -669,9 +669,9 @@ public class NORVEVOFacebookManagerFacebook : NORVEVOFacebookManager
         {
             if (!string.IsNullOrEmpty(_WaitingTolikeProfileID))
             {
-                System.Action< bool > clb = _OnDoesLikeResult;
+                System.Action< bool > onDoesLikeResult = _OnDoesLikeResult;
                 _OnDoesLikeResult = null;
-                NORVEVOFacebookManager.Instance.DoesLike(_WaitingTolikeProfileID, clb, false);
+                NORVEVOFacebookManager.Instance.DoesLike(_WaitingTolikeProfileID, onDoesLikeResult, false);
             }
         }
     }

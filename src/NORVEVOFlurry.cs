@@ -148,8 +148,8 @@ internal class NORVEVOFlurry : AnalyticsProvider, VideoAdProvider {
         Dictionary<string, string> result = new Dictionary<string, string>();
         for (int idx = 0; idx < inArgs.Length; idx += 2)
         {
-            object obj = inArgs[idx + 1];
-            result.Add(inArgs[idx].ToString(), obj == null ? string.Empty : obj.ToString());
+            object value = inArgs[idx + 1];
+            result.Add(inArgs[idx].ToString(), value == null ? string.Empty : value.ToString());
         }
 
         return result;

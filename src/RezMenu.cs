@@ -280,10 +280,10 @@ public class RezMenu : BaseMenu
 		_CostContent.text = _Cost.ToString("n0");
 		UIUtils.LabelWithDropShadow( UIUtils.GetOffsetRect( _CostRect, offset ), _CostContent, _CostStyle, _CostShadowOffset, true );
 
-		int totalGoldCount = PersistentPlayerData.Instance.ResurrectionTokenCount;
+		int tokenCount = PersistentPlayerData.Instance.ResurrectionTokenCount;
 		
 		GUI.Label( UIUtils.GetOffsetRect( _BagRect, offset ), SharedUI.Instance.ResurrectionTokenTexture );
-		UIUtils.LabelWithDropShadow( UIUtils.GetOffsetRect( _TotalGoldRect, offset ), totalGoldCount.ToString("n0"), _TotalGoldStyle, _CostShadowOffset );
+		UIUtils.LabelWithDropShadow( UIUtils.GetOffsetRect( _TotalGoldRect, offset ), tokenCount.ToString("n0"), _TotalGoldStyle, _CostShadowOffset );
 
 		UIUtils.LabelWithDropShadow( UIUtils.GetOffsetRect( _YerRect, offset ), LM.Localize("Yer"), _YerStyle, _YerShadowOffset );
 		UIUtils.LabelWithDropShadow( UIUtils.GetOffsetRect( _GoldRect, offset ), LM.Localize("Tokens"), _YerStyle, _YerShadowOffset );
