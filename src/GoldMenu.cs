@@ -49,7 +49,7 @@ public class GoldMenu : BaseMenu
 	{
 		DoBaseMenuGUI();
 
-		SharedUI.Instance.DrawColorRect(new Rect(0.0f, 0.0f, 640.0f, 960.0f), Color.black);
+		SharedUI.Instance.DrawColorRect(new Rect(0.0f, 0.0f, MenuWidth, MenuHeight), Color.black);
 
 		// The scroll box is hidden while the instant purchase panel is up, unless a popup is also
 		// showing.

@@ -319,9 +319,9 @@ public class MissionUpdateMenu : BaseMenu
 	
 	private void HideDailyMissionDisplay()
 	{
-		// 640 is the slide distance used by every panel here. -640 puts the daily mission fully
-		// off to the left.
-		_DailyMissionsDisplayMovementOffset.x = -640.0f;
+		// The menu width, 640, is the slide distance used by every panel here. -640 puts the daily
+		// mission fully off to the left.
+		_DailyMissionsDisplayMovementOffset.x = -MenuWidth;
 	}
 	
 	private void UpdateTransitioningIn()
@@ -763,21 +763,21 @@ public class MissionUpdateMenu : BaseMenu
 		// gives an offset of -320.
 		float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _DailyMissionDisplaySlideStart ) / _TitleSlideOutDuration );
 		float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-		_DailyMissionsDisplayMovementOffset.x = -xOffset * 640.0f;
+		_DailyMissionsDisplayMovementOffset.x = -xOffset * MenuWidth;
 	}
 	
 	private void DoSlidingInDailyMission()
 	{
 		float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _DailyMissionDisplaySlideStart ) / _LevelSlideInDuration );
 		float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-		_DailyMissionsDisplayMovementOffset.x = (1.0f-xOffset) * 640.0f;
+		_DailyMissionsDisplayMovementOffset.x = (1.0f-xOffset) * MenuWidth;
 	}
 	
 	private void DoSlidingOutTitleGUI()
 	{
 		float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _LevelDisplaySlideStart ) / _TitleSlideOutDuration );
 		float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-		_LevelDisplayOffset.x = -xOffset * 640.0f;
+		_LevelDisplayOffset.x = -xOffset * MenuWidth;
 			
 		DoDoneShrinkingNewTitle();
 	}
@@ -786,7 +786,7 @@ public class MissionUpdateMenu : BaseMenu
 	{
 		float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _LevelDisplaySlideStart ) / _LevelSlideInDuration );
 		float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-		_LevelDisplayOffset.x = ( 1.0f - xOffset ) * 640.0f;
+		_LevelDisplayOffset.x = ( 1.0f - xOffset ) * MenuWidth;
 	}
 	
 	private void DoShowingBonus()
@@ -800,13 +800,13 @@ public class MissionUpdateMenu : BaseMenu
 		{
 			float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _LevelBonusSlideOutStart ) / _LevelBonusSlideTime );
 			float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-			offset = new Vector2( -xOffset * 640.0f, 0.0f ) ;
+			offset = new Vector2( -xOffset * MenuWidth, 0.0f ) ;
 		}
 		else
 		{
 			float t = Mathf.Clamp01( ( Time.timeSinceLevelLoad - _LevelBonusSlideInStart ) / _LevelBonusSlideTime );
 			float xOffset = SharedUI.Instance.SlideBounceCurve.Evaluate( t );
-			offset = new Vector2( ( 1.0f - xOffset ) * 640.0f, 0.0f ) ;
+			offset = new Vector2( ( 1.0f - xOffset ) * MenuWidth, 0.0f ) ;
 		}
 		_LevelBonusDisplay.DoGUI( offset );
 	}

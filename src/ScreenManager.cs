@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ScreenManager : MonoBehaviour
 {
-	private const float _LayoutAspect = 640.0f / 960.0f;
+	private const float _LayoutAspect = BaseMenu.MenuWidth / BaseMenu.MenuHeight;
 
 	private static ScreenManager _Instance;
 
