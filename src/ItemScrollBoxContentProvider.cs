@@ -321,7 +321,7 @@ public class ItemScrollBoxContentProvider : BaseScrollBoxContentProvider
         if(_BuyButton.DoGUI(inOffset))
         {
             // Token and gold rewards are told apart only by a positive token bonus.
-            bool isToken = (inItem.TokenBonusOnPurchase > 0) ? true : false;
+            bool isToken = inItem.TokenBonusOnPurchase > 0;
             bool adAvailable = Ads.Instance.IsAdAvailableForItem(inItem);
 
             if(!adAvailable)

@@ -91,7 +91,7 @@ public class MainMenu : BaseMenu
     {
         // Any language other than English uses localized text with its own styles. English uses
         // the plain styles with empty text.
-        _IsNonEnglish = !(LocalizationManager.Instance.CurrentLanguage == SystemLanguage.English);
+        _IsNonEnglish = LocalizationManager.Instance.CurrentLanguage != SystemLanguage.English;
         if (PlatformInfoManager.Instance.IsPlatformSlow)
         {
             Application.targetFrameRate = 20;

@@ -378,7 +378,7 @@ public class NGUIMainMenu : BaseMenu
 				Debug.Log("Message count: " + SocialMessageManager.Instance.NewMessageCount);
 				
 				bool shouldEnableInboxAlert = SocialMessageManager.Instance.NewMessageCount > 0;
-				_InboxAlert.SetActive(shouldEnableInboxAlert ? true : false);
+				_InboxAlert.SetActive(shouldEnableInboxAlert);
 				
 				TweenScale tweenScale = _EnvelopeIcon.GetComponent<TweenScale>();
 				if (tweenScale != null)

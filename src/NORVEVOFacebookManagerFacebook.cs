@@ -253,8 +253,7 @@ public class NORVEVOFacebookManagerFacebook : NORVEVOFacebookManager
     public override void SendMessage(SocialMessage inMessage, System.Action< bool, SocialMessage > inOnSocialMessage)
     {
         string[] recipients = new string[] { inMessage.Recipient.ID };
-        var title = inMessage.Title;
-        FB.AppRequest(inMessage.Message, recipients, null, null, null, inMessage.Data, title, (FBResult inResult) =>
+        FB.AppRequest(inMessage.Message, recipients, null, null, null, inMessage.Data, inMessage.Title, (FBResult inResult) =>
         {
             HandleSendSocialMessageResponse(inResult, inMessage, inOnSocialMessage);
         });

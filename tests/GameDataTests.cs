@@ -181,7 +181,7 @@ public class GameDataTests
         Assert.Equal(3, mission._MissionTargets.Count);
         for (int i = 0; i < 3; i++)
         {
-            GameObject target = (GameObject)UnityEngine.Object.Instantiate(handler.GetNextDailyMissionTarget().gameObject);
+            GameObject target = UnityEngine.Object.Instantiate(handler.GetNextDailyMissionTarget().gameObject);
             target.GetComponent<CrateGeneric>().TakeDamage(5, game.Player, null);
             Assert.Equal(i + 1, data.DailyMissionProgress);
             if (i == 0)
